@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using CasinoGames;
+using TormeZo;
 using TMPro;
 using UnityEngine.UI;
 using LitJson;
@@ -125,7 +126,7 @@ public class TicketHistoryUiManager : MonoBehaviour
             container.DeleteAllChild();
 
             //Spawning Multi Bets
-            List<MultiBetData> allMultiBets = InGameManager.instance.GetMultiBets();
+            List<MultiBetData> allMultiBets = WinGameManager.instance.GetMultiBets();
             if (allMultiBets != null && allMultiBets.Count > 0)
             {
                 // For Multi Bets

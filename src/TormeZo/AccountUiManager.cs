@@ -37,8 +37,8 @@ namespace TormeZo
         /// </summary>
         void Awake(){
             instance=this;
-            fromDate=DateTime.Now;
-            toDate=DateTime.Now;
+            fromDate=DateTime.Today;
+            toDate=DateTime.Today;
             fromDateText.text=fromDate.ToString("dd-MMM-yyyy");
             toDateText.text=toDate.ToString("dd-MMM-yyyy");
             ShowPointSummaryScreen();

@@ -403,8 +403,8 @@ namespace TormeZo
 
             if (_isAdvanceBet)
             {
-                List<AdvanceBetData> m_advanceBetHistory =
-                    JsonConvert.DeserializeObject<List<AdvanceBetData>>(JsonUtility.ExtractData(data).ToJson());
+                List<WinBettingHandller.AdvanceBetData> m_advanceBetHistory =
+                    JsonConvert.DeserializeObject<List<WinBettingHandller.AdvanceBetData>>(JsonUtility.ExtractData(data).ToJson());
                 // The advance tickets are read from the extracted data and ordered by slot end
                 // time.
                 m_advanceBetHistory.OrderBy(o => o.slotEndDatetime).ToList();
@@ -479,10 +479,10 @@ namespace TormeZo
                     CopyTicketID();
                 });
 
-                // Only rows with a positive win get a claim handler.
+                // Only rows with a positive win show Claim.
                 if (winAmt > 0)
                 {
-                    m_gameObj.transform.Find("Layout/Claim").gameObject.SetActive(false);
+                    m_gameObj.transform.Find("Layout/Claim").gameObject.SetActive(true);
                     m_gameObj.transform.Find("Layout/Claim").GetComponent<Button>().onClick.AddListener(() =>
                     {
                         ClaimTicket(m_gameObj, ticketId);

@@ -91,8 +91,8 @@ namespace TormeZo
 			if (isShow)
 			{
 				// Opening always resets the range to today and fetches immediately.
-				fromDate = System.DateTime.Now;
-				toDate = System.DateTime.Now;
+				fromDate = System.DateTime.Today;
+				toDate = System.DateTime.Today;
 				fromDateText.text = fromDate.ToString("dd-MMM-yyyy");
 				toDateText.text = toDate.ToString("dd-MMM-yyyy");
 				CommonUtility.DeleteAllChild(_container);
