@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;
+using JsonUtility = CasinoGames.JsonUtility;
 
 namespace Ludo
 {

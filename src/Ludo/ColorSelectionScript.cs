@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UtilityScript = Rummy.UtilityScript;
 
 namespace Ludo
 {
@@ -166,7 +167,7 @@ namespace Ludo
              {
                  if (isSuccess)
                  {
-                     PlayerProgressData playerProgress = PlayerDataManager.GetPlayerProgressData().data;
+                     PlayerProgressData.DataContainer playerProgress = PlayerDataManager.GetPlayerProgressData().data;
                      if (string.IsNullOrEmpty(playerData.lastRoomId) == false && playerData.lastRoomId != "0")
                      {
                          ScreenUtility.DestroyScreen(MainMenuScreens.LoadingScreen);

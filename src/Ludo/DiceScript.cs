@@ -39,7 +39,7 @@ namespace Ludo
                 {
                     if (!isRollForOpponent)
                     {
-                        if (GlobalGameManager.instance.GetMatchDetails().gameMode == GameMode.SINGLEPLAYER)
+                        if (GlobalGameManager.instance.GetMatchDetails().gameMode == GameMode.OFFLINE)
                         {
                             generatedDiceNumber = GetPlayerParentScript().GetDiceNumber();
                         }
@@ -62,7 +62,7 @@ namespace Ludo
             {
                 // Only the local player's own rolls go to the server in online games, so an
                 // opponent roll is not sent back.
-                if (GlobalGameManager.instance.GetMatchDetails().gameMode != GameMode.SINGLEPLAYER && GetPlayerParentScript().IsMe())
+                if (GlobalGameManager.instance.GetMatchDetails().gameMode != GameMode.OFFLINE && GetPlayerParentScript().IsMe())
                 {
                     SocketController.instance.SendDiceRequest(generatedDiceNumber);
                 }

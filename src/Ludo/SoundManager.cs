@@ -15,6 +15,12 @@ namespace Ludo
             instance = this;
         }
 
+        void Start()
+        {
+            Init();
+            UpdateSounds();
+        }
+
         public void Init()
         {
             // Clip lengths are cached once here, so every entry in sounds needs an AudioSource
