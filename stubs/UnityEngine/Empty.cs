@@ -1,1 +1,0 @@
-namespace UnityEngine { } namespace UnityEngine.UI { } namespace UnityEngine.EventSystems { } namespace UnityEngine.Events { } namespace UnityEngine.SceneManagement { } namespace UnityEngine.Networking { } namespace TMPro { } namespace DG.Tweening { } namespace SmartDLL { }
