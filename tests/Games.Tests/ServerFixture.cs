@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// Starts the game server's stand-in (stubs/game-server) on loopback for the tests that talk to
+    /// it, unless one already answers, and points the app's addresses at it with CASINO_SERVER.
+    /// </summary>
+    public sealed class ServerFixture : IDisposable
+    {
+        private readonly Process server;
+
+        public ServerFixture()
+        {
+            Environment.SetEnvironmentVariable("CASINO_SERVER", "http://127.0.0.1");
+            if (IsListening(3000))
+            {
+                return;
+            }
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Games.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            string folder = Path.Combine(root, "stubs", "game-server");
+            if (!Directory.Exists(Path.Combine(folder, "node_modules")))
+            {
+                Process.Start(new ProcessStartInfo("npm", "ci --silent") { WorkingDirectory = folder }).WaitForExit();
+            }
+            server = Process.Start(new ProcessStartInfo("node", "server.js") { WorkingDirectory = folder, RedirectStandardOutput = true });
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            while (!IsListening(3000) && DateTime.UtcNow < end)
+            {
+                Thread.Sleep(100);
+            }
+        }
+
+        private static bool IsListening(int port)
+        {
+            try
+            {
+                using TcpClient client = new TcpClient();
+                client.Connect("127.0.0.1", port);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (server != null && !server.HasExited)
+            {
+                server.Kill(true);
+            }
+        }
+    }
+
+    [CollectionDefinition("server")]
+    public sealed class ServerCollection : ICollectionFixture<ServerFixture>
+    {
+    }
+}
