@@ -86,9 +86,9 @@ public static class PlayerDataManager
         {
             if (data != null)
             {
-                if (MainMenuController.instance != null)
+                if (CasinoGames.MainMenuController.instance != null)
                 {
-                    MainMenuController.instance.UpdateRooms();
+                    CasinoGames.MainMenuController.instance.UpdateRooms();
                 }
                 // On failure the reported balance is 0 with false, so callers must check the flag.
                 callBack?.Invoke(GetPlayerGameDetails().totalWallet, true);
@@ -113,9 +113,9 @@ public static class PlayerDataManager
         {
             if (data != null)
             {
-                if (MainMenuController.instance != null)
+                if (CasinoGames.MainMenuController.instance != null)
                 {
-                    MainMenuController.instance.UpdateRooms();
+                    CasinoGames.MainMenuController.instance.UpdateRooms();
                 }
                 callBack?.Invoke(true, GetPlayerGameDetails(), "");
             }
@@ -133,9 +133,9 @@ public static class PlayerDataManager
         {
             if (data != null)
             {
-                if (MainMenuController.instance != null)
+                if (CasinoGames.MainMenuController.instance != null)
                 {
-                    MainMenuController.instance.UpdateRooms();
+                    CasinoGames.MainMenuController.instance.UpdateRooms();
                 }
                 callBack?.Invoke(true, GetPlayerGameDetails(), "");
             }
@@ -275,6 +275,6 @@ public static class PlayerDataManager
         Save();
 
         // The socket is closed only after local data is wiped.
-        SocketController.instance.DisconnectSocket();
+        CasinoGames.SocketController.instance.DisconnectSocket();
     }
 }

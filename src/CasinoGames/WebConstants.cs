@@ -36,6 +36,23 @@ namespace CasinoGames
         #endregion OTHER CONSTANTS
 
         #region Server urls
+        /// <summary>
+        /// When the environment variable CASINO_SERVER is set (for example http://127.0.0.1), its
+        /// scheme and host replace those of the address, keeping port and path; unset, the address
+        /// stays as written.
+        /// </summary>
+        public static string GetServerUrl(string url)
+        {
+            string server = Environment.GetEnvironmentVariable("CASINO_SERVER");
+            if (string.IsNullOrEmpty(server) || string.IsNullOrEmpty(url))
+            {
+                return url;
+            }
+            Uri serverUri = new Uri(server);
+            UriBuilder address = new UriBuilder(url) { Scheme = serverUri.Scheme, Host = serverUri.Host };
+            return address.Uri.AbsoluteUri;
+        }
+
         public static Uri GetSocketURL()
         {
             // The socket.io path is appended here, so SOCKET_URL itself holds only host and port.

@@ -44,6 +44,7 @@ namespace CasinoGames
             // StartCoroutine, by which time webRequest has been assigned.
             IEnumerator ienum = WaitForServerResponse(apiRequest);
             UnityWebRequest request = null;
+            apiRequest.url = WebConstants.GetServerUrl(apiRequest.url);
             switch (apiRequest.requestMethod)
             {
                 case WebRequestMethod.Post:
@@ -429,6 +430,7 @@ namespace CasinoGames
             {
                 errorMessage = WebServices.DEFAULT_ERROR;
             }
+            m_errorMessage = errorMessage;
 
             return false;
         }

@@ -86,8 +86,8 @@ namespace Ludo
             {
                 RoomData room = filteredRoomList[i];
                 GameObject roomView = Instantiate(_childData.roomPrefab, _childData.container);
-                roomView.transform.Find("EntryAmount").GetComponent<Text>().text = UtilityScript.MakeString(room.entryFee);
-                roomView.transform.Find("Win").GetComponent<Text>().text = UtilityScript.MakeString(room.GetWinningAmount());
+                roomView.transform.Find("EntryAmount").GetComponent<Text>().text = UIUtility.MakeString(room.entryFee);
+                roomView.transform.Find("Win").GetComponent<Text>().text = UIUtility.MakeString(room.GetWinningAmount());
                 GameObject activeEffectIcon = roomView.transform.Find("ActiveIcon").gameObject;
                 spawnedRoomActiveEffects.Add(activeEffectIcon);
                 Button roomButton = roomView.GetComponent<Button>();
