@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UtilityScript = Rummy.UtilityScript;
 
 namespace Ludo
 {
@@ -86,8 +87,8 @@ namespace Ludo
             {
                 RoomData room = filteredRoomList[i];
                 GameObject roomView = Instantiate(_childData.roomPrefab, _childData.container);
-                roomView.transform.Find("EntryAmount").GetComponent<Text>().text = UtilityScript.MakeString(room.entryFee);
-                roomView.transform.Find("Win").GetComponent<Text>().text = UtilityScript.MakeString(room.GetWinningAmount());
+                roomView.transform.Find("EntryAmount").GetComponent<Text>().text = UIUtility.MakeString(room.entryFee);
+                roomView.transform.Find("Win").GetComponent<Text>().text = UIUtility.MakeString(room.GetWinningAmount());
                 GameObject activeEffectIcon = roomView.transform.Find("ActiveIcon").gameObject;
                 spawnedRoomActiveEffects.Add(activeEffectIcon);
                 Button roomButton = roomView.GetComponent<Button>();
@@ -166,7 +167,7 @@ namespace Ludo
              {
                  if (isSuccess)
                  {
-                     PlayerProgressData playerProgress = PlayerDataManager.GetPlayerProgressData().data;
+                     PlayerProgressData.DataContainer playerProgress = PlayerDataManager.GetPlayerProgressData().data;
                      if (string.IsNullOrEmpty(playerData.lastRoomId) == false && playerData.lastRoomId != "0")
                      {
                          ScreenUtility.DestroyScreen(MainMenuScreens.LoadingScreen);
