@@ -191,10 +191,10 @@ public class RummyTests
 
         Assert.True("1.10.2".IsValidVersion());
         Assert.False("1.2b".IsValidVersion());
-        Application.version = "1.10";
-        Assert.True(UtilityScript.IsAppUpToDate("1.9"));
-        Assert.False(UtilityScript.IsAppUpToDate("1.10.1"));
-        Assert.True(UtilityScript.IsAppUpToDate("1.10.0"));
+        // Against the build's version 1.0.
+        Assert.True(UtilityScript.IsAppUpToDate("0.10"));
+        Assert.False(UtilityScript.IsAppUpToDate("1.0.1"));
+        Assert.True(UtilityScript.IsAppUpToDate("1.0.0"));
         Assert.False(UtilityScript.IsAppUpToDate("2"));
         Assert.True(UtilityScript.IsAppUpToDate("beta"));
 
@@ -229,5 +229,52 @@ public class RummyTests
         // Every enum value has its event name.
         Assert.All(Enum.GetValues<SocketEvents>(), e => Assert.NotEqual("", GameConstants.GetResponseEvent(e)));
         Assert.All(Enum.GetValues<RequestEvents>(), e => Assert.NotEqual("", GameConstants.GetRequestEvent(e)));
+    }
+}
+
+[Collection("server")]
+public class RummyProgressTests
+{
+    /// <summary>Logs in over the login route and keeps the profile with its token, as the login screen does.</summary>
+    private static void LogIn(string userName, string password)
+    {
+        bool done = false;
+        CasinoGames.WebServices.instance.SendWebRequest(CasinoGames.RequestParameters.PostRequest(CasinoGames.WebRequestKey.Login,
+            "{\"Item1\":\"" + userName + "\",\"Item2\":\"" + password + "\"}", response =>
+            {
+                JsonData reply = JsonMapper.ToObject(response.response);
+                PlayerGameDetails details = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(reply["data"].ToJson());
+                details.userToken = reply["token"].ToString();
+                PlayerDataManager.SetPlayerData(details);
+                done = true;
+            }));
+        Assert.True(EngineHost.RunUntil(() => done));
+    }
+
+    private static (bool, UserGameDetails, string) FetchProgress()
+    {
+        (bool, UserGameDetails, string)? result = null;
+        PlayerDataManager.FetchRummyUserProgressData((found, data, message) => result = (found, data, message));
+        Assert.True(EngineHost.RunUntil(() => result != null));
+        return result.Value;
+    }
+
+    [Fact]
+    public void ProgressComesFromTheServerOrFailsWithItsMessage()
+    {
+        EngineHost.Reset();
+        new GameObject("WebServices").AddComponent<CasinoGames.WebServices>();
+
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails());
+        Assert.Equal((false, null, "User not loged in"), FetchProgress());
+
+        LogIn("player2", "secret2");
+        (bool found, UserGameDetails progress, string message) = FetchProgress();
+        Assert.True(found, message);
+        Assert.Equal(12, (int)progress.values["totalMatches"]);
+        Assert.Equal(5, (int)progress.values["winMatches"]);
+
+        PlayerDataManager.GetPlayerGameDetails().userToken = "expired";
+        Assert.Equal((false, null, "Invalid token"), FetchProgress());
     }
 }
