@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Text.Json;
+using System.Threading.Tasks;
 using CasinoGames;
 using LitJson;
 using SocketIOClient;
 using UnityEngine;
-using JsonUtility = CasinoGames.JsonUtility;
 
 namespace Ludo
 {
@@ -24,13 +26,14 @@ namespace Ludo
 
         void Start()
         {
-            _socket = new SocketIO(WebConstants.GetServerUrl(WebConstants.LUDO_SOCKET_URL));
+            _socket = new SocketIO(new Uri(WebConstants.GetServerUrl(WebConstants.LUDO_SOCKET_URL)));
             _socket.On(SocketResponseEvents.ON_DICE_RESULT_FOUND.GetEvent(), response =>
             {
                 lock (_pendingResponses)
                 {
-                    _pendingResponses.Add(new SocketResponse(SocketResponseEvents.ON_DICE_RESULT_FOUND, response.GetValue<System.Text.Json.JsonElement>().GetRawText()));
+                    _pendingResponses.Add(new SocketResponse(SocketResponseEvents.ON_DICE_RESULT_FOUND, response.GetValue<JsonElement>(0).GetRawText()));
                 }
+                return Task.CompletedTask;
             });
             _socket.ConnectAsync();
         }
@@ -75,7 +78,7 @@ namespace Ludo
 
         void Emit(SocketRequestEvents requestEvent, object data)
         {
-            _socket.EmitAsync(requestEvent.GetEvent(), JsonUtility.ParseIntoString(data));
+            _socket.EmitAsync(requestEvent.GetEvent(), new object[] { data });
         }
     }
 }
