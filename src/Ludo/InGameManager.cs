@@ -9,9 +9,10 @@ namespace Ludo
     {
         public static InGameManager instance;
         /// <summary>
-        /// 1-based; the server's latest roll, which the player's next online roll shows.
+        /// 1-based; the server's latest roll, which the player's next online roll shows (0 until
+        /// the server sends one).
         /// </summary>
-        public int SERVER_GIVEN_DICE_NUMBER = 1;
+        public int SERVER_GIVEN_DICE_NUMBER;
         [SerializeField] private PlayerScript[] _players;
 
         void Awake()

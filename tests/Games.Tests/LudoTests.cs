@@ -1,0 +1,663 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Ludo;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using PlayerData = Ludo.SnakeLadder.PlayerData;
+
+[Collection("server")]
+public class LudoTests
+{
+    // ---- scene helpers ----
+
+    /// <summary>The server's address the app uses (CASINO_SERVER) with a port.</summary>
+    private static string Server(int port)
+    {
+        return Environment.GetEnvironmentVariable("CASINO_SERVER") + ":" + port;
+    }
+
+    private static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject gameObject = new GameObject(name);
+        if (parent != null)
+        {
+            gameObject.transform.SetParent(parent);
+        }
+        return gameObject.AddComponent<T>();
+    }
+
+    private static GameObject Prefab(string name)
+    {
+        GameObject prefab = new GameObject(name);
+        prefab.SetActive(false);
+        return prefab;
+    }
+
+    private static void NewScene()
+    {
+        EngineHost.Reset();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
+        PrefabContainer.Prefabs.inGame = new PrefabContainer.ScreenPrefabs { screens = new GameObject[0] };
+    }
+
+    /// <summary>Logs in on the server as the lobby does and keeps the profile with its token.</summary>
+    private static PlayerGameDetails Login(string userName, string password)
+    {
+        using HttpClient client = new HttpClient();
+        string body = "{\"Item1\":\"" + userName + "\",\"Item2\":\"" + password + "\"}";
+        JObject answer = JObject.Parse(client.PostAsync(Server(3000) + "/auth/login", new StringContent(body, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
+        PlayerGameDetails details = answer["data"].ToObject<PlayerGameDetails>();
+        details.userToken = (string)answer["token"];
+        PlayerDataManager.SetPlayerData(details);
+        return details;
+    }
+
+    /// <summary>The app's services: Ludo's manager, the web client and the sounds (click, dice).</summary>
+    private static Ludo.SoundManager App()
+    {
+        Add<GlobalGameManager>("GlobalGameManager");
+        Add<CasinoGames.WebServices>("WebServices");
+        Ludo.SoundManager sounds = Add<Ludo.SoundManager>("SoundManager");
+        sounds.bgMusic = sounds.gameObject.AddComponent<AudioSource>();
+        sounds.sounds = new[] { "ClickSound", "DiceSound" }.Select(n =>
+        {
+            AudioSource source = Add<AudioSource>(n);
+            source.clip = new AudioClip();
+            return source.gameObject;
+        }).ToArray();
+        return sounds;
+    }
+
+    private static int Played(string sound)
+    {
+        return UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(a => a.gameObject.name == sound + "(Clone)");
+    }
+
+    private static Button AddButton(string name, Transform parent, string label = null)
+    {
+        Button button = Add<Button>(name, parent);
+        button.gameObject.AddComponent<Image>();
+        if (label != null)
+        {
+            Add<Text>("Label", button.transform);
+        }
+        return button;
+    }
+
+    private static MessageScript Popup(Transform parent)
+    {
+        MessageScript popup = Add<MessageScript>("Popup", parent);
+        EngineHost.SetField(popup, "_messageText", Add<Text>("Message", popup.transform));
+        EngineHost.SetField(popup, "_okButton", AddButton("Ok", popup.transform, "OK"));
+        EngineHost.SetField(popup, "_yesButton", AddButton("Yes", popup.transform, "Yes"));
+        EngineHost.SetField(popup, "_noButton", AddButton("No", popup.transform, "No"));
+        return popup;
+    }
+
+    private static string PopupText(MessageScript popup)
+    {
+        return popup.gameObject.activeSelf ? EngineHost.GetField<Text>(popup, "_messageText").text : null;
+    }
+
+    private static void Press(MessageScript popup, string button)
+    {
+        EngineHost.GetField<Button>(popup, "_" + button + "Button").onClick.Invoke();
+    }
+
+    /// <summary>The colour and table screen's prefab, wired as in the scene file.</summary>
+    private static GameObject ColorSelectionPrefab()
+    {
+        GameObject prefab = Prefab("ColorSelection");
+        ColorSelectionScript script = prefab.AddComponent<ColorSelectionScript>();
+        ColorSelectionScript.ChildData.ButtonData Choice(string name, int value)
+        {
+            return new ColorSelectionScript.ChildData.ButtonData { buttonValue = value, button = AddButton(name, prefab.transform), activeEffect = new GameObject(name + "Effect") };
+        }
+        GameObject room = Prefab("Room");
+        room.AddComponent<Button>();
+        Add<Text>("EntryAmount", room.transform);
+        Add<Text>("Win", room.transform);
+        new GameObject("ActiveIcon").transform.SetParent(room.transform);
+        ColorSelectionScript.ChildData childData = new ColorSelectionScript.ChildData
+        {
+            colorActiveEffect = new[] { Choice("Red", (int)BoardColors.Red), Choice("Yellow", (int)BoardColors.Yellow) },
+            playersActiveEffect = new[] { Choice("TwoPlayers", 2), Choice("FourPlayers", 4) },
+            roomPrefab = room,
+            container = new GameObject("Rooms").transform,
+            playButtonParent = new GameObject("Play"),
+            roomSelectionParent = new GameObject("RoomSelection"),
+        };
+        childData.container.SetParent(prefab.transform);
+        childData.playButtonParent.transform.SetParent(prefab.transform);
+        childData.roomSelectionParent.transform.SetParent(prefab.transform);
+        foreach (var choice in childData.colorActiveEffect.Concat(childData.playersActiveEffect))
+        {
+            choice.activeEffect.transform.SetParent(choice.button.transform);
+        }
+        EngineHost.SetField(script, "_childData", childData);
+        return prefab;
+    }
+
+    /// <summary>Ludo's main menu scene for a logged-in player, run until the tables are listed.</summary>
+    private static MessageScript Menu(string userName, string password, bool waitForTables = true, bool online = true)
+    {
+        NewScene();
+        EngineHost.SetInternetReachable(online);
+        Login(userName, password);
+        App();
+        Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
+        PrefabContainer.Prefabs.mainMenu = new PrefabContainer.ScreenPrefabs { screens = new[] { Prefab("Splash"), ColorSelectionPrefab(), Prefab("LoadingScreen"), Prefab("AddCash") } };
+        GameObject menu = new GameObject("MainMenu");
+        menu.SetActive(false);
+        Ludo.MainMenuController controller = menu.AddComponent<Ludo.MainMenuController>();
+        Add<Canvas>("Canvas", menu.transform).gameObject.AddComponent<CanvasScaler>();
+        MessageScript popup = Popup(menu.transform);
+        EngineHost.SetField(controller, "_warniningPopUpUI", new Ludo.MainMenuController.WarniningPopUpUI { messageScript = popup });
+        menu.SetActive(true);
+        if (waitForTables)
+        {
+            Assert.True(EngineHost.RunUntil(() => Rooms().Count > 0 && GameObject.Find("LoadingScreen(Clone)") == null));
+        }
+        return popup;
+    }
+
+    private static ColorSelectionScript Colors()
+    {
+        return ColorSelectionScript.instacne;
+    }
+
+    private static List<Transform> Rooms()
+    {
+        Transform container = Colors() == null ? null : EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData").container;
+        return container == null ? new List<Transform>() : Enumerable.Range(0, container.childCount).Select(container.GetChild).ToList();
+    }
+
+    private static string Tables()
+    {
+        EngineHost.RunFrames(1);
+        return string.Join(" ", Rooms().Select(r => r.Find("EntryAmount").GetComponent<Text>().text + "/" + r.Find("Win").GetComponent<Text>().text));
+    }
+
+    /// <summary>A seat with tokens at these progress values; its loop starts at startGlobalPos.</summary>
+    private static PlayerScript Seat(string userId, int startGlobalPos, params int[] positions)
+    {
+        PlayerScript seat = Add<PlayerScript>("Seat" + userId);
+        EngineHost.SetField(seat, "_playerData", new PlayerData { userId = userId });
+        EngineHost.SetField(seat, "_tokens", positions.Select((p, i) =>
+        {
+            TokenScript token = Add<TokenScript>("Token" + i, seat.transform);
+            EngineHost.SetField(token, "_startGlobalPos", startGlobalPos);
+            EngineHost.SetField(token, "_currentPos", p);
+            return token;
+        }).ToArray());
+        return seat;
+    }
+
+    private static InGameManager Board(params PlayerScript[] seats)
+    {
+        InGameManager game = Add<InGameManager>("InGameManager");
+        EngineHost.SetField(game, "_players", seats);
+        return game;
+    }
+
+    private static InGameUiManager GameUi(params GameObject[] screens)
+    {
+        PrefabContainer.Prefabs.inGame = new PrefabContainer.ScreenPrefabs { screens = screens };
+        InGameUiManager ui = Add<InGameUiManager>("InGameUi");
+        EngineHost.SetField(ui, "_diceGlowEffect", new GameObject("DiceGlow"));
+        EngineHost.SetField(ui, "_toastText", Add<Text>("Toast", ui.transform));
+        return ui;
+    }
+
+    private static string Stats(MovableTokensData stats)
+    {
+        return string.Join(" ", stats.movableTokens.Select((list, i) => i + ":" + string.Join(",", list.Select(t => t.name))));
+    }
+
+    // ---- issue 7: play ----
+
+    [Fact]
+    public void AiSortsMovesPicksOneLearnsAndScores()
+    {
+        NewScene();
+        // Ours start at cell 0: base, cell 9, home lane 53, star cell 47. Theirs start at 26: cells 12 and 6.
+        PlayerScript me = Seat("me", 0, 0, 10, 53, 48);
+        PlayerScript them = Seat("them", 26, 39, 33);
+        Board(me, them);
+        AIManager ai = Add<AIManager>("AI");
+        EngineHost.RunFrames(1);
+        TokenScript[] tokens = me.GetAllTokens();
+
+        // A three takes token 1 onto the opponent 3 cells ahead; the base token stays.
+        MovableTokensData three = ai.GetTokenStats(me, DiceNumber.THREE);
+        Assert.Equal("0: 1:Token1 2: 3: 4: 5: 6:Token1 7: 8:Token1,Token2,Token3", Stats(three));
+        Assert.Same(tokens[1], ai.GetBestTokenToMove(three, me, DiceNumber.THREE));
+        // A six lets the base token enter, and entering is always taken with the seeded odds.
+        MovableTokensData six = ai.GetTokenStats(me, DiceNumber.SIX);
+        Assert.Contains(tokens[0], six.movableTokens[0]);
+        Assert.Same(tokens[0], ai.GetBestTokenToMove(six, me, DiceNumber.SIX));
+
+        // Learning: the player moved token 1; successes and tries go up and are kept.
+        ai.LearnPlayerAction(three, tokens[1]);
+        ai.WriteActionParametrs();
+        int[,] kept = JObject.Parse(PlayerPrefs.GetString("AIData"))["actions"].ToObject<int[,]>();
+        Assert.Equal(new[] { 11, 11, 6, 11, 2, 11 }, new[] { kept[1, 0], kept[1, 1], kept[8, 0], kept[8, 1], kept[6, 0], kept[6, 1] });
+        AIManager next = Add<AIManager>("NextAI");
+        EngineHost.RunFrames(1);
+        Assert.Equal(11, EngineHost.GetField<ActionParameters>(next, "actionParameters").actions[1, 0]);
+
+        // 10+53+48 positions, +5 home lane, +2 star, +5 for the capture 3 ahead, -5 for the threat 3 behind.
+        Assert.Equal(118, ai.GetWinningProbabilityPoint(me));
+    }
+
+    [Fact]
+    public void AiFallsBackToTheFurthestTokenAndHasNoMoveFromBaseWithoutASix()
+    {
+        NewScene();
+        PlayerScript me = Seat("me", 13, 0, 0, 18, 30);
+        PlayerScript onlyBase = Seat("base", 39, 0, 0);
+        Board(me, onlyBase, null);
+        AIManager ai = Add<AIManager>("AI");
+        EngineHost.RunFrames(1);
+        // No opponent on the loop, no star or safe landing for a two: the furthest token moves.
+        MovableTokensData two = ai.GetTokenStats(me, DiceNumber.TWO);
+        Assert.Same(me.GetAllTokens()[3], ai.GetBestTokenToMove(two, me, DiceNumber.TWO));
+        Assert.Null(ai.GetBestTokenToMove(ai.GetTokenStats(onlyBase, DiceNumber.FIVE), onlyBase, DiceNumber.FIVE));
+        // A home-lane token moves only when the throw fits, and finishing is its own list.
+        PlayerScript lane = Seat("lane", 0, 54, 56);
+        Assert.Equal("0: 1: 2:Token0 3: 4: 5: 6: 7: 8:Token0", Stats(ai.GetTokenStats(lane, DiceNumber.THREE)));
+    }
+
+    private static (DiceScript dice, List<DiceNumber> rolled) Dice(PlayerScript seat)
+    {
+        DiceScript dice = Add<DiceScript>("dice", seat.transform);
+        dice.gameObject.AddComponent<Image>();
+        dice.gameObject.AddComponent<Button>();
+        List<DiceNumber> rolled = new List<DiceNumber>();
+        EngineHost.RunFrames(1);
+        dice.Init(seat, rolled.Add, "Red");
+        return (dice, rolled);
+    }
+
+    [Fact]
+    public void OnlineDiceShowsTheServersNumber()
+    {
+        NewScene();
+        App();
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
+        InGameUiManager ui = GameUi();
+        InGameManager game = Board(Seat("me", 0, 0, 0, 0, 0));
+        Add<Ludo.SocketController>("LudoSocket");
+        (DiceScript dice, List<DiceNumber> rolled) = Dice(game.GetAllPlayers()[0]);
+        GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.ONLINE;
+        Assert.True(EngineHost.RunUntil(() => game.SERVER_GIVEN_DICE_NUMBER != 0));
+        int serverNumber = game.SERVER_GIVEN_DICE_NUMBER;
+
+        dice.ToggleDice(true, true);
+        Assert.True(EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf);
+        dice.GetComponent<Button>().onClick.Invoke();
+        Assert.False(EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf);
+        Assert.NotEqual(0, Played("DiceSound"));
+        Assert.True(EngineHost.RunUntil(() => rolled.Count == 1));
+        Assert.Equal((DiceNumber)(serverNumber - 1), rolled[0]);
+        Assert.Same(dice.diceNumberSprites[serverNumber - 1], dice.diceImage.sprite);
+    }
+
+    [Fact]
+    public void OfflineDiceRollsTheSeatsOwnNumberOncePerTurn()
+    {
+        NewScene();
+        App();
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
+        InGameUiManager ui = GameUi();
+        InGameManager game = Board(Seat("me", 0, 0), Seat("them", 26, 0));
+        (DiceScript dice, List<DiceNumber> rolled) = Dice(game.GetAllPlayers()[0]);
+        (DiceScript theirDice, _) = Dice(game.GetAllPlayers()[1]);
+        GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.OFFLINE;
+
+        // Not the player's turn: no glow, and a tap does nothing.
+        dice.ToggleDice(true, false);
+        dice.GetComponent<Button>().onClick.Invoke();
+        EngineHost.RunFrames(20);
+        Assert.Empty(rolled);
+        // The opponent's turn leaves the player's glow alone.
+        theirDice.ToggleDice(true, true);
+        Assert.False(EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf);
+
+        dice.ToggleDice(true, true);
+        dice.GetComponent<Button>().onClick.Invoke();
+        dice.GetComponent<Button>().onClick.Invoke();
+        EngineHost.RunFrames(20);
+        DiceNumber number = Assert.Single(rolled);
+        Assert.Same(dice.diceNumberSprites[(int)number], dice.diceImage.sprite);
+    }
+
+    [Fact]
+    public void TappedTokenMovesByTheRollWhenTokensMayBeClicked()
+    {
+        NewScene();
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
+        InGameUiManager ui = GameUi();
+        PlayerScript me = Seat("me", 0, 0, 10);
+        Board(me);
+        Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
+        Add<ClickDetector>("ClickDetector");
+        TokenScript[] tokens = me.GetAllTokens();
+        for (int i = 0; i < tokens.Length; i++)
+        {
+            tokens[i].gameObject.tag = "Token";
+            tokens[i].gameObject.AddComponent<BoxCollider2D>();
+            tokens[i].transform.position = new Vector3(100 * i, 50, 0);
+        }
+        void Tap(int token)
+        {
+            EngineHost.SetMousePosition(new Vector3(100 * token, 50, 0));
+            EngineHost.SetMouseButton(0, true);
+            EngineHost.RunFrames(1);
+            EngineHost.SetMouseButton(0, false);
+            EngineHost.RunFrames(1);
+        }
+
+        Tap(1);
+        Assert.Equal(10, tokens[1].GetCurrentPos());
+        me.OnDiceRolled(DiceNumber.FOUR);
+        Assert.True(ui.CanClickOnToken());
+        // A base token needs a six, so the tap leaves the pick open.
+        Tap(0);
+        Assert.Equal(0, tokens[0].GetCurrentPos());
+        Tap(1);
+        Assert.Equal(14, tokens[1].GetCurrentPos());
+        Assert.False(ui.CanClickOnToken());
+        Tap(1);
+        Assert.Equal(14, tokens[1].GetCurrentPos());
+    }
+
+    [Fact]
+    public void SnakeLadderSeatDrivesItsProfileAndLives()
+    {
+        NewScene();
+        App();
+        Ludo.SnakeLadder.ProfileUI profile = Add<Ludo.SnakeLadder.ProfileUI>("Profile");
+        DiceBehaviour dice = Add<DiceBehaviour>("dice", profile.transform);
+        dice.gameObject.AddComponent<Image>();
+        dice.gameObject.AddComponent<Button>();
+        Image bar = Add<Image>("Bar", new GameObject("Timer").transform);
+        bar.transform.parent.SetParent(profile.transform);
+        bar.fillAmount = 0.5f;
+        Transform photo = new GameObject("PhotoBG").transform;
+        photo.SetParent(profile.transform);
+        Add<Image>("Photo", Add<Image>("Mask", photo).transform);
+        Transform lives = new GameObject("Life_Container").transform;
+        lives.SetParent(profile.transform);
+        Image[] life = Enumerable.Range(0, 3).Select(i => Add<Image>("Life" + i, lives)).ToArray();
+        Add<Text>("Text", new GameObject("Message").transform).transform.parent.SetParent(profile.transform);
+        Add<Image>("EmojiAnimator", profile.transform);
+        Add<Text>("UserName", profile.transform);
+        Sprite active = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        Sprite lost = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        EngineHost.SetField(profile, "_lifeActiveSprite", active);
+        EngineHost.RunFrames(1);
+        profile.FetchData();
+        dice.Initialize(null, "Red");
+
+        Ludo.SnakeLadder.PlayerScript seat = Add<Ludo.SnakeLadder.PlayerScript>("Seat");
+        seat.Init(profile, new PlayerData { userId = "u1", userName = "One" });
+        seat.OnTurnStarted();
+        Assert.True(dice.CanRollDice());
+        Assert.True(dice.diceImage.enabled);
+        seat.ResetTurn();
+        Assert.False(dice.CanRollDice());
+        Assert.Equal(0f, bar.fillAmount);
+
+        Assert.All(life, l => Assert.Same(active, l.sprite));
+        EngineHost.GetField<Ludo.SnakeLadder.LifeData>(profile, "_lifeData").UpdateLifeCount(1, active, lost);
+        Assert.Equal(new[] { active, lost, lost }, life.Select(l => l.sprite));
+    }
+
+    [Fact]
+    public void TextScriptSetsItsTextAndEmojiHolderGivesFrames()
+    {
+        NewScene();
+        Text label = Add<Text>("Label");
+        TextScript script = label.gameObject.AddComponent<TextScript>();
+        EngineHost.SetField(script, "text", label);
+        script.SetText("Your turn");
+        Assert.Equal("Your turn", script.GetText().text);
+        script.SetText("Sixes", null, true);
+        Assert.Equal("Sixes", label.text);
+
+        EmojiSpriteHolder holder = Add<EmojiSpriteHolder>("Emoji");
+        Sprite[] love = { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
+        holder.emojiSpriteHolder = new[] { new EmojiSpriteHolder.EmojiSpriteAnimations { emojiType = EmojiSpriteHolder.EmojiType.Love, sprites = love } };
+        EngineHost.RunFrames(1);
+        Assert.Same(love, EmojiSpriteHolder.instance.GetEmojiSprites(EmojiSpriteHolder.EmojiType.Love));
+        Assert.Null(EmojiSpriteHolder.instance.GetEmojiSprites(EmojiSpriteHolder.EmojiType.Angry));
+    }
+
+    // ---- issue 8: menus ----
+
+    [Fact]
+    public void StartUpListsTablesAndResumesTheUnfinishedGame()
+    {
+        Menu("ludoresume", "secret5", false);
+        Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "InGame"));
+        Assert.Equal("ludo3", GlobalGameManager.instance.GetMatchDetails().roomId);
+    }
+
+    [Fact]
+    public void StartUpWithoutInternetOffersRetryAndCancel()
+    {
+        const string noInternet = "Unable to fetch user details please check your internet connection and try again.";
+        MessageScript popup = Menu("player1", "secret1", false, false);
+        EngineHost.RunFrames(2);
+        Assert.Equal(noInternet, PopupText(popup));
+        Assert.Equal(("Retry", "Cancel"), (EngineHost.GetField<Button>(popup, "_yesButton").GetComponentInChildren<Text>().text, EngineHost.GetField<Button>(popup, "_noButton").GetComponentInChildren<Text>().text));
+        Press(popup, "yes");
+        EngineHost.RunFrames(1);
+        Assert.Equal(noInternet, PopupText(popup));
+        Press(popup, "no");
+        Assert.Null(PopupText(popup));
+        Assert.Equal(1, EngineHost.QuitCount);
+
+        popup = Menu("player1", "secret1", false, false);
+        EngineHost.RunFrames(2);
+        PlayerDataManager.GetPlayerGameDetails().totalWallet = 0;
+        EngineHost.SetInternetReachable(true);
+        Press(popup, "yes");
+        EngineHost.RunFrames(1);
+        Assert.NotNull(GameObject.Find("LoadingScreen(Clone)"));
+        Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingScreen(Clone)") == null && Rooms().Count > 0));
+        Assert.Equal(5000, PlayerDataManager.GetPlayerGameDetails().totalWallet);
+        Assert.Null(PopupText(popup));
+    }
+
+    [Fact]
+    public void TablesArePagedAndChosen()
+    {
+        Menu("player1", "secret1");
+        // Two players, classic: six tables by entry, four a page, 10% commission off the pot.
+        Assert.Equal("10/18 20/36 50/90 100/180", Tables());
+        Assert.Equal("ludo2", GlobalGameManager.instance.GetMatchDetails().roomId);
+        Colors().HandleClickEvent("next");
+        Assert.Equal("200/360 500/900", Tables());
+        Assert.Equal(360f, GlobalGameManager.instance.GetMatchDetails().winnigAmount, 3);
+        Colors().HandleClickEvent("next");
+        Assert.Equal("10/18 20/36 50/90 100/180", Tables());
+        Colors().HandleClickEvent("prev");
+        Assert.Equal("200/360 500/900", Tables());
+
+        Rooms()[1].GetComponent<Button>().onClick.Invoke();
+        Assert.True(Rooms()[1].Find("ActiveIcon").gameObject.activeSelf);
+        Assert.False(Rooms()[0].Find("ActiveIcon").gameObject.activeSelf);
+        MatchDetails match = GlobalGameManager.instance.GetMatchDetails();
+        Assert.Equal(("ludo3", 500f, 10f), (match.roomId, match.entryAmount, match.commission));
+
+        EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData").playersActiveEffect[1].button.onClick.Invoke();
+        Assert.Equal("10/36 50/180", Tables());
+        EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData").colorActiveEffect[1].button.onClick.Invoke();
+        Assert.Equal((4, BoardColors.Yellow), (match.numberOfPlayers, match.userChoosenColor));
+    }
+
+    [Fact]
+    public void PlayStoresTheMatchAndLoadsTheGame()
+    {
+        Menu("player2", "secret2");
+        Colors().HandleClickEvent("play");
+        Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "InGame"));
+        Assert.Equal("ludo2", JObject.Parse(PlayerPrefs.GetString("MatchDetails"))["roomId"]);
+    }
+
+    [Fact]
+    public void PlayIsRefusedOnLowBalanceOrBlockAndOfflineHasNoRoom()
+    {
+        MessageScript popup = Menu("newplayer", "secret3");
+        Colors().HandleClickEvent("next");
+        Tables();
+        Rooms()[1].GetComponent<Button>().onClick.Invoke();
+        Colors().HandleClickEvent("play");
+        Assert.Equal("You don't have sufficient balance.", PopupText(popup));
+        Colors().HandleClickEvent("confirmPlay");
+        Assert.Equal("You don't have sufficient balance please add balance to continue.", PopupText(popup));
+
+        Ludo.MainMenuController.instance.StartOfflineGame();
+        Colors().HandleClickEvent("play");
+        Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "InGame"));
+        Assert.Equal(("", 0f), (GlobalGameManager.instance.GetMatchDetails().roomId, GlobalGameManager.instance.GetMatchDetails().entryAmount));
+
+        popup = Menu("blocked", "secret4");
+        Colors().HandleClickEvent("confirmPlay");
+        Assert.Equal("Your account is blocked please contact to your agent or distributor", PopupText(popup));
+    }
+
+    [Fact]
+    public void SettingsAreKeptAndDriveMusicAndSounds()
+    {
+        NewScene();
+        Ludo.SoundManager sounds = App();
+        SettingsManager settings = Add<SettingsManager>("Settings");
+        ChildData toggles = new ChildData { musicUI = new ChildData.SettingsUI(), sfxUI = new ChildData.SettingsUI(), vibrations = new ChildData.SettingsUI() };
+        GameObject[] onOff = new[] { toggles.musicUI, toggles.sfxUI, toggles.vibrations }.SelectMany(ui =>
+        {
+            GameObject on = new GameObject("On"), off = new GameObject("Off");
+            EngineHost.SetField(ui, "onObject", on);
+            EngineHost.SetField(ui, "offObject", off);
+            return new[] { on, off };
+        }).ToArray();
+        EngineHost.SetField(settings, "_childData", toggles);
+        EngineHost.RunFrames(1);
+        Assert.True(sounds.bgMusic.isPlaying);
+        Assert.Equal(new[] { true, false, true, false, true, false }, onOff.Select(o => o.activeSelf));
+
+        settings.OnClickOnButton("music");
+        Assert.False(sounds.bgMusic.isPlaying);
+        settings.OnClickOnButton("sfx");
+        settings.OnClickOnButton("vibrations");
+        Assert.Equal(2, Played("ClickSound"));
+        Assert.Equal(new[] { false, true, false, true, false, true }, onOff.Select(o => o.activeSelf));
+
+        // A new run reads the kept settings: no music, and no click sound.
+        EngineHost.Reset();
+        sounds = App();
+        EngineHost.RunFrames(1);
+        Assert.False(sounds.bgMusic.isPlaying);
+        sounds.PlaySound(Sounds.Click);
+        Assert.Equal(0, Played("ClickSound"));
+        Assert.False(GlobalGameManager.instance.GetSettingsData().isVibrationsOn);
+    }
+
+    [Fact]
+    public void ChatSendsTextTemplateAndEmojiOverTheLudoSocket()
+    {
+        NewScene();
+        App();
+        Login("player1", "secret1");
+        GameObject chatPrefab = Prefab("Chat");
+        chatPrefab.AddComponent<ChatManager>().inputField = Add<InputField>("Input", chatPrefab.transform);
+        InGameUiManager ui = GameUi(chatPrefab, Prefab("Settings"));
+        InGameManager game = Board();
+        Add<Ludo.SocketController>("LudoSocket");
+        List<string> heard = new List<string>();
+        SocketIOClient.SocketIO listener = new SocketIOClient.SocketIO(new Uri(Server(3012)));
+        listener.On("sendMessage", context =>
+        {
+            lock (heard)
+            {
+                heard.Add(context.GetValue<System.Text.Json.JsonElement>(0).GetRawText());
+            }
+            return System.Threading.Tasks.Task.CompletedTask;
+        });
+        listener.ConnectAsync().Wait();
+        Assert.True(EngineHost.RunUntil(() => game.SERVER_GIVEN_DICE_NUMBER != 0));
+
+        ui.SpawnScreen((int)InGameScreens.Chat, null);
+        ChatManager chat = UnityEngine.Object.FindObjectOfType<ChatManager>();
+        chat.OnClickOnButton("send");
+        Assert.Equal("Please enter any message to send", EngineHost.GetField<Text>(ui, "_toastText").text);
+        chat.inputField.text = "Good game";
+        chat.OnClickOnButton("send");
+        EngineHost.RunFrames(1);
+        Assert.Null(GameObject.Find("Chat(Clone)"));
+
+        ui.SpawnScreen((int)InGameScreens.Chat, null);
+        chat = UnityEngine.Object.FindObjectOfType<ChatManager>();
+        Text template = Add<Text>("Template");
+        template.text = "Well played";
+        chat.OnClickOnChatTemplate(template);
+        EngineHost.RunFrames(1);
+        ui.SpawnScreen((int)InGameScreens.Chat, null);
+        UnityEngine.Object.FindObjectOfType<ChatManager>().OnClickOnEmoji((int)EmojiSpriteHolder.EmojiType.Love);
+        Assert.True(EngineHost.RunUntil(() => { lock (heard) { return heard.Count == 3; } }));
+        listener.Dispose();
+        Assert.Equal(new[] { "m:Good game", "m:Well played", "e:4" }, heard.Select(h => JObject.Parse(h)).Select(j => j["type"] + ":" + j["message"]));
+        Assert.All(heard, h => Assert.Equal("u1001", (string)JObject.Parse(h)["userId"]));
+        Assert.True(EngineHost.RunUntil(() => !EngineHost.GetField<Text>(ui, "_toastText").gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void BackAsksBeforeClosingAndTheColourScreenClosesAtOnce()
+    {
+        MessageScript popup = Menu("player1", "secret1");
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.RunFrames(1);
+        EngineHost.SetKey(KeyCode.Escape, false);
+        Assert.Equal("Are you sure you wants to exit?", PopupText(popup));
+        Press(popup, "no");
+        Assert.Equal(0, EngineHost.QuitCount);
+
+        Add<LobbyUIManager>("Lobby");
+        EngineHost.RunFrames(1);
+        LobbyUIManager.instance.OnClickedOnBackButton();
+        Assert.Equal("Are you sure you want to exit?", PopupText(popup));
+        Press(popup, "yes");
+        Assert.Equal(1, EngineHost.QuitCount);
+
+        Colors().HandleClickEvent("back");
+        Assert.Equal(2, EngineHost.QuitCount);
+        Assert.Equal(1, PlayerPrefs.GetInt("SplashScreenShow"));
+    }
+
+    [Fact]
+    public void ProgressIsFetchedAtLoginAndSentWhenSet()
+    {
+        NewScene();
+        App();
+        PlayerGameDetails player = Login("player2", "secret2");
+        PlayerProgressData progress = new PlayerProgressData(new PlayerProgressData.DataContainer());
+        progress.data.values["wins"] = 3;
+        PlayerDataManager.SetPlayerProgressData(progress, true);
+        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("MatchDetails")));
+        using HttpClient client = new HttpClient();
+        client.DefaultRequestHeaders.Add("Authorization", "Bearer " + player.userToken);
+        Assert.True(EngineHost.RunUntil(() => client.PostAsync(Server(3000) + "/ludo/getLudoPlayerProgress", new StringContent("{}")).Result.Content.ReadAsStringAsync().Result.Contains("\"wins\":3")));
+
+        PlayerDataManager.SetPlayerProgressData(new PlayerProgressData(), false);
+        PlayerDataManager.OnLoginSuccess();
+        Assert.True(EngineHost.RunUntil(() => PlayerDataManager.GetPlayerProgressData().data.values.TryGetValue("wins", out JToken wins) && (int)wins == 3));
+    }
+}
