@@ -2,7 +2,6 @@
 // on the command line into the login fields, clicks Login and prints what the screens then show.
 // Start the game server's stand-in first and set CASINO_SERVER=http://127.0.0.1 (see README).
 using System;
-using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -34,9 +33,12 @@ public static class Program
         {
             Console.WriteLine("Message: " + scene.messageText.text);
         }
-        Console.WriteLine(scene.welcomeText.text);
-        Console.WriteLine("Balance: " + scene.balanceText.text);
-        Console.WriteLine("Rooms: " + string.Join(", ", scene.ShownRooms()));
+        if (scene.screens[CasinoGames.MainMenuScreens.Lobby].activeSelf)
+        {
+            Console.WriteLine(scene.welcomeText.text);
+            Console.WriteLine("Balance: " + scene.balanceText.text);
+            Console.WriteLine("Rooms: " + string.Join(", ", scene.ShownRooms()));
+        }
         return 0;
     }
 }
