@@ -39,7 +39,7 @@ namespace CasinoGames
             totalBet = 0;
             if (winAmtText != null)
             {
-                winAmtText.text = betPrefix + "0";
+                winAmtText.text = winPrefix + "0";
                 if (isApplyWinColor)
                 {
                     winAmtText.color = normalColor;

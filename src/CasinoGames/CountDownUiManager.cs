@@ -97,7 +97,7 @@ namespace CasinoGames
 
 			
 			// 10,000,000 ticks make one second, so 75 seconds displays as 01:15.
-			TimeSpan t = TimeSpan.FromTicks(10000000 * timeData.remainingTime);
+			TimeSpan t = TimeSpan.FromTicks(10000000L * timeData.remainingTime);
 			if (_countDownText != null)
 			{
 				_countDownText.text = t.Minutes.ToString("00")+":"+ t.Seconds.ToString("00");

@@ -342,6 +342,7 @@ namespace CasinoGames
                     if (m_parameters.bgSprite != null)
                     {
                         bgImage.sprite = m_parameters.bgSprite;
+                        bgImage.enabled = true;
                     }
                     else
                     {
