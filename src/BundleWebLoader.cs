@@ -40,7 +40,7 @@ public class BundleWebLoader : MonoBehaviour
         {
             yield return null;
         }
-        WWW www = WWW.LoadFromCacheOrDownload("https://www.bundlehost.example/roulette/gamescenes", bundleVersion);
+        WWW www = WWW.LoadFromCacheOrDownload(WebConstants.GetServerUrl(WebConstants.BUNDLE_URL), bundleVersion);
         float downloadingStartTime = Time.realtimeSinceStartup;
         while (!www.isDone)
         {

@@ -20,9 +20,18 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
+        /// <summary>As in Unity, the object selected before gets OnDeselect.</summary>
         public void SetSelectedGameObject(GameObject selected)
         {
+            GameObject previous = currentSelectedGameObject;
             currentSelectedGameObject = selected;
+            if (previous != null && previous != selected)
+            {
+                foreach (IDeselectHandler handler in previous.GetComponents<IDeselectHandler>())
+                {
+                    handler.OnDeselect(new BaseEventData(this));
+                }
+            }
         }
 
         public bool IsPointerOverGameObject()
@@ -65,6 +74,11 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler
     {
+    }
+
+    public interface IDeselectHandler : IEventSystemHandler
+    {
+        void OnDeselect(BaseEventData eventData);
     }
 
     public interface IPointerDownHandler : IEventSystemHandler

@@ -264,7 +264,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>Setting text raises onValueChanged; the host's part ends an edit with EndEdit, which raises onEndEdit (and onSubmit for Enter).</summary>
-    public class InputField : Selectable
+    public class InputField : Selectable, IDeselectHandler
     {
         public enum ContentType
         {
@@ -336,10 +336,33 @@ namespace UnityEngine.UI
             }
         }
 
+        private bool m_ShouldActivateNextUpdate;
+
+        /// <summary>As in Unity, a field selected through an event system takes the focus at the frame's LateUpdate.</summary>
         public override void Select()
         {
             base.Select();
-            isFocused = true;
+            if (EventSystem.current == null)
+            {
+                isFocused = true;
+                return;
+            }
+            m_ShouldActivateNextUpdate = true;
+        }
+
+        private void LateUpdate()
+        {
+            if (m_ShouldActivateNextUpdate)
+            {
+                m_ShouldActivateNextUpdate = false;
+                isFocused = true;
+            }
+        }
+
+        public void OnDeselect(BaseEventData eventData)
+        {
+            m_ShouldActivateNextUpdate = false;
+            isFocused = false;
         }
 
         public void ActivateInputField()
