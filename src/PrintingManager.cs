@@ -28,7 +28,7 @@ public class PrintingManager : MonoBehaviour
     private void Awake()
     {
         instance = this;
-        FILE_PATH = Application.dataPath + "barCode_";
+        FILE_PATH = Application.dataPath + "/barCode_";
         EMPTY_IMAGE_PATH = Application.dataPath + "/emptyDummy.png";
     }
 
@@ -387,7 +387,7 @@ public class PrintingManager : MonoBehaviour
         {
             totalDist += extraOffset;
         }
-        int occ = text.GetOccuranceOfString("\n");
+        int occ = GetOccuranceOfString(text, "\n");
         if (occ != 0)
         {
             totalDist += (occ - 1) * extraOffset;

@@ -23,7 +23,7 @@ namespace TormeZo
         [SerializeField] private BetMultiplierData _betMultiplier = null;
         public bool isAdvanceBet = false;
         private AllContestBetDetails _allContestBetDetails = new AllContestBetDetails();
-        private int _previousSelectedContestNumber = -1;
+        private int _previousSelectedContestNumber = 0;
         [SerializeField] private List<int> _selectedContestList = new List<int>();
         private List<AdvanceBetData> _advanceBetData = new List<AdvanceBetData>();
         private bool _isTimeAvailableToBet = true;
@@ -498,6 +498,9 @@ namespace TormeZo
         }
         public void OnMultiplierChanged(Multiplier m_multipliers)
         {
+            // The picker's constructor selects its first option before _betMultiplier holds it.
+            if (_betMultiplier == null)
+                return;
             _allContestBetDetails.CalculateBettingAmounts(_pointQuantityData, GetLastSelectedContestColumn(), _betMultiplier);
         }
         /// <summary>
