@@ -7,18 +7,18 @@
 // Kept in server.state for the other modules (hist reads and updates these):
 //   server.state.tickets: [ {
 //       handId,            // ticket id (string); an advance ticket's is "<main handId>-<n>"
-//       associateHandId,   // the main handId of the submit that made the ticket (its own when not advance)
+//       associateHandId,   // the main handId of the submit that made it (its own when not advance)
 //       userId, roomId,    // roomId = the roulleteRoomId sent with the bet
-//       bet: { betData: { "0": [ { "<betNumber>": amount }, ... ] }, totalBet, dateTime, multiplier },
+//       betData,           // { "0": [ { "<betNumber>": amount }, ... ] } as the client sent it
 //       totalBet,          // the amounts summed; taken from the user's totalWallet at submit
-//       slotStartDatetime, slotEndDatetime,   // the draw the ticket plays in, "YYYY-MM-DD HH:mm:ss"
+//       multiplier,        // "H" or the low multiplier, as sent
+//       dateTime,          // when it was bought (ms since 1970)
+//       slotStartTime, slotEndTime,   // the draw it plays in (ms since 1970)
 //       isAdvance,         // true for the chosen future slots of an advance draw
-//       status,            // "pending" until drawn, then "won" or "lost" (hist: "claimed", "cancelled")
-//       winAmount,         // 0 until drawn; a bet on its contest's drawn number wins amount * PAYOUT
-//       winningNumber,     // the drawn numbers of the ticket's contests, comma separated, once drawn
-//       created            // "YYYY-MM-DD HH:mm:ss"
-//   } ]
-//   server.state.results: [ { roomId, slotStartDatetime, slotEndDatetime, numbers, dateTime } ]
+//       winAmount,         // null until drawn; a bet on its contest's drawn number wins amount * PAYOUT
+//       winningNumber      // once drawn: the drawn numbers of its contests, comma separated
+//   } ]                    // hist adds claimed, and removes a cancelled ticket
+//   server.state.results: [ { roomId, slotStartTime, slotEndTime, numbers } ]
 //       oldest first; numbers[c] is contest c's drawn number as 4 digits "CCNN" (contest, cell
 //       00-99), so bet number b (1-10000, as the client sends it) wins when b - 1 == CCNN.
 // Settings (data.json settings.win100, optional): { roundSeconds, lockSeconds, resultSeconds }.
@@ -38,11 +38,16 @@ module.exports = function (server) {
     let ticketCount = 0;
 
     const pad = n => String(n).padStart(2, '0');
-    const format = d => d.getFullYear() + '-' + pad(d.getMonth() + 1) + '-' + pad(d.getDate()) + ' '
-        + pad(d.getHours()) + ':' + pad(d.getMinutes()) + ':' + pad(d.getSeconds());
-    const parse = text => new Date(String(text).replace(' ', 'T'));
+    const format = ms => {
+        const d = new Date(ms);
+        return d.getFullYear() + '-' + pad(d.getMonth() + 1) + '-' + pad(d.getDate()) + ' '
+            + pad(d.getHours()) + ':' + pad(d.getMinutes()) + ':' + pad(d.getSeconds());
+    };
+    const parse = text => new Date(String(text).replace(' ', 'T')).getTime();
     const roundOf = ms => Math.floor(ms / (ROUND * 1000));
+    const startOf = round => round * ROUND * 1000;
     const payloadOf = p => (typeof p === 'string' ? JSON.parse(p || '{}') : (p || {}));
+    const sameRoom = (a, b) => String(a) === String(b);
 
     /** The user of a socket: the token or user id in the payload or the handshake. */
     function userOf(socket, payload) {
@@ -55,53 +60,48 @@ module.exports = function (server) {
         return byToken || (id !== undefined ? server.data.users.find(u => String(u.userId) === String(id) || String(u.playerId) === String(id)) : null) || null;
     }
 
-    function slotOf(round) {
-        return { startSlotTime: format(new Date(round * ROUND * 1000)), endSlotTime: format(new Date((round + 1) * ROUND * 1000)) };
-    }
-
     function gameState(now) {
-        const remaining = Math.ceil(((roundOf(now) + 1) * ROUND * 1000 - now) / 1000);
+        const remaining = Math.ceil((startOf(roundOf(now) + 1) - now) / 1000);
         const elapsed = ROUND - remaining;
         const name = remaining <= LOCK ? 'stopbetting' : (elapsed < RESULT && state.results.length > 0 ? 'result' : 'betting');
         return { name, remaining };
     }
 
+    /** The user's tickets in the room for the draw ending at slotEnd, as betArray lists them. */
     function betArray(user, roomId, slotEnd) {
-        return state.tickets.filter(t => t.userId === user.userId && String(t.roomId) === String(roomId)
-            && t.status === 'pending' && t.slotEndDatetime === slotEnd)
-            .map(t => ({ handId: t.handId, dateTime: t.bet.dateTime, totalBet: t.totalBet, betData: t.bet.betData, multiplier: t.bet.multiplier }));
+        return state.tickets.filter(t => t.userId === user.userId && sameRoom(t.roomId, roomId) && t.winAmount === null && t.slotEndTime === slotEnd)
+            .map(t => ({ handId: t.handId, dateTime: format(t.dateTime), totalBet: t.totalBet, betData: t.betData, multiplier: t.multiplier }));
     }
 
     function tableData(socket, now) {
         const round = roundOf(now);
         const current = gameState(now);
         const data = {
-            currentDateTime: format(new Date(now)),
+            currentDateTime: format(now),
             gameState: { state: current.name },
             time: { remainingTime: current.remaining, totalTime: ROUND },
-            roomDetails: { roulleteRoomId: socket.data.roomId, currentSlot: slotOf(round) }
+            roomDetails: { roulleteRoomId: socket.data.roomId, currentSlot: { startSlotTime: format(startOf(round)), endSlotTime: format(startOf(round + 1)) } }
         };
         if (socket.data.user) {
-            data.playerObj = { roulleteRoomId: socket.data.roomId, betArray: betArray(socket.data.user, socket.data.roomId, slotOf(round).endSlotTime) };
+            data.playerObj = { roulleteRoomId: socket.data.roomId, betArray: betArray(socket.data.user, socket.data.roomId, startOf(round + 1)) };
         }
         return data;
     }
 
     /** Draws the 100 contests of a round that ended and settles the tickets it plays. */
     function draw(roomId, round) {
-        const slot = slotOf(round);
         const numbers = [];
         for (let contest = 0; contest < 100; contest++) {
             numbers.push(String(contest * 100 + Math.floor(Math.random() * 100)).padStart(4, '0'));
         }
-        state.results.push({ roomId, slotStartDatetime: slot.startSlotTime, slotEndDatetime: slot.endSlotTime, numbers, dateTime: format(new Date()) });
+        state.results.push({ roomId, slotStartTime: startOf(round), slotEndTime: startOf(round + 1), numbers });
         for (const ticket of state.tickets) {
-            if (ticket.status !== 'pending' || String(ticket.roomId) !== String(roomId) || parse(ticket.slotEndDatetime) > parse(slot.endSlotTime)) {
+            if (ticket.winAmount !== null || !sameRoom(ticket.roomId, roomId) || ticket.slotEndTime > startOf(round + 1)) {
                 continue;
             }
             let win = 0;
             const contests = [];
-            for (const entry of ticket.bet.betData['0'] || []) {
+            for (const entry of ticket.betData['0'] || []) {
                 for (const [betNumber, amount] of Object.entries(entry)) {
                     const contest = Math.floor((Number(betNumber) - 1) / 100);
                     if (!contests.includes(contest)) {
@@ -114,7 +114,6 @@ module.exports = function (server) {
             }
             ticket.winAmount = win;
             ticket.winningNumber = contests.map(c => numbers[c]).join(',');
-            ticket.status = win > 0 ? 'won' : 'lost';
         }
     }
 
@@ -157,7 +156,7 @@ module.exports = function (server) {
         if (!user) {
             return { success: 0, message: 'Unknown user, please login again' };
         }
-        if (roomId === undefined || String(roomId) !== String(socket.data.roomId)) {
+        if (roomId === undefined || !sameRoom(roomId, socket.data.roomId)) {
             return { success: 0, message: 'Join the room before betting' };
         }
         if (totalBet <= 0) {
@@ -171,23 +170,22 @@ module.exports = function (server) {
         }
         user.totalWallet = Number(user.totalWallet) - cost;
         ticketCount++;
-        const handId = String(Date.now()).slice(-8) + String(ticketCount).padStart(4, '0');
-        const bet = { betData, totalBet, dateTime: format(new Date(now)), multiplier: String(payload.multiplier) };
+        const handId = String(now).slice(-8) + String(ticketCount).padStart(4, '0');
+        const multiplier = String(payload.multiplier);
         const made = slots.length === 0
-            ? [Object.assign({ handId, isAdvance: false }, slotOf(roundOf(now)))]
-            : slots.map((s, i) => ({ handId: handId + '-' + (i + 1), isAdvance: true,
-                startSlotTime: format(parse(s.slotStartDatetime)), endSlotTime: format(parse(s.slotEndDatetime)) }));
+            ? [{ handId, isAdvance: false, slotStartTime: startOf(roundOf(now)), slotEndTime: startOf(roundOf(now) + 1) }]
+            : slots.map((s, i) => ({ handId: handId + '-' + (i + 1), isAdvance: true, slotStartTime: parse(s.slotStartDatetime), slotEndTime: parse(s.slotEndDatetime) }));
         for (const t of made) {
-            state.tickets.push({ handId: t.handId, associateHandId: handId, userId: user.userId, roomId, bet, totalBet,
-                slotStartDatetime: t.startSlotTime, slotEndDatetime: t.endSlotTime, isAdvance: t.isAdvance,
-                status: 'pending', winAmount: 0, winningNumber: '', created: bet.dateTime });
+            state.tickets.push(Object.assign({ associateHandId: handId, userId: user.userId, roomId, betData, totalBet, multiplier,
+                dateTime: now, winAmount: null, winningNumber: '' }, t));
         }
         return { success: 1, message: 'Bet placed', data: { playerObj: {
-            roulleteRoomId: roomId, handId, bet,
-            betArray: betArray(user, roomId, slotOf(roundOf(now)).endSlotTime),
+            roulleteRoomId: roomId, handId,
+            bet: { totalBet, betData, dateTime: format(now), multiplier },
+            betArray: betArray(user, roomId, startOf(roundOf(now) + 1)),
             wallet: { totalWallet: user.totalWallet },
             advanceBetSlots: made.filter(t => t.isAdvance).map(t => ({ handId: t.handId, associateHandId: handId,
-                slotStartDatetime: t.startSlotTime, slotEndDatetime: t.endSlotTime }))
+                slotStartDatetime: format(t.slotStartTime), slotEndDatetime: format(t.slotEndTime) }))
         } } };
     }
 
@@ -195,7 +193,7 @@ module.exports = function (server) {
         socket.on('joinGame', p => join(socket, payloadOf(p), 'joinGameRes'));
         socket.on('reJoinGame', p => join(socket, payloadOf(p), 'reJoinGameRes'));
         socket.on('submitBet', p => socket.emit('submitBetRes', submitBet(socket, payloadOf(p))));
-        socket.on('leaveRoom', p => {
+        socket.on('leaveRoom', () => {
             const roomId = socket.data.roomId;
             socket.leave('room_' + roomId);
             socket.data.roomId = undefined;
