@@ -126,7 +126,7 @@ public class TicketHistoryUiManager : MonoBehaviour
             container.DeleteAllChild();
 
             //Spawning Multi Bets
-            List<MultiBetData> allMultiBets = WinGameManager.instance.GetMultiBets();
+            List<MultiBetData> allMultiBets = InGameManager.instance.GetMultiBets();
             if (allMultiBets != null && allMultiBets.Count > 0)
             {
                 // For Multi Bets

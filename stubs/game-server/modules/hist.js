@@ -56,7 +56,7 @@ module.exports = function (server) {
             return null;
         }
         const roomId = roomOf(req.body);
-        return tickets().filter(t => t.userId === req.user.userId && (isNaN(roomId) || Number(t.roomId) === roomId) && filter(t))
+        return tickets().filter(t => t.userId === req.user.userId && (isNaN(roomId) || String(t.roomId) === String(roomId)) && filter(t))
             .sort((a, b) => new Date(b.dateTime) - new Date(a.dateTime));
     }
 
