@@ -350,6 +350,7 @@ namespace Games.Tests
             history.ToggleScreen(true);
             Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "HandId") == won)));
             GameObject row = Rows(container).First(r => Text(r, "HandId") == won);
+            Assert.True(Shown(row, "Layout/Claim"));
             Click(row, "Layout/Claim");
             Assert.True(EngineHost.RunUntil(() => row == null));
             Assert.Equal("Ticket claimed, 100 points added", _message.text);
@@ -389,6 +390,224 @@ namespace Games.Tests
                 claim.OnClickOnClose();
                 child.errorMessageText.text = "";
             }
+        }
+
+        [Fact]
+        public void TicketHistoryPagesTicketsAfterPendingOnesCancelsAndReprints()
+        {
+            Open();
+            Add<InGameManager>("InGame");
+            string pending = PlacePending(11);
+            Transform container = Go("Container").transform;
+            GameObject more = Prefab(new string[0], new string[0]);
+            more.AddComponent<Button>();
+            GameObject screen = Go("TicketHistory", null, false);
+            TicketHistoryUiManager tickets = screen.AddComponent<TicketHistoryUiManager>();
+            foreach ((string field, object value) in new (string, object)[] { ("container", container), ("prefabElement", Prefab(new[] { "SrNo", "TotalBet", "WinAmt", "DateTime" }, new[] { "Button", "Cancel" })),
+                ("loadingScreen", Go("Loading")), ("loadMoreObject", more), ("messageText", Txt("Message", screen.transform)) })
+            {
+                EngineHost.SetField(tickets, field, value);
+            }
+            screen.SetActive(true);
+            int multiBets = _game.GetMultiBets().Count;
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == multiBets + 21));
+            List<GameObject> rows = Rows(container);
+            Assert.Equal("3", Text(rows[multiBets - 1], "TotalBet"));
+            Assert.True(Shown(rows[multiBets - 1], "Cancel") && !Shown(rows[multiBets - 1], "Button"));
+            Assert.Equal((multiBets + 1).ToString(), Text(rows[multiBets], "SrNo"));
+            Assert.Equal("100", Text(rows[multiBets], "WinAmt"));
+
+            int printed = Printed().Length;
+            Click(rows[multiBets], "Button");
+            Assert.True(EngineHost.RunUntil(() => Printed().Skip(printed).Any(t => t.StartsWith("Reprint") && t.Contains(Seeded.Value["win"].Last()))));
+
+            double balance = Balance();
+            Click(rows[multiBets - 1], "Cancel");
+            EngineHost.RunFrames(1);
+            Assert.True(rows[multiBets - 1] == null);
+            Assert.True(EngineHost.RunUntil(() => Balance() == balance + 3, 3));
+
+            rows[multiBets + 20].GetComponent<Button>().onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == (multiBets + 20).ToString())));
+        }
+
+        [Fact]
+        public void ResultsShowTheSelectedContestColumn()
+        {
+            EngineHost.Reset();
+            WinBettingHandller.instance = Go("Betting", null, false).AddComponent<WinBettingHandller>();
+            TMP_Text[] texts = Enumerable.Range(0, 10).Select(i => Txt("Result" + i, null)).ToArray();
+            WinGameHistoryUiManager results = Scene<WinGameHistoryUiManager>(("historyText", texts));
+            EngineHost.RunFrames(1);
+            results.SetResultHistory(Enumerable.Range(0, 100).Select(c => (c * 100 + c % 7).ToString("0000")).ToList());
+            Assert.Equal("0000,0101,0202,0303,0404,0505,0606,0700,0801,0902", string.Join(",", texts.Select(t => t.text)));
+            WinBettingHandller.instance.OnContestColumnSelected(3, new List<int> { 3 });
+            Assert.Equal("3002", texts[0].text);
+            Assert.Equal("3904", texts[9].text);
+        }
+
+        private static GameObject Cell(string name, Transform parent)
+        {
+            Button button = Add<Button>(name, parent);
+            Add<Text>("Text", button.transform);
+            return button.gameObject;
+        }
+
+        /// <summary>The date picker's prefab: 42 day cells from Monday, 12 months, a year list.</summary>
+        private static GameObject CalenderPrefab()
+        {
+            GameObject root = Go("Calender", Go("Prefabs", null, false).transform);
+            Transform t = root.transform;
+            Transform dates = Go("Dates", t).transform;
+            Transform months = Go("Months", t).transform;
+            for (int i = 0; i < 42; i++)
+            {
+                Cell("Date", dates);
+            }
+            for (int i = 0; i < 12; i++)
+            {
+                Cell("Month", months);
+            }
+            root.AddComponent<Calender>()._childData = new Calender.ChildData
+            {
+                yearText = Add<Text>("Year", t), monthText = Add<Text>("Month", t), dateScreen = Go("DateScreen", t), monthScreen = Go("MonthScreen", t),
+                yearScreen = Go("YearScreen", t), yearPrefab = Cell("YearPrefab", Go("Prefab", t, false).transform), yearContainer = Go("Years", t).transform,
+                allDateParent = dates, allMonthsParent = months, yearScrollRect = Add<ScrollRect>("Scroll", t), disableDateColor = Color.gray, normalDateColor = Color.black
+            };
+            return root;
+        }
+
+        /// <summary>Clicks the shown, enabled day cell of the open picker.</summary>
+        private static void PickDay(Calender calender, int day)
+        {
+            Transform dates = calender._childData.allDateParent;
+            Enumerable.Range(0, dates.childCount).Select(i => dates.GetChild(i)).First(c => c.Find("Text").gameObject.activeSelf && c.Find("Text").GetComponent<Text>().text == day.ToString())
+                .GetComponent<Button>().onClick.Invoke();
+        }
+
+        private static string Days(Calender calender)
+        {
+            Transform dates = calender._childData.allDateParent;
+            return string.Join(" ", Enumerable.Range(0, dates.childCount).Select(i => dates.GetChild(i).Find("Text")).Select(t => !t.gameObject.activeSelf ? "." : t.GetComponent<Text>().text + (t.GetComponent<Text>().color == Color.gray ? "x" : "")));
+        }
+
+        [Fact]
+        public void DatePickerBrowsesMonthsAndYearsPicksADayAndCancels()
+        {
+            EngineHost.Reset();
+            GameObject prefab = CalenderPrefab();
+            List<(DateTime, bool)> picked = new List<(DateTime, bool)>();
+            Calender calender = CalenderSpawner.SpawnCalender(prefab, Go("Screen").transform);
+            calender.ShowDatePicker(new DateTime(2024, 3, 20, 15, 30, 0), (date, ok) => picked.Add((date, ok)));
+            // March 2024 starts on a Friday; days after the 20th are greyed.
+            Assert.Equal("Mar 2024", calender._childData.monthText.text + " " + calender._childData.yearText.text);
+            Assert.StartsWith(". . . . 1 2 3", Days(calender));
+            Assert.Contains("20 21x", Days(calender));
+            calender.SwitchMonth(true);
+            Assert.Equal("Mar", calender._childData.monthText.text);
+            calender.SwitchMonth(false);
+            Assert.Equal("Feb", calender._childData.monthText.text);
+            Assert.EndsWith("28 29 . . . . . . . . . .", Days(calender));
+
+            calender.ShowYearList();
+            Assert.True(calender._childData.yearScreen.activeSelf && !calender._childData.dateScreen.activeSelf);
+            Transform years = calender._childData.yearContainer;
+            Assert.Equal(101, years.childCount);
+            Enumerable.Range(0, years.childCount).Select(i => years.GetChild(i)).First(y => y.Find("Text").GetComponent<Text>().text == "2023").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Feb 2023", calender._childData.monthText.text + " " + calender._childData.yearText.text);
+            Assert.EndsWith("27 28 . . . . . . . . . . . .", Days(calender));
+            calender.ShowMonthList();
+            calender._childData.allMonthsParent.GetChild(11).GetComponent<Button>().onClick.Invoke();
+            Assert.True(calender._childData.dateScreen.activeSelf);
+            PickDay(calender, 25);
+            EngineHost.RunFrames(1);
+            Assert.Equal((new DateTime(2023, 12, 25), true), picked.Single());
+            Assert.True(calender == null);
+
+            calender = CalenderSpawner.SpawnCalender(prefab, null);
+            calender.ShowDatePicker(new DateTime(2024, 3, 20), (date, ok) => picked.Add((date, ok)));
+            calender.ShowMonthList();
+            calender.OnClickOnCancel();
+            Assert.True(calender._childData.dateScreen.activeSelf && picked.Count == 1);
+            calender.OnClickOnCancel();
+            EngineHost.RunFrames(1);
+            Assert.False(picked[1].Item2);
+            Assert.True(calender == null);
+        }
+
+        [Fact]
+        public void NetSalesReportForADateRangePrintsWithTheServerTime()
+        {
+            Open();
+            Transform container = Go("Container").transform;
+            WinReportHistoryUiManager report = Scene<WinReportHistoryUiManager>(("_loadingScreen", Go("Loading")), ("screenObj", Go("Screen")),
+                ("_reportPrefab", Prefab(new[] { "SrNo", "Sale", "Win", "Net" }, new[] { "Print" })), ("parentScreen", Go("Parent")), ("_container", container));
+            report.calenderPrefab = CalenderPrefab();
+            report.fromDateText = Txt("From", null);
+            report.toDateText = Txt("To", null);
+            _game.localBetAmount = 7;
+            WinGameUiManager.instance.HandleClickEvent("report");
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            JsonData sums = Post("/game/getNetSellDetails", "{\"roomId\":" + Room + ",\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}", PlayerDataManager.GetPlayerGameDetails().userToken)["data"];
+            double play = double.Parse(sums["playBetAmount"].ToString()), win = double.Parse(sums["winAmount"].ToString());
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == 1));
+            Assert.Equal((play + 7).ToString(), Text(Rows(container)[0], "Sale"));
+            Assert.Equal((play - win).ToString("00.00"), Text(Rows(container)[0], "Net"));
+
+            // Today as the end date is taken; a start after the end is refused.
+            report.HandleClickEvent("toDate");
+            PickDay(UnityEngine.Object.FindObjectOfType<Calender>(), DateTime.Today.Day);
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == 1 && Rows(container)[0].activeSelf, 5));
+            Assert.Equal("", _message.text);
+            int printed = Printed().Length;
+            Click(Rows(container)[0], "Print");
+            Assert.True(EngineHost.RunUntil(() => Printed().Length > printed));
+            Assert.Matches("Time: " + DateTime.Today.ToString("yyyy-MM-dd") + @" \d\d:\d\d:\d\d", Printed().Last());
+            Assert.Contains("To Date: " + DateTime.Today.ToString("dd-MMM-yyyy"), Printed().Last());
+
+            DateTime yesterday = DateTime.Today.AddDays(-1);
+            report.HandleClickEvent("toDate");
+            Calender calender = UnityEngine.Object.FindObjectOfType<Calender>();
+            if (yesterday.Month != DateTime.Today.Month)
+            {
+                calender.SwitchMonth(false);
+            }
+            PickDay(calender, yesterday.Day);
+            Assert.Equal("From date should be less than toDate", _message.text);
+        }
+
+        [Fact]
+        public void AccountShowsPointSummaryAndNetToPayAndPrintsEach()
+        {
+            Open();
+            Transform summary = Go("Summary").transform, netToPay = Go("NetToPay").transform;
+            foreach (string name in new[] { "Name", "UserName", "SalePoint", "WinningPoints", "NetPoints" })
+            {
+                Txt(name, summary);
+                Txt(name, netToPay);
+            }
+            Txt("Commision", netToPay);
+            AccountUiManager account = Scene<AccountUiManager>(("calenderPrefab", CalenderPrefab()), ("fromDateText", Txt("From", null)), ("toDateText", Txt("To", null)),
+                ("pointSummaryTextParent", summary), ("netToPayTextParent", netToPay), ("pointSummaryScreen", Go("SummaryScreen")), ("netToPayScreen", Go("NetScreen")),
+                ("loadingScreen", Go("Loading")), ("parentScreen", Go("Parent")));
+            account.ToggleScreen(true);
+            Assert.True(EngineHost.RunUntil(() => summary.Find("Name").GetComponent<TMP_Text>().text == "histplayer"));
+            account.HandleClickEvent("toDate");
+            PickDay(UnityEngine.Object.FindObjectOfType<Calender>(), DateTime.Today.Day);
+            EngineHost.RunUntil(() => false, 1f);
+            Assert.Equal("", _message.text);
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            JsonData sums = Post("/game/resultHistorySum", "{\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}", PlayerDataManager.GetPlayerGameDetails().userToken)["data"];
+            Assert.Equal(UIUtility.MakeString(double.Parse(sums["playBetAmount"].ToString())), summary.Find("SalePoint").GetComponent<TMP_Text>().text);
+            Assert.Equal(UIUtility.MakeString(double.Parse(sums["commission"].ToString())), netToPay.Find("Commision").GetComponent<TMP_Text>().text);
+            Assert.Equal(UIUtility.MakeString(double.Parse(sums["netAmount"].ToString())), netToPay.Find("NetPoints").GetComponent<TMP_Text>().text);
+
+            account.HandleClickEvent("pointSummaryPrint");
+            Assert.StartsWith("Name : histplayer\nSellsPoints : " + sums["playBetAmount"] + "\nWinningPoints : " + sums["winAmount"] + "\nNetPoints : " + sums["netAmount"], Printed().Last());
+            account.HandleClickEvent("netToPay");
+            Assert.True(account.netToPayScreen.activeSelf && !account.pointSummaryScreen.activeSelf);
+            account.HandleClickEvent("netToPayPrint");
+            Assert.Contains("Commission : " + sums["commission"], Printed().Last());
         }
 
         private static double Balance()
