@@ -34,6 +34,7 @@ namespace TeenPatti
             sendData.senderId = GlobalGameManager.USER_ID;
             sendData.message = messageToSend;
             sendData.title = "";
+            InGameManagerTeenPatti.instance.SendChatMessage(sendData);
         }
 
         public static void OnChatMessageDataFound(string serverResponse)
