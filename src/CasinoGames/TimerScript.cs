@@ -6,7 +6,8 @@ namespace CasinoGames
 {
     /// <summary>
     /// Counts the table's round down. Each table message sets the seconds left, and the timer
-    /// reports them to its callback at once and then every second until they run out.
+    /// reports them to its callback at once and then every real second (whatever the time scale)
+    /// until they run out.
     /// </summary>
     public class TimerScript : MonoBehaviour
     {
@@ -43,7 +44,7 @@ namespace CasinoGames
         {
             while (_timeData.remainingTime > 0)
             {
-                yield return new WaitForSeconds(1f);
+                yield return new WaitForSecondsRealtime(1f);
                 _timeData.remainingTime--;
                 _onCountDown?.Invoke(_timeData);
             }

@@ -22,6 +22,7 @@
 //       oldest first; numbers[c] is contest c's drawn number as 4 digits "CCNN" (contest, cell
 //       00-99), so bet number b (1-10000, as the client sends it) wins when b - 1 == CCNN.
 // Settings (data.json settings.win100, optional): { roundSeconds, lockSeconds, resultSeconds }.
+// The advance draw's settings.slotStartTime is kept at today's date, at its own time of day.
 
 const PAYOUT = 100;
 
@@ -119,6 +120,9 @@ module.exports = function (server) {
 
     function tick() {
         const now = Date.now();
+        if (server.data.settings && server.data.settings.slotStartTime) {
+            server.data.settings.slotStartTime = format(now).slice(0, 10) + 'T' + server.data.settings.slotStartTime.slice(-8);
+        }
         for (const roomId of Object.keys(rooms)) {
             const round = roundOf(now);
             for (let ended = rooms[roomId].lastRound; ended < round; ended++) {
@@ -163,7 +167,7 @@ module.exports = function (server) {
             return { success: 0, message: 'No bet found' };
         }
         if (slots.length === 0 && gameState(now).name !== 'betting') {
-            return { success: 0, message: 'Betting is already closed for this draw' };
+            return { success: 0, message: 'Betting is closed for this draw' };
         }
         if (Number(user.totalWallet) < cost) {
             return { success: 0, message: 'Insufficient balance' };
