@@ -91,7 +91,7 @@ namespace Games.Tests
         /// <summary>
         /// Logs in, picks the Win100 room as the lobby does, loads its scene and builds it.
         /// </summary>
-        private void OpenTable(string user = "player1", string password = "secret1")
+        private void OpenTable(string user = "drawplayer", string password = "secret100")
         {
             EngineHost.Reset();
             JsonData login = Post("/auth/login", "{\"Item1\":\"" + user + "\",\"Item2\":\"" + password + "\",\"Item3\":\"0\",\"Item4\":\"test\"}");
@@ -313,6 +313,7 @@ namespace Games.Tests
             OpenTable();
             WaitForBetting();
             Type(_grid[23], "5");
+            Assert.Equal(new Color(0.55f, 0.9f, 0.55f, 1f), _grid[23].image.color);
             Assert.Equal(new[] { "5", "10", "5", "10" }, new[] { _quantities[0].text, _points[0].text, _totalQuantity.text, _totalPoints.text });
             Type(_rows[4], "3");
             Assert.Equal("3", _grid[47].text);
@@ -387,7 +388,7 @@ namespace Games.Tests
             Assert.Equal(balance - 24, PlayerDataManager.GetPlayerGameDetails().totalWallet);
             string ticket = Printed().Last();
             Assert.Contains("Game Time:- " + _drawTime.text + "\n", ticket);
-            Assert.Contains("LoginId:player1,TotalPoint:24\n", ticket);
+            Assert.Contains("LoginId:drawplayer,TotalPoint:24\n", ticket);
             Assert.Matches(@"\nDate:- \d\d/\d\d/\d\d \d\d:\d\d:\d\d [AP]M\n", ticket);
             Assert.Contains("00x23  5    10    00x99  1    2      \n30x23  5    10    30x99  1    2", ticket);
             Assert.Contains("Point:- 24\n" + ticketId + "\n", ticket);
@@ -456,7 +457,7 @@ namespace Games.Tests
             Assert.True(WinResultHistoryUiManager.instance.parentScreen.activeSelf);
             Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy"), WinResultHistoryUiManager.instance.dateText.text);
             _ui.HandleClickEvent("player");
-            Assert.Equal("player1", PlayerUiManager.instance.userNameText.text);
+            Assert.Equal("drawplayer", PlayerUiManager.instance.userNameText.text);
             _ui.HandleClickEvent("support");
             Assert.True(WinSupportUiManager.instance.parentScreen.activeSelf);
             _ui.HandleClickEvent("rePrint");
