@@ -210,9 +210,9 @@ public class PrintingManager : MonoBehaviour
             int tempMult = normalMultiplier;
             if (isHotAndCold)
             {
-                // The second character of betPosition picks the hot-and-cold multiplier. It must
-                // be a digit from 0 to 9.
-                int lastDigit = int.Parse(betData[i].betPosition[1].ToString());
+                // The contest's slot (the second digit of the four-digit number) picks the
+                // hot-and-cold multiplier.
+                int lastDigit = int.Parse(currNum[1].ToString());
                 tempMult = digitMultiplier[lastDigit];
             }
 

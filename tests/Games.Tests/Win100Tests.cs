@@ -401,6 +401,23 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void Submit_HighMultiplierTicketShowsEachContestsPoints()
+        {
+            OpenTable();
+            int printedBefore = Printed().Length;
+            WaitForBetting();
+            EngineHost.SetKey(KeyCode.F2, true);
+            EngineHost.RunFrames(1);
+            EngineHost.SetKey(KeyCode.F2, false);
+            _contests.GetChild(3).GetComponent<Button>().onClick.Invoke();
+            Type(_grid[23], "5");
+            Assert.Equal("40", _totalPoints.text);
+            _betting.HandleClickEvent("submitBet");
+            Assert.True(EngineHost.RunUntil(() => Printed().Length > printedBefore, 10));
+            Assert.Contains("00x23  5    10    03x23  5    30", Printed().Last());
+        }
+
+        [Fact]
         public void Submit_RejectedBetShowsTheServersMessageAndOkLeavesToTheMenu()
         {
             OpenTable("newplayer", "secret3");
