@@ -28,7 +28,7 @@ public class PrintingManager : MonoBehaviour
     private void Awake()
     {
         instance = this;
-        FILE_PATH = Application.dataPath + "barCode_";
+        FILE_PATH = Application.dataPath + "/barCode_";
         EMPTY_IMAGE_PATH = Application.dataPath + "/emptyDummy.png";
     }
 
@@ -210,9 +210,9 @@ public class PrintingManager : MonoBehaviour
             int tempMult = normalMultiplier;
             if (isHotAndCold)
             {
-                // The second character of betPosition picks the hot-and-cold multiplier. It must
-                // be a digit from 0 to 9.
-                int lastDigit = int.Parse(betData[i].betPosition[1].ToString());
+                // The contest's slot (the second digit of the four-digit number) picks the
+                // hot-and-cold multiplier.
+                int lastDigit = int.Parse(currNum[1].ToString());
                 tempMult = digitMultiplier[lastDigit];
             }
 
@@ -387,7 +387,7 @@ public class PrintingManager : MonoBehaviour
         {
             totalDist += extraOffset;
         }
-        int occ = text.GetOccuranceOfString("\n");
+        int occ = GetOccuranceOfString(text, "\n");
         if (occ != 0)
         {
             totalDist += (occ - 1) * extraOffset;
