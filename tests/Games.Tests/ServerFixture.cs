@@ -9,15 +9,19 @@ namespace Games.Tests
 {
     /// <summary>
     /// Starts the game server's stand-in (stubs/game-server) on loopback for the tests that talk to
-    /// it, unless one already answers, and points the app's addresses at it with CASINO_SERVER.
+    /// it, unless one already answers, and points the app's addresses at it with CASINO_SERVER
+    /// (http://127.0.0.1 unless the setting names another loopback address).
     /// </summary>
     public sealed class ServerFixture : IDisposable
     {
         private readonly Process server;
+        private readonly string host;
 
         public ServerFixture()
         {
-            Environment.SetEnvironmentVariable("CASINO_SERVER", "http://127.0.0.1");
+            string address = Environment.GetEnvironmentVariable("CASINO_SERVER") ?? "http://127.0.0.1";
+            Environment.SetEnvironmentVariable("CASINO_SERVER", address);
+            host = new Uri(address).Host;
             if (IsListening(3000))
             {
                 return;
@@ -32,7 +36,9 @@ namespace Games.Tests
             {
                 Process.Start(new ProcessStartInfo("npm", "ci --silent") { WorkingDirectory = folder }).WaitForExit();
             }
-            server = Process.Start(new ProcessStartInfo("node", "server.js") { WorkingDirectory = folder, RedirectStandardOutput = true });
+            ProcessStartInfo start = new ProcessStartInfo("node", "server.js") { WorkingDirectory = folder, RedirectStandardOutput = true };
+            start.Environment["CASINO_SERVER_HOST"] = host;
+            server = Process.Start(start);
             DateTime end = DateTime.UtcNow.AddSeconds(20);
             while (!IsListening(3000) && DateTime.UtcNow < end)
             {
@@ -40,12 +46,12 @@ namespace Games.Tests
             }
         }
 
-        private static bool IsListening(int port)
+        private bool IsListening(int port)
         {
             try
             {
                 using TcpClient client = new TcpClient();
-                client.Connect("127.0.0.1", port);
+                client.Connect(host, port);
                 return true;
             }
             catch (SocketException)
