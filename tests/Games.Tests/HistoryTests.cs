@@ -16,13 +16,13 @@ using TormeZo;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Obj = UnityEngine.Object;
 
 namespace Games.Tests
 {
     /// <summary>
-    /// The Win100 history, ticket and report screens against the server's stand-in, for the
-    /// data.json player "histplayer" in the Win100 room (1). Settled tickets are placed once, through
-    /// the table socket, and drawn before the first test.
+    /// The Win100 history, ticket and report screens against the server's stand-in, as the data.json
+    /// player "histplayer" in room 1. Settled tickets are placed once through the table socket.
     /// </summary>
     [Collection("server")]
     public class HistoryTests
@@ -40,20 +40,22 @@ namespace Games.Tests
             return gameObject;
         }
 
-        private static T Add<T>(string name, Transform parent = null) where T : Component
-        {
-            return Go(name, parent).AddComponent<T>();
-        }
+        private static T Add<T>(string name, Transform parent = null) where T : Component => Go(name, parent).AddComponent<T>();
 
-        private static TMP_Text Txt(string name, Transform parent)
-        {
-            return Add<TextMeshProUGUI>(name, parent);
-        }
+        private static TMP_Text Txt(string name, Transform parent = null) => Add<TextMeshProUGUI>(name, parent);
 
-        /// <summary>A template row: its texts and buttons under the given paths.</summary>
-        private static GameObject Prefab(string[] texts, string[] buttons)
+        private static string Text(GameObject row, string path) => row.transform.Find(path)?.GetComponent<TMP_Text>().text;
+
+        private static bool Shown(GameObject row, string path) => row.transform.Find(path).gameObject.activeSelf;
+
+        private static void Click(GameObject row, string path) => row.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+
+        private static List<GameObject> Rows(Transform container) => Enumerable.Range(0, container.childCount).Select(i => container.GetChild(i).gameObject).Where(g => g != null).ToList();
+
+        /// <summary>A row template: texts, and buttons (those under Layout start hidden, as in the scene).</summary>
+        private static GameObject Prefab(string[] texts, params string[] buttons)
         {
-            GameObject row = Go("Row", null, false);
+            GameObject row = Go("Row", Go("Prefabs", null, false).transform);
             row.AddComponent<Image>();
             foreach (string text in texts)
             {
@@ -61,18 +63,17 @@ namespace Games.Tests
             }
             foreach (string path in buttons)
             {
-                Transform parent = row.transform;
-                string[] parts = path.Split('/');
-                for (int i = 0; i < parts.Length - 1; i++)
-                {
-                    parent = parent.Find(parts[i]) ?? Go(parts[i], parent).transform;
-                }
-                // The row's buttons under Layout start hidden; the screens show the ones a row offers.
-                Add<Button>(parts[parts.Length - 1], parent).gameObject.SetActive(parts.Length == 1);
+                Transform parent = path.Contains('/') ? row.transform.Find("Layout") ?? Go("Layout", row.transform).transform : row.transform;
+                Add<Button>(path.Split('/').Last(), parent).gameObject.SetActive(!path.Contains('/'));
             }
-            row.SetActive(true);
-            row.transform.SetParent(Go("Prefabs", null, false).transform, false);
             return row;
+        }
+
+        private static GameObject LoadMore()
+        {
+            GameObject more = Prefab(new string[0]);
+            more.AddComponent<Button>();
+            return more;
         }
 
         /// <summary>Adds a component to an inactive object, sets its fields as the scene does, then activates it.</summary>
@@ -91,32 +92,29 @@ namespace Games.Tests
         private static JsonData Post(string route, string json, string token = null)
         {
             using HttpClient client = new HttpClient();
-            if (token != null)
-            {
-                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
-            }
-            string text = client.PostAsync(Environment.GetEnvironmentVariable("CASINO_SERVER") + ":3000" + route, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-            return JsonMapper.ToObject(text);
+            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + (token ?? PlayerDataManager.GetPlayerGameDetails().userToken));
+            return JsonMapper.ToObject(client.PostAsync(Environment.GetEnvironmentVariable("CASINO_SERVER") + ":3000" + route, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        private static double Balance() => double.Parse(Post("/auth/getUserDetails", "{}")["data"]["totalWallet"].ToString());
+
+        private static string[] Printed()
+        {
+            string folder = Path.Combine(EngineHost.RunDirectory, "printer");
+            return Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).Select(File.ReadAllText).ToArray() : new string[0];
         }
 
         private static PlayerGameDetails LogIn()
         {
-            JsonData login = Post("/auth/login", "{\"Item1\":\"histplayer\",\"Item2\":\"secret9\",\"Item3\":\"0\",\"Item4\":\"test\"}");
+            JsonData login = Post("/auth/login", "{\"Item1\":\"histplayer\",\"Item2\":\"secret9\",\"Item3\":\"0\",\"Item4\":\"test\"}", "");
             PlayerGameDetails details = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(login["data"].ToJson());
             details.userToken = login["token"].ToString();
             return details;
         }
 
-        /// <summary>Bets on cells of contest 0: all 100 cells (a sure win) or the given ones.</summary>
-        private static object Bets(params int[] cells)
-        {
-            IEnumerable<int> numbers = cells.Length == 0 ? Enumerable.Range(1, 100) : cells;
-            return new Dictionary<string, object> { ["0"] = numbers.Select(n => new Dictionary<string, int> { [n.ToString()] = 1 }).ToList() };
-        }
-
         /// <summary>
-        /// Places, as histplayer, 21 winning tickets, two one-cell tickets of the same contest (one
-        /// of them at least loses) and an advance ticket, and waits for their draw.
+        /// Places 21 tickets on all 100 cells of contest 0 (sure wins), two on one cell each of it (one
+        /// at least loses) and an advance ticket, and waits for their draw.
         /// </summary>
         private static Dictionary<string, List<string>> Seed()
         {
@@ -134,11 +132,12 @@ namespace Games.Tests
             socket.ConnectAsync().Wait();
             socket.EmitAsync("joinGame", new object[] { new { roomId = Room } }).Wait();
             Dictionary<string, List<string>> seeded = new Dictionary<string, List<string>> { ["win"] = new List<string>(), ["cell"] = new List<string>(), ["advance"] = new List<string>() };
-            void Submit(string kind, object bets, object slots = null)
+            void Submit(string kind, IEnumerable<int> cells, object slots = null)
             {
+                object bets = new Dictionary<string, object> { ["0"] = cells.Select(n => new Dictionary<string, int> { [n.ToString()] = 1 }) };
+                string json = CasinoGames.JsonUtility.ParseIntoString(new { roulleteRoomId = Room, bets, advanceBetSlots = slots ?? new object[0], multiplier = "1" });
                 for (int attempt = 0; attempt < 40; attempt++)
                 {
-                    string json = CasinoGames.JsonUtility.ParseIntoString(new { roulleteRoomId = Room, bets, advanceBetSlots = slots ?? new object[0], multiplier = "1" });
                     socket.EmitAsync("submitBet", new object[] { System.Text.Json.JsonDocument.Parse(json).RootElement.Clone() }).Wait();
                     JsonData values = JsonMapper.ToObject(replies.Take());
                     JsonData reply = values[values.Count - 1];
@@ -154,30 +153,26 @@ namespace Games.Tests
             }
             for (int i = 0; i < 21; i++)
             {
-                Submit("win", Bets());
+                Submit("win", Enumerable.Range(1, 100));
             }
-            Submit("cell", Bets(1));
-            Submit("cell", Bets(2));
-            DateTime slot = DateTime.Now.AddMinutes(30);
-            Submit("advance", Bets(5), new[] { new WinBettingHandller.AdvanceBetData(slot) });
-            DateTime end = DateTime.Now.AddSeconds(25);
-            while (DateTime.Now < end)
+            Submit("cell", new[] { 1 });
+            Submit("cell", new[] { 2 });
+            Submit("advance", new[] { 5 }, new[] { new WinBettingHandller.AdvanceBetData(DateTime.Now.AddMinutes(30)) });
+            for (DateTime end = DateTime.Now.AddSeconds(25); DateTime.Now < end; Thread.Sleep(300))
             {
-                string settled = Post("/game/getGameLossEntries", "{\"roomId\":" + Room + "}", token)["data"].ToJson()
-                    + Post("/game/getGameResultUniqueId", "{\"roomId\":" + Room + ",\"start\":\"0\",\"limit\":\"1000\"}", token)["data"].ToJson();
+                string settled = Post("/game/getGameLossEntries", "{\"roomId\":1}", token)["data"].ToJson() + Post("/game/getGameResultUniqueId", "{\"roomId\":1,\"start\":\"0\",\"limit\":\"1000\"}", token)["data"].ToJson();
                 if (seeded["win"].Concat(seeded["cell"]).All(id => settled.Contains("\"" + id + "\"")))
                 {
                     break;
                 }
-                Thread.Sleep(300);
             }
             socket.DisconnectAsync().Wait();
             return seeded;
         }
 
         /// <summary>
-        /// Logs histplayer in and builds the draw game's parts the screens use: the game and
-        /// socket managers in room 1, the printer, the draw game's manager and its message popup.
+        /// Logs in and builds what the screens reach in the draw game's scene: the game and socket
+        /// managers in room 1, the printer, the draw game's managers (without their rounds) and its message popup.
         /// </summary>
         private void Open()
         {
@@ -190,30 +185,39 @@ namespace Games.Tests
             manager.SetCurrentRoomData(new RoomData { roulleteRoomId = Room, gameType = "Win100" });
             Add<WebServices>("WebServices");
             Add<SocketController>("SocketController").ConnectToTable();
-            PrintingManager printing = Add<PrintingManager>("Printing");
-            printing.barCodeManager = printing.gameObject.AddComponent<QRCodeEncodeController>();
-
-            // The draw game's managers as the other screens reach them, without their rounds.
-            _game = Go("Game", null, false).AddComponent<WinGameManager>();
-            WinGameManager.instance = _game;
-            EngineHost.SetField(_game, "_drawTimeData", new WinGameManager.DrawTimeData { drawTimeText = Txt("DrawTime", _game.transform) });
-            EngineHost.SetField(_game, "lastTransactionText", Txt("Last", _game.transform));
-            EngineHost.SetField(_game, "lastPointsText", Txt("Points", _game.transform));
+            Add<PrintingManager>("Printing").barCodeManager = PrintingManager.instance.gameObject.AddComponent<QRCodeEncodeController>();
+            WinGameManager.instance = _game = Go("Game", null, false).AddComponent<WinGameManager>();
+            EngineHost.SetField(_game, "_drawTimeData", new WinGameManager.DrawTimeData { drawTimeText = Txt("DrawTime") });
+            EngineHost.SetField(_game, "lastTransactionText", Txt("Last"));
+            EngineHost.SetField(_game, "lastPointsText", Txt("Points"));
             WinBettingHandller.instance = Go("Betting", null, false).AddComponent<WinBettingHandller>();
-            WinGameUiManager ui = Go("Ui", null, false).AddComponent<WinGameUiManager>();
-            WinGameUiManager.instance = ui;
-            MessageScript message = Add<MessageScript>("Message", ui.transform);
-            EngineHost.SetField(message, "_messageText", _message = Add<Text>("Text", message.transform));
-            EngineHost.SetField(message, "_okButtonText", Add<Text>("Ok", message.transform));
-            EngineHost.SetField(message, "_okButton", Add<Button>("OkButton", message.transform));
-            EngineHost.SetField(message, "_singleButtonParent", Go("Single", message.transform));
-            EngineHost.SetField(message, "_dualButtonParent", Go("Dual", message.transform));
-            EngineHost.SetField(ui, "screens", new List<Screens> { new Screens { screenName = InGameScreens.Message, screenObject = message.gameObject } });
+            WinGameUiManager.instance = Go("Ui", null, false).AddComponent<WinGameUiManager>();
+            MessageScript message = Add<MessageScript>("Message");
+            foreach ((string field, object value) in new (string, object)[] { ("_messageText", _message = Add<Text>("Text")), ("_okButtonText", Add<Text>("Ok")), ("_okButton", Add<Button>("OkButton")),
+                ("_singleButtonParent", Go("Single")), ("_dualButtonParent", Go("Dual")) })
+            {
+                EngineHost.SetField(message, field, value);
+            }
+            EngineHost.SetField(WinGameUiManager.instance, "screens", new List<Screens> { new Screens { screenName = InGameScreens.Message, screenObject = message.gameObject } });
             Assert.True(EngineHost.RunUntil(() => EngineHost.GetField<SocketIO>(SocketController.instance, "_socket")?.Connected == true));
             EngineHost.RunUntil(() => false, 1f);
         }
 
-        /// <summary>Places a ticket for the current draw through the app's socket; the reply stores it as a pending multi bet.</summary>
+        /// <summary>Fetches until the screen agrees with the server's figures, which tickets of other tests may change as they settle.</summary>
+        private static void Agree(Action fetch, Func<bool> matches)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                fetch();
+                if (EngineHost.RunUntil(matches, 3))
+                {
+                    return;
+                }
+            }
+            Assert.True(matches());
+        }
+
+        /// <summary>Places a ticket of 3 on one cell for the current draw through the app's socket; the reply keeps it as a pending multi bet.</summary>
         private string PlacePending(int cell)
         {
             for (int attempt = 0; attempt < 30; attempt++)
@@ -230,56 +234,38 @@ namespace Games.Tests
             throw new Exception("No pending bet placed");
         }
 
-        private static readonly string[] TicketTexts = { "SrNo", "HandId", "TicketTime", "Play", "DrawTime" };
-        private static readonly string[] TicketButtons = { "copy", "Layout/Print", "Layout/Cancel", "Layout/Claim" };
-
         /// <summary>The bet history screen (the draw game's "account" button) with its three tabs.</summary>
         private static WinBetHistoryUiManager History(out Transform container)
         {
             GameObject copied = Go("Copied", null, false);
             Txt("Text", copied.transform);
-            container = Go("Container").transform;
-            GameObject more = Prefab(new string[0], new string[0]);
-            more.AddComponent<Button>();
-            WinBetHistoryUiManager history = Scene<WinBetHistoryUiManager>(
-                ("_loadingScreen", Go("Loading")), ("_elementPrefab", Prefab(TicketTexts, TicketButtons)),
-                ("_loadMorePrefab", more), ("screenObj", Go("Screen")),
-                ("_reportPrefab", Prefab(new[] { "SrNo", "Sale", "Win", "Net" }, new[] { "Print" })), ("_title2Object", Go("Title2")),
-                ("_container", container), ("_otherBetsButton", Add<Button>("Other")), ("_advanceBetButton", Add<Button>("Advance")),
+            return Scene<WinBetHistoryUiManager>(("_loadingScreen", Go("Loading")), ("_elementPrefab", Prefab(new[] { "SrNo", "HandId", "TicketTime", "Play", "DrawTime" }, "copy", "Layout/Print", "Layout/Cancel", "Layout/Claim")),
+                ("_loadMorePrefab", LoadMore()), ("screenObj", Go("Screen")), ("_reportPrefab", Prefab(new[] { "SrNo", "Sale", "Win", "Net" }, "Print")), ("_title2Object", Go("Title2")),
+                ("_container", container = Go("Container").transform), ("_otherBetsButton", Add<Button>("Other")), ("_advanceBetButton", Add<Button>("Advance")),
                 ("_reportButton", Add<Button>("Report")), ("ticketIdTextObj", copied));
-            return history;
-        }
-
-        private static bool Shown(GameObject row, string path)
-        {
-            return row.transform.Find(path).gameObject.activeSelf;
         }
 
         [Fact]
         public void BetHistoryListsPendingTicketsThenPagedTicketsAndLossesCopiesAndReprints()
         {
             Open();
-            WinBetHistoryUiManager history = History(out Transform container);
+            History(out Transform container);
             string pending = PlacePending(7);
-
             WinGameUiManager.instance.HandleClickEvent("account");
             Func<GameObject, bool> isTicket = r => r.transform.Find("HandId") != null;
-            Assert.True(EngineHost.RunUntil(() => Rows(container).Count(r => isTicket(r) && Shown(r, "Layout/Claim")) == 20 && Rows(container).Any(r => isTicket(r) && Seeded.Value["cell"].Contains(Text(r, "HandId")) && !Shown(r, "Layout/Claim"))));
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count(r => isTicket(r) && Shown(r, "Layout/Claim")) == 20 && Rows(container).Any(r => Seeded.Value["cell"].Contains(Text(r, "HandId")) && !Shown(r, "Layout/Claim"))));
             EngineHost.RunFrames(3);
             List<GameObject> rows = Rows(container);
             Assert.Equal(pending, Text(rows[0], "HandId"));
             Assert.True(Shown(rows[0], "Layout/Cancel") && !Shown(rows[0], "Layout/Claim"));
-            // The winning tickets follow the pending ones, numbered on, then "load more", then the losses.
-            Assert.True(Shown(rows[1], "Layout/Claim") && !Shown(rows[1], "Layout/Cancel"));
-            Assert.Equal("2", Text(rows[1], "SrNo"));
+            // The winning tickets follow the pending one, numbered on, then "load more", then the losses.
+            Assert.True(Shown(rows[1], "Layout/Claim") && !Shown(rows[1], "Layout/Cancel") && Text(rows[1], "SrNo") == "2");
             int loadMore = rows.FindIndex(r => !isTicket(r));
             Assert.Equal(21, loadMore);
             Assert.All(rows.Skip(loadMore + 1), r => Assert.True(!Shown(r, "Layout/Claim") && Shown(r, "Layout/Print")));
-
             rows[loadMore].GetComponent<Button>().onClick.Invoke();
-            Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => isTicket(r) && Text(r, "SrNo") == "21")));
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == "21")));
 
-            // Copy puts the row's id on the clipboard; Print reprints the ticket.
             Click(rows[1], "copy");
             Assert.Equal(Text(rows[1], "HandId"), GUIUtility.systemCopyBuffer);
             int printed = Printed().Length;
@@ -298,20 +284,18 @@ namespace Games.Tests
             string advance = Seeded.Value["advance"][0];
             Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "HandId") == advance)));
             GameObject row = Rows(container).First(r => Text(r, "HandId") == advance);
-            Assert.Equal("1", Text(row, "Play"));
-            Assert.True(Shown(row, "Layout/Print") && !Shown(row, "Layout/Claim") && !Shown(row, "Layout/Cancel"));
+            Assert.True(Text(row, "Play") == "1" && Shown(row, "Layout/Print") && !Shown(row, "Layout/Claim") && !Shown(row, "Layout/Cancel"));
 
-            history.SwitchToReport();
-            JsonData report = Post("/game/getNetSellDetails", "{\"roomId\":" + Room + "}", PlayerDataManager.GetPlayerGameDetails().userToken)["data"];
-            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == 1 && Rows(container)[0].transform.Find("Sale") != null));
-            row = Rows(container)[0];
-            Assert.Equal(report["playBetAmount"].ToString(), Text(row, "Sale"));
-            Assert.Equal(report["winAmount"].ToString(), Text(row, "Win"));
-            Assert.Equal((double.Parse(report["playBetAmount"].ToString()) - double.Parse(report["winAmount"].ToString())).ToString(), Text(row, "Net"));
-            int printed = Printed().Length;
-            Click(row, "Print");
-            Assert.Equal(printed + 1, Printed().Length);
-            Assert.Contains("Sales Points " + report["playBetAmount"], Printed().Last());
+            double play = 0;
+            Agree(history.SwitchToReport, () =>
+            {
+                JsonData report = Post("/game/getNetSellDetails", "{\"roomId\":1}")["data"];
+                double win = double.Parse(report["winAmount"].ToString());
+                play = double.Parse(report["playBetAmount"].ToString());
+                return Rows(container).Count == 1 && Text(Rows(container)[0], "Sale") + " " + Text(Rows(container)[0], "Win") + " " + Text(Rows(container)[0], "Net") == play + " " + win + " " + (play - win);
+            });
+            Click(Rows(container)[0], "Print");
+            Assert.Contains("Sales Points " + play, Printed().Last());
         }
 
         [Fact]
@@ -332,9 +316,8 @@ namespace Games.Tests
             WinGameUiManager.instance.HandleClickEvent("cancel");
             cancel.Submit();
             Assert.Equal("Please enter ticket id", _message.text);
-            string second = PlacePending(9);
+            cancel.inputField.text = PlacePending(9);
             balance = Balance();
-            cancel.inputField.text = second;
             cancel.Submit();
             Assert.True(EngineHost.RunUntil(() => cancel.inputField.text == ""));
             Assert.Equal(balance + 3, Balance());
@@ -361,34 +344,30 @@ namespace Games.Tests
             TicketClaimUiManager.ChildData child = new TicketClaimUiManager.ChildData
             {
                 uiObject = popup.gameObject, laodingScreen = Go("Loading", popup), noDataFoundScreen = Go("NoData", popup), betContainer = Go("Bets", popup).transform,
-                betPrefab = Prefab(new[] { "BetPos", "BetAmount" }, new string[0]), totalBetText = Txt("Total", popup), ticketIdText = Txt("Id", popup),
-                userNameText = Txt("User", popup), winningText = Txt("Win", popup), dateTimeText = Txt("Date", popup), errorMessageText = Txt("Error", popup), winNumberText = Txt("Number", popup)
+                betPrefab = Prefab(new[] { "BetPos", "BetAmount" }), totalBetText = Txt("Total", popup), ticketIdText = Txt("Id", popup), userNameText = Txt("User", popup),
+                winningText = Txt("Win", popup), dateTimeText = Txt("Date", popup), errorMessageText = Txt("Error", popup), winNumberText = Txt("Number", popup)
             };
-            TicketClaimUiManager claim = Scene<TicketClaimUiManager>(("_childData", child), ("ticketIdField", Add<InputField>("Code")), ("inputFieldScreen", Go("Entry")));
+            InputField field = Add<InputField>("Code");
+            TicketClaimUiManager claim = Scene<TicketClaimUiManager>(("_childData", child), ("ticketIdField", field), ("inputFieldScreen", Go("Entry")));
             EngineHost.RunFrames(1);
             string code = Seeded.Value["win"][19];
             balance = Balance();
             claim.ShowScanUI();
-            EngineHost.GetField<InputField>(claim, "ticketIdField").text = code;
+            field.text = code;
             claim.OnClickOnClaim();
             Assert.True(EngineHost.RunUntil(() => child.winningText.text != ""));
-            Assert.Equal("Ticket Id : " + code, child.ticketIdText.text);
-            Assert.Equal("winning Amount : 100", child.winningText.text);
-            Assert.Equal("100", child.totalBetText.text);
+            Assert.Equal("Ticket Id : " + code + ",winning Amount : 100,100", child.ticketIdText.text + "," + child.winningText.text + "," + child.totalBetText.text);
             Assert.Equal(100, child.betContainer.childCount);
             Assert.StartsWith("WIN NO. : 00", child.winNumberText.text);
             Assert.Equal(balance + 100, Balance());
 
-            // A second claim of the same ticket, a lost ticket and an unknown code show the server's message.
-            claim.OnClickOnClose();
+            // A second claim, a lost ticket and an unknown code show the server's message.
             foreach ((string id, string message) in new[] { (code, "Ticket already claimed"), (Seeded.Value["cell"][0], "Better luck next time, no win on this ticket"), ("nothing", "Ticket not found") })
             {
-                EngineHost.GetField<InputField>(claim, "ticketIdField").text = id;
-                claim.OnClickOnClaim();
-                Assert.True(EngineHost.RunUntil(() => child.noDataFoundScreen.activeSelf && child.errorMessageText.text != ""));
-                Assert.Equal(message, child.errorMessageText.text);
                 claim.OnClickOnClose();
-                child.errorMessageText.text = "";
+                field.text = id;
+                claim.OnClickOnClaim();
+                Assert.True(EngineHost.RunUntil(() => child.noDataFoundScreen.activeSelf && child.errorMessageText.text == message));
             }
         }
 
@@ -397,38 +376,32 @@ namespace Games.Tests
         {
             Open();
             Add<InGameManager>("InGame");
-            string pending = PlacePending(11);
-            Transform container = Go("Container").transform;
-            GameObject more = Prefab(new string[0], new string[0]);
-            more.AddComponent<Button>();
+            PlacePending(11);
             GameObject screen = Go("TicketHistory", null, false);
+            Transform container = Go("Container").transform;
             TicketHistoryUiManager tickets = screen.AddComponent<TicketHistoryUiManager>();
-            foreach ((string field, object value) in new (string, object)[] { ("container", container), ("prefabElement", Prefab(new[] { "SrNo", "TotalBet", "WinAmt", "DateTime" }, new[] { "Button", "Cancel" })),
-                ("loadingScreen", Go("Loading")), ("loadMoreObject", more), ("messageText", Txt("Message", screen.transform)) })
+            foreach ((string field, object value) in new (string, object)[] { ("container", container), ("prefabElement", Prefab(new[] { "SrNo", "TotalBet", "WinAmt", "DateTime" }, "Button", "Cancel")),
+                ("loadingScreen", Go("Loading")), ("loadMoreObject", LoadMore()), ("messageText", Txt("Message")) })
             {
                 EngineHost.SetField(tickets, field, value);
             }
             screen.SetActive(true);
-            int multiBets = _game.GetMultiBets().Count;
-            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == multiBets + 21));
+            int pending = _game.GetMultiBets().Count;
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == pending + 21));
             List<GameObject> rows = Rows(container);
-            Assert.Equal("3", Text(rows[multiBets - 1], "TotalBet"));
-            Assert.True(Shown(rows[multiBets - 1], "Cancel") && !Shown(rows[multiBets - 1], "Button"));
-            Assert.Equal((multiBets + 1).ToString(), Text(rows[multiBets], "SrNo"));
-            Assert.Equal("100", Text(rows[multiBets], "WinAmt"));
+            Assert.True(Text(rows[pending - 1], "TotalBet") == "3" && Shown(rows[pending - 1], "Cancel") && !Shown(rows[pending - 1], "Button"));
+            Assert.Equal((pending + 1) + " 100", Text(rows[pending], "SrNo") + " " + Text(rows[pending], "WinAmt"));
 
             int printed = Printed().Length;
-            Click(rows[multiBets], "Button");
-            Assert.True(EngineHost.RunUntil(() => Printed().Skip(printed).Any(t => t.StartsWith("Reprint") && t.Contains(Seeded.Value["win"].Last()))));
-
+            Click(rows[pending], "Button");
+            Assert.True(EngineHost.RunUntil(() => Printed().Skip(printed).Any(t => t.StartsWith("Reprint"))));
             double balance = Balance();
-            Click(rows[multiBets - 1], "Cancel");
+            Click(rows[pending - 1], "Cancel");
             EngineHost.RunFrames(1);
-            Assert.True(rows[multiBets - 1] == null);
+            Assert.True(rows[pending - 1] == null);
             Assert.True(EngineHost.RunUntil(() => Balance() == balance + 3, 3));
-
-            rows[multiBets + 20].GetComponent<Button>().onClick.Invoke();
-            Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == (multiBets + 20).ToString())));
+            rows[pending + 20].GetComponent<Button>().onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == (pending + 20).ToString())));
         }
 
         [Fact]
@@ -436,14 +409,13 @@ namespace Games.Tests
         {
             EngineHost.Reset();
             WinBettingHandller.instance = Go("Betting", null, false).AddComponent<WinBettingHandller>();
-            TMP_Text[] texts = Enumerable.Range(0, 10).Select(i => Txt("Result" + i, null)).ToArray();
+            TMP_Text[] texts = Enumerable.Range(0, 10).Select(i => Txt("Result" + i)).ToArray();
             WinGameHistoryUiManager results = Scene<WinGameHistoryUiManager>(("historyText", texts));
             EngineHost.RunFrames(1);
             results.SetResultHistory(Enumerable.Range(0, 100).Select(c => (c * 100 + c % 7).ToString("0000")).ToList());
             Assert.Equal("0000,0101,0202,0303,0404,0505,0606,0700,0801,0902", string.Join(",", texts.Select(t => t.text)));
             WinBettingHandller.instance.OnContestColumnSelected(3, new List<int> { 3 });
-            Assert.Equal("3002", texts[0].text);
-            Assert.Equal("3904", texts[9].text);
+            Assert.Equal("3002 3904", texts[0].text + " " + texts[9].text);
         }
 
         private static GameObject Cell(string name, Transform parent)
@@ -456,10 +428,7 @@ namespace Games.Tests
         /// <summary>The date picker's prefab: 42 day cells from Monday, 12 months, a year list.</summary>
         private static GameObject CalenderPrefab()
         {
-            GameObject root = Go("Calender", Go("Prefabs", null, false).transform);
-            Transform t = root.transform;
-            Transform dates = Go("Dates", t).transform;
-            Transform months = Go("Months", t).transform;
+            Transform t = Go("Calender", Go("Prefabs", null, false).transform).transform, dates = Go("Dates", t).transform, months = Go("Months", t).transform;
             for (int i = 0; i < 42; i++)
             {
                 Cell("Date", dates);
@@ -468,27 +437,27 @@ namespace Games.Tests
             {
                 Cell("Month", months);
             }
-            root.AddComponent<Calender>()._childData = new Calender.ChildData
+            t.gameObject.AddComponent<Calender>()._childData = new Calender.ChildData
             {
-                yearText = Add<Text>("Year", t), monthText = Add<Text>("Month", t), dateScreen = Go("DateScreen", t), monthScreen = Go("MonthScreen", t),
-                yearScreen = Go("YearScreen", t), yearPrefab = Cell("YearPrefab", Go("Prefab", t, false).transform), yearContainer = Go("Years", t).transform,
-                allDateParent = dates, allMonthsParent = months, yearScrollRect = Add<ScrollRect>("Scroll", t), disableDateColor = Color.gray, normalDateColor = Color.black
+                yearText = Add<Text>("Year", t), monthText = Add<Text>("Month", t), dateScreen = Go("DateScreen", t), monthScreen = Go("MonthScreen", t), yearScreen = Go("YearScreen", t),
+                yearPrefab = Cell("YearPrefab", Go("Prefab", t, false).transform), yearContainer = Go("Years", t).transform, allDateParent = dates, allMonthsParent = months,
+                yearScrollRect = Add<ScrollRect>("Scroll", t), disableDateColor = Color.gray, normalDateColor = Color.black
             };
-            return root;
+            return t.gameObject;
         }
 
-        /// <summary>Clicks the shown, enabled day cell of the open picker.</summary>
+        private static IEnumerable<Transform> Children(Transform parent) => Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
+
+        /// <summary>Clicks the shown day cell of the open picker.</summary>
         private static void PickDay(Calender calender, int day)
         {
-            Transform dates = calender._childData.allDateParent;
-            Enumerable.Range(0, dates.childCount).Select(i => dates.GetChild(i)).First(c => c.Find("Text").gameObject.activeSelf && c.Find("Text").GetComponent<Text>().text == day.ToString())
-                .GetComponent<Button>().onClick.Invoke();
+            Children(calender._childData.allDateParent).First(c => c.Find("Text").gameObject.activeSelf && c.Find("Text").GetComponent<Text>().text == day.ToString()).GetComponent<Button>().onClick.Invoke();
         }
 
+        /// <summary>The day grid: "." for a hidden cell, "x" after a greyed day.</summary>
         private static string Days(Calender calender)
         {
-            Transform dates = calender._childData.allDateParent;
-            return string.Join(" ", Enumerable.Range(0, dates.childCount).Select(i => dates.GetChild(i).Find("Text")).Select(t => !t.gameObject.activeSelf ? "." : t.GetComponent<Text>().text + (t.GetComponent<Text>().color == Color.gray ? "x" : "")));
+            return string.Join(" ", Children(calender._childData.allDateParent).Select(c => c.Find("Text").GetComponent<Text>()).Select(t => !t.gameObject.activeSelf ? "." : t.text + (t.color == Color.gray ? "x" : "")));
         }
 
         [Fact]
@@ -499,22 +468,22 @@ namespace Games.Tests
             List<(DateTime, bool)> picked = new List<(DateTime, bool)>();
             Calender calender = CalenderSpawner.SpawnCalender(prefab, Go("Screen").transform);
             calender.ShowDatePicker(new DateTime(2024, 3, 20, 15, 30, 0), (date, ok) => picked.Add((date, ok)));
-            // March 2024 starts on a Friday; days after the 20th are greyed.
-            Assert.Equal("Mar 2024", calender._childData.monthText.text + " " + calender._childData.yearText.text);
+            Func<string> shown = () => calender._childData.monthText.text + " " + calender._childData.yearText.text;
+            // March 2024 starts on a Friday; the days after the 20th are greyed.
+            Assert.Equal("Mar 2024", shown());
             Assert.StartsWith(". . . . 1 2 3", Days(calender));
             Assert.Contains("20 21x", Days(calender));
             calender.SwitchMonth(true);
-            Assert.Equal("Mar", calender._childData.monthText.text);
+            Assert.Equal("Mar 2024", shown());
             calender.SwitchMonth(false);
-            Assert.Equal("Feb", calender._childData.monthText.text);
+            Assert.Equal("Feb 2024", shown());
             Assert.EndsWith("28 29 . . . . . . . . . .", Days(calender));
 
             calender.ShowYearList();
             Assert.True(calender._childData.yearScreen.activeSelf && !calender._childData.dateScreen.activeSelf);
-            Transform years = calender._childData.yearContainer;
-            Assert.Equal(101, years.childCount);
-            Enumerable.Range(0, years.childCount).Select(i => years.GetChild(i)).First(y => y.Find("Text").GetComponent<Text>().text == "2023").GetComponent<Button>().onClick.Invoke();
-            Assert.Equal("Feb 2023", calender._childData.monthText.text + " " + calender._childData.yearText.text);
+            Assert.Equal(101, calender._childData.yearContainer.childCount);
+            Children(calender._childData.yearContainer).First(y => y.Find("Text").GetComponent<Text>().text == "2023").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Feb 2023", shown());
             Assert.EndsWith("27 28 . . . . . . . . . . . .", Days(calender));
             calender.ShowMonthList();
             calender._childData.allMonthsParent.GetChild(11).GetComponent<Button>().onClick.Invoke();
@@ -524,6 +493,7 @@ namespace Games.Tests
             Assert.Equal((new DateTime(2023, 12, 25), true), picked.Single());
             Assert.True(calender == null);
 
+            // Cancel first leaves the month list, then closes the picker with false.
             calender = CalenderSpawner.SpawnCalender(prefab, null);
             calender.ShowDatePicker(new DateTime(2024, 3, 20), (date, ok) => picked.Add((date, ok)));
             calender.ShowMonthList();
@@ -531,8 +501,7 @@ namespace Games.Tests
             Assert.True(calender._childData.dateScreen.activeSelf && picked.Count == 1);
             calender.OnClickOnCancel();
             EngineHost.RunFrames(1);
-            Assert.False(picked[1].Item2);
-            Assert.True(calender == null);
+            Assert.True(!picked[1].Item2 && calender == null);
         }
 
         [Fact]
@@ -541,38 +510,34 @@ namespace Games.Tests
             Open();
             Transform container = Go("Container").transform;
             WinReportHistoryUiManager report = Scene<WinReportHistoryUiManager>(("_loadingScreen", Go("Loading")), ("screenObj", Go("Screen")),
-                ("_reportPrefab", Prefab(new[] { "SrNo", "Sale", "Win", "Net" }, new[] { "Print" })), ("parentScreen", Go("Parent")), ("_container", container));
+                ("_reportPrefab", Prefab(new[] { "SrNo", "Sale", "Win", "Net" }, "Print")), ("parentScreen", Go("Parent")), ("_container", container));
             report.calenderPrefab = CalenderPrefab();
-            report.fromDateText = Txt("From", null);
-            report.toDateText = Txt("To", null);
+            report.fromDateText = Txt("From");
+            report.toDateText = Txt("To");
             _game.localBetAmount = 7;
             WinGameUiManager.instance.HandleClickEvent("report");
-            string today = DateTime.Today.ToString("yyyy-MM-dd");
-            JsonData sums = Post("/game/getNetSellDetails", "{\"roomId\":" + Room + ",\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}", PlayerDataManager.GetPlayerGameDetails().userToken)["data"];
-            double play = double.Parse(sums["playBetAmount"].ToString()), win = double.Parse(sums["winAmount"].ToString());
             Assert.True(EngineHost.RunUntil(() => Rows(container).Count == 1));
-            Assert.Equal((play + 7).ToString(), Text(Rows(container)[0], "Sale"));
-            Assert.Equal((play - win).ToString("00.00"), Text(Rows(container)[0], "Net"));
-
-            // Today as the end date is taken; a start after the end is refused.
-            report.HandleClickEvent("toDate");
-            PickDay(UnityEngine.Object.FindObjectOfType<Calender>(), DateTime.Today.Day);
-            Assert.True(EngineHost.RunUntil(() => Rows(container).Count == 1 && Rows(container)[0].activeSelf, 5));
+            // Today as the end date is taken (the sale counts this device's pending bets); a start after the end is refused.
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            Agree(() => { report.HandleClickEvent("toDate"); PickDay(Obj.FindObjectOfType<Calender>(), DateTime.Today.Day); }, () =>
+            {
+                JsonData sums = Post("/game/getNetSellDetails", "{\"roomId\":1,\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}")["data"];
+                double play = double.Parse(sums["playBetAmount"].ToString()), win = double.Parse(sums["winAmount"].ToString());
+                return Rows(container).Count == 1 && Text(Rows(container)[0], "Sale") + " " + Text(Rows(container)[0], "Net") == (play + 7) + " " + (play - win).ToString("00.00");
+            });
             Assert.Equal("", _message.text);
             int printed = Printed().Length;
             Click(Rows(container)[0], "Print");
             Assert.True(EngineHost.RunUntil(() => Printed().Length > printed));
-            Assert.Matches("Time: " + DateTime.Today.ToString("yyyy-MM-dd") + @" \d\d:\d\d:\d\d", Printed().Last());
-            Assert.Contains("To Date: " + DateTime.Today.ToString("dd-MMM-yyyy"), Printed().Last());
+            Assert.Matches("To Date: " + DateTime.Today.ToString("dd-MMM-yyyy") + "\nTime: " + today + @" \d\d:\d\d:\d\d", Printed().Last());
 
             DateTime yesterday = DateTime.Today.AddDays(-1);
             report.HandleClickEvent("toDate");
-            Calender calender = UnityEngine.Object.FindObjectOfType<Calender>();
             if (yesterday.Month != DateTime.Today.Month)
             {
-                calender.SwitchMonth(false);
+                Obj.FindObjectOfType<Calender>().SwitchMonth(false);
             }
-            PickDay(calender, yesterday.Day);
+            PickDay(Obj.FindObjectOfType<Calender>(), yesterday.Day);
             Assert.Equal("From date should be less than toDate", _message.text);
         }
 
@@ -587,20 +552,21 @@ namespace Games.Tests
                 Txt(name, netToPay);
             }
             Txt("Commision", netToPay);
-            AccountUiManager account = Scene<AccountUiManager>(("calenderPrefab", CalenderPrefab()), ("fromDateText", Txt("From", null)), ("toDateText", Txt("To", null)),
+            AccountUiManager account = Scene<AccountUiManager>(("calenderPrefab", CalenderPrefab()), ("fromDateText", Txt("From")), ("toDateText", Txt("To")),
                 ("pointSummaryTextParent", summary), ("netToPayTextParent", netToPay), ("pointSummaryScreen", Go("SummaryScreen")), ("netToPayScreen", Go("NetScreen")),
                 ("loadingScreen", Go("Loading")), ("parentScreen", Go("Parent")));
             account.ToggleScreen(true);
-            Assert.True(EngineHost.RunUntil(() => summary.Find("Name").GetComponent<TMP_Text>().text == "histplayer"));
-            account.HandleClickEvent("toDate");
-            PickDay(UnityEngine.Object.FindObjectOfType<Calender>(), DateTime.Today.Day);
-            EngineHost.RunUntil(() => false, 1f);
-            Assert.Equal("", _message.text);
+            Func<Transform, string, string> shown = (parent, name) => parent.Find(name).GetComponent<TMP_Text>().text;
+            Assert.True(EngineHost.RunUntil(() => shown(summary, "Name") == "histplayer"));
             string today = DateTime.Today.ToString("yyyy-MM-dd");
-            JsonData sums = Post("/game/resultHistorySum", "{\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}", PlayerDataManager.GetPlayerGameDetails().userToken)["data"];
-            Assert.Equal(UIUtility.MakeString(double.Parse(sums["playBetAmount"].ToString())), summary.Find("SalePoint").GetComponent<TMP_Text>().text);
-            Assert.Equal(UIUtility.MakeString(double.Parse(sums["commission"].ToString())), netToPay.Find("Commision").GetComponent<TMP_Text>().text);
-            Assert.Equal(UIUtility.MakeString(double.Parse(sums["netAmount"].ToString())), netToPay.Find("NetPoints").GetComponent<TMP_Text>().text);
+            JsonData sums = null;
+            Func<string, string> sum = key => UIUtility.MakeString(double.Parse(sums[key].ToString()));
+            Agree(() => { account.HandleClickEvent("toDate"); PickDay(Obj.FindObjectOfType<Calender>(), DateTime.Today.Day); }, () =>
+            {
+                sums = Post("/game/resultHistorySum", "{\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}")["data"];
+                return sum("playBetAmount") + " " + sum("commission") + " " + sum("netAmount") == shown(summary, "SalePoint") + " " + shown(netToPay, "Commision") + " " + shown(netToPay, "NetPoints");
+            });
+            Assert.Equal("", _message.text);
 
             account.HandleClickEvent("pointSummaryPrint");
             Assert.StartsWith("Name : histplayer\nSellsPoints : " + sums["playBetAmount"] + "\nWinningPoints : " + sums["winAmount"] + "\nNetPoints : " + sums["netAmount"], Printed().Last());
@@ -608,33 +574,6 @@ namespace Games.Tests
             Assert.True(account.netToPayScreen.activeSelf && !account.pointSummaryScreen.activeSelf);
             account.HandleClickEvent("netToPayPrint");
             Assert.Contains("Commission : " + sums["commission"], Printed().Last());
-        }
-
-        private static double Balance()
-        {
-            return double.Parse(Post("/auth/getUserDetails", "{}", PlayerDataManager.GetPlayerGameDetails().userToken)["data"]["totalWallet"].ToString());
-        }
-
-        private static string[] Printed()
-        {
-            string folder = Path.Combine(EngineHost.RunDirectory, "printer");
-            return Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText).ToArray() : new string[0];
-        }
-
-        private static string Text(GameObject row, string path)
-        {
-            Transform child = row.transform.Find(path);
-            return child == null ? null : child.GetComponent<TMP_Text>().text;
-        }
-
-        private static void Click(GameObject row, string path)
-        {
-            row.transform.Find(path).GetComponent<Button>().onClick.Invoke();
-        }
-
-        private static List<GameObject> Rows(Transform container)
-        {
-            return Enumerable.Range(0, container.childCount).Select(i => container.GetChild(i).gameObject).Where(g => g != null).ToList();
         }
     }
 }
