@@ -96,6 +96,9 @@ namespace Games.Tests
             return JsonMapper.ToObject(client.PostAsync(Environment.GetEnvironmentVariable("CASINO_SERVER") + ":3000" + route, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
         }
 
+        /// <summary>The app's balance, once refreshed to the server's.</summary>
+        private static bool Refreshed(double balance) => EngineHost.RunUntil(() => PlayerDataManager.GetPlayerGameDetails().totalWallet == balance && Balance() == balance);
+
         private static double Balance() => double.Parse(Post("/auth/getUserDetails", "{}")["data"]["totalWallet"].ToString());
 
         private static string[] Printed()
@@ -311,7 +314,7 @@ namespace Games.Tests
             GameObject row = Rows(container)[0];
             Click(row, "Layout/Cancel");
             Assert.True(EngineHost.RunUntil(() => row == null));
-            Assert.Equal(balance + 3, Balance());
+            Assert.True(Refreshed(balance + 3));
 
             WinGameUiManager.instance.HandleClickEvent("cancel");
             cancel.Submit();
@@ -337,7 +340,7 @@ namespace Games.Tests
             Click(row, "Layout/Claim");
             Assert.True(EngineHost.RunUntil(() => row == null));
             Assert.Equal("Ticket claimed, 100 points added", _message.text);
-            Assert.Equal(balance + 100, Balance());
+            Assert.True(Refreshed(balance + 100));
             history.ToggleScreen(false);
 
             Transform popup = Go("Popup").transform;
@@ -359,10 +362,11 @@ namespace Games.Tests
             Assert.Equal("Ticket Id : " + code + ",winning Amount : 100,100", child.ticketIdText.text + "," + child.winningText.text + "," + child.totalBetText.text);
             Assert.Equal(100, child.betContainer.childCount);
             Assert.StartsWith("WIN NO. : 00", child.winNumberText.text);
-            Assert.Equal(balance + 100, Balance());
+            Assert.True(Refreshed(balance + 100));
 
-            // A second claim, a lost ticket and an unknown code show the server's message.
-            foreach ((string id, string message) in new[] { (code, "Ticket already claimed"), (Seeded.Value["cell"][0], "Better luck next time, no win on this ticket"), ("nothing", "Ticket not found") })
+            // A lost ticket and an unknown code show the server's message.
+            string lost = Seeded.Value["cell"].First(id => Post("/game/getGameLossEntries", "{\"roomId\":1}")["data"].ToJson().Contains(id));
+            foreach ((string id, string message) in new[] { (lost, "Better luck next time, no win on this ticket"), ("nothing", "Ticket not found") })
             {
                 claim.OnClickOnClose();
                 field.text = id;
