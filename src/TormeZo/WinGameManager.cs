@@ -96,6 +96,11 @@ namespace TormeZo
                         _currentGameState = data.gameState.state;
                     }
 
+                    if (WinGameHistoryUiManager.instance != null)
+                    {
+                        WinGameHistoryUiManager.instance.SetResultHistory(data.resultHistory);
+                    }
+
 
                     if (data.time != null && data.roomDetails != null)
                     {

@@ -30,6 +30,7 @@ namespace Games.Tests
         private WinGameUiManager _ui;
         private AdvanceDrawUiManager _advance;
         private GameObject _overlay;
+        private WinGameHistoryUiManager _results;
         private TMP_InputField[] _rows, _columns, _grid;
         private TMP_Text[] _quantities, _points;
         private TMP_Text _totalQuantity, _totalPoints, _remainingTime, _lastTransaction, _drawTime;
@@ -130,6 +131,8 @@ namespace Games.Tests
                 Button slot = Btn("Slot" + i, _advance.timeSlotParent, "");
                 Add<Image>("Icon", Add<Image>("CheckMarkBg", slot.transform).transform);
             }
+            _results = Add<WinGameHistoryUiManager>("Results", null);
+            _results.historyText = Lines(_results.transform, 10);
             WinResultHistoryUiManager result = Add<WinResultHistoryUiManager>("Result", null);
             result.parentScreen = Go("Screen", result.transform);
             result.dateText = Add<TextMeshProUGUI>("Date", result.transform);
@@ -305,6 +308,9 @@ namespace Games.Tests
             WaitForBetting(2);
             Assert.True(EngineHost.RunUntil(() => _overlay.activeSelf, 12));
             WaitForBetting(2);
+            // The last draw's numbers come with the table messages: column 0 shows contests 0 to 9.
+            Assert.Matches("^00\\d\\d$", _results.historyText[0].text);
+            Assert.Matches("^09\\d\\d$", _results.historyText[9].text);
         }
 
         [Fact]

@@ -83,6 +83,10 @@ module.exports = function (server) {
             time: { remainingTime: current.remaining, totalTime: ROUND },
             roomDetails: { roulleteRoomId: socket.data.roomId, currentSlot: { startSlotTime: format(startOf(round)), endSlotTime: format(startOf(round + 1)) } }
         };
+        const last = state.results.filter(r => sameRoom(r.roomId, socket.data.roomId)).pop();
+        if (last) {
+            data.resultHistory = last.numbers;
+        }
         if (socket.data.user) {
             data.playerObj = { roulleteRoomId: socket.data.roomId, betArray: betArray(socket.data.user, socket.data.roomId, startOf(round + 1)) };
         }
