@@ -470,7 +470,6 @@ public class LudoTests
         PlayerDataManager.GetPlayerGameDetails().totalWallet = 0;
         EngineHost.SetInternetReachable(true);
         Press(popup, "yes");
-        EngineHost.RunFrames(1);
         Assert.NotNull(GameObject.Find("LoadingScreen(Clone)"));
         Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingScreen(Clone)") == null && Rooms().Count > 0));
         Assert.Equal(5000, PlayerDataManager.GetPlayerGameDetails().totalWallet);
