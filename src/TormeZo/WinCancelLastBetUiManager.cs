@@ -31,7 +31,8 @@ namespace TormeZo
 				return;
 			}
 
-			// Sends the cancel for the current room; OnBetCancled clears the field afterwards.
+			// Sends the cancel for the current room; OnBetCancled clears the field and refetches the
+			// balance afterwards.
 			CancleBetRequestData cancleBetRequestData = new CancleBetRequestData(GameManager.instance.GetCurrentRoomData().roulleteRoomId, inputField.text);
 			SocketController.instance.SendToSocketServer("cancleBet", cancleBetRequestData.ParseAsString());
 		}
@@ -43,6 +44,7 @@ namespace TormeZo
 		public void OnBetCancled()
 		{
 			inputField.text = "";
+			PlayerDataManager.FetchUserBalance();
 		}
 	}
 }

@@ -323,7 +323,7 @@ namespace Games.Tests
             balance = Balance();
             cancel.Submit();
             Assert.True(EngineHost.RunUntil(() => cancel.inputField.text == ""));
-            Assert.Equal(balance + 3, Balance());
+            Assert.True(Refreshed(balance + 3));
         }
 
         [Fact]
