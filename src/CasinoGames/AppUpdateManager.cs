@@ -1,16 +1,12 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace CasinoGames
 {
     /// <summary>
-    /// The app download screen: shows where the new version is and opens its link.
+    /// The app download screen: opens the download link of the new version.
     /// </summary>
     public class AppUpdateManager : MonoBehaviour
     {
-        [SerializeField]
-        private Text _linkText;
-
         /// <summary>
         /// parameters: the download link of the new version.
         /// </summary>
@@ -20,7 +16,6 @@ namespace CasinoGames
             {
                 return;
             }
-            _linkText.text = parameters.ToString();
             Application.OpenURL(parameters.ToString());
         }
     }

@@ -4,15 +4,14 @@ using UnityEngine;
 namespace CasinoGames
 {
     /// <summary>
-    /// Holds the table's balance labels, the chip spawn settings and the betting spots; the
-    /// balance count-up runs as a coroutine on this object.
+    /// Holds the table's balance labels and the betting spots; the balance count-up runs as a
+    /// coroutine on this object.
     /// </summary>
     public class BetHandller : MonoBehaviour
     {
         public static BetHandller instance;
 
         [SerializeField] private BalaneUi _balanceUi;
-        [SerializeField] private BettingPlaceData _bettingPlaceData;
         [SerializeField] private List<BetData> _betDataList = new List<BetData>();
 
         private void Awake()

@@ -128,7 +128,6 @@ namespace CasinoGames
     /// </summary>
     public enum SoundTypes
     {
-        Click,
         ChipsSelection,
         Chips,
         CountDownSound,

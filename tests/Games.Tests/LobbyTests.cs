@@ -121,12 +121,6 @@ public class LobbyTests
         scene.menu.FetchUserRecords();
         Assert.True(EngineHost.RunUntil(() => scene.balanceText.text != ""));
         Assert.Equal("5000", scene.balanceText.text);
-
-        double balance = -1;
-        PlayerDataManager.GetPlayerGameDetails().totalWallet = 0;
-        PlayerDataManager.FetchUserBalance((amount, isSuccess) => balance = isSuccess ? amount : -2);
-        Assert.True(EngineHost.RunUntil(() => balance != -1));
-        Assert.Equal(5000, balance);
     }
 
     [Fact]

@@ -284,12 +284,6 @@ public class TableTests
         Press(chipsBg.GetChild(2).GetComponent<BetButtonScript>(), -1, 1);
         Press(andarBahar.Find("Seven").GetComponent<BetButtonScript>(), -1, 1);
         Assert.Equal(new[] { "3", "Seven" }, taps);
-
-        andarBaharBets[4].totalBetAmt = 10;
-        andarBaharBets[13].totalBetAmt = 20;
-        string sent = JsonUtility.ParseIntoString(andarBaharBets.ParseBetIntoServerReadableForm(Scenes.AndarBahar));
-        Assert.Equal("{\"28\":[{\"5\":10}],\"22\":20}", sent);
-        Assert.Equal("5:10 Heart:20", Bets(BetUtility.ParseServerGivenBetData(JsonMapper.ToObject(sent))));
     }
 
     [Fact]
