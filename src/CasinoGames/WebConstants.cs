@@ -23,7 +23,7 @@ namespace CasinoGames
         /// This address ends in a slash, unlike the other socket addresses.
         /// </summary>
         public const string TEEN_PATTI_SOCKET_URL = BASE_URL + ":3014/";
-        public const string BUNDLE_URL = API_URL + "/roulette/gamescenes";
+        public const string BUNDLE_URL = "https://bundles.example/roulette/gamescenes";
         #endregion BASE URLS
 
         #region OTHER CONSTANTS

@@ -8,6 +8,7 @@ const { Server } = require('socket.io');
 
 const HOST = process.env.CASINO_SERVER_HOST || '127.0.0.1';
 const API_PORT = 3000;
+const BUNDLE_PORT = 443;
 const SOCKET_PORTS = [3001, 3012, 3013, 3014];
 
 const server = {
@@ -82,6 +83,9 @@ for (const file of fs.readdirSync(path.join(__dirname, 'modules')).filter(f => f
     require(path.join(__dirname, 'modules', file))(server);
 }
 
+// The scene bundle's host has no port of its own, so its routes are answered on 443 as well.
+http.createServer(httpServer.listeners('request')[0]).listen(BUNDLE_PORT, HOST);
+
 httpServer.listen(API_PORT, HOST, () => {
-    console.log('game server stand-in on ' + HOST + ' ports ' + [API_PORT].concat(SOCKET_PORTS).join(', '));
+    console.log('game server stand-in on ' + HOST + ' ports ' + [API_PORT, BUNDLE_PORT].concat(SOCKET_PORTS).join(', '));
 });
