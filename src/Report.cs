@@ -6,7 +6,5 @@ using System;
 [Serializable]
 public class Report
 {
-    public int success;
-    public string message;
     public ReportData data;
 }

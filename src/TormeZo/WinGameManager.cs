@@ -203,7 +203,7 @@ namespace TormeZo
 
         /// <summary>
         /// Prints a ticket for every advance slot whose associateHandId contains the last ticket
-        /// id, reusing its stake, time and bets with that slot's own draw time.
+        /// id, reusing its stake, time, bets and multiplier with that slot's own draw time.
         /// </summary>
         private void FindAdvanceBetsAndSendToPrint(JsonData data)
         {
@@ -220,6 +220,7 @@ namespace TormeZo
                     printingData.totalBet = _lastPrintData.totalBet;
                     printingData.winAmt = "-";
                     printingData.betHistory = _lastPrintData.betHistory;
+                    printingData.multiplier = _lastPrintData.multiplier;
                     PrintingManager.instance.TakePrint(printingData);
                 }
             }

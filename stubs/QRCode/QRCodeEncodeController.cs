@@ -7,8 +7,8 @@ using ZXing.Common;
 
 public class QRCodeEncodeController : MonoBehaviour
 {
-    public int width = 512;
-    public int height = 128;
+    private const int WIDTH = 512;
+    private const int HEIGHT = 128;
     public event Action<Texture2D> onQREncodeFinished;
 
     /// <summary>
@@ -19,7 +19,7 @@ public class QRCodeEncodeController : MonoBehaviour
         BarcodeWriterPixelData writer = new BarcodeWriterPixelData
         {
             Format = isQRCode ? BarcodeFormat.QR_CODE : BarcodeFormat.CODE_128,
-            Options = new EncodingOptions { Width = isQRCode ? height : width, Height = height, Margin = 2 }
+            Options = new EncodingOptions { Width = isQRCode ? HEIGHT : WIDTH, Height = HEIGHT, Margin = 2 }
         };
         ZXing.Rendering.PixelData pixelData = writer.Write(value);
         // The writer's rows run top down, a texture's bottom up; its pixels are BGRA.

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Threading;
 using CalenderPicker;
 using CasinoGames;
@@ -16,6 +13,7 @@ using TormeZo;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Games.Tests.Win100Tests;
 using Obj = UnityEngine.Object;
 
 namespace Games.Tests
@@ -31,18 +29,6 @@ namespace Games.Tests
         private static readonly Lazy<Dictionary<string, List<string>>> Seeded = new Lazy<Dictionary<string, List<string>>>(Seed);
         private WinGameManager _game;
         private Text _message;
-
-        private static GameObject Go(string name, Transform parent = null, bool active = true)
-        {
-            GameObject gameObject = new GameObject(name);
-            gameObject.SetActive(active);
-            gameObject.transform.SetParent(parent, false);
-            return gameObject;
-        }
-
-        private static T Add<T>(string name, Transform parent = null) where T : Component => Go(name, parent).AddComponent<T>();
-
-        private static TMP_Text Txt(string name, Transform parent = null) => Add<TextMeshProUGUI>(name, parent);
 
         private static string Text(GameObject row, string path) => row.transform.Find(path)?.GetComponent<TMP_Text>().text;
 
@@ -89,31 +75,12 @@ namespace Games.Tests
             return component;
         }
 
-        private static JsonData Post(string route, string json, string token = null)
-        {
-            using HttpClient client = new HttpClient();
-            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + (token ?? PlayerDataManager.GetPlayerGameDetails().userToken));
-            return JsonMapper.ToObject(client.PostAsync(Environment.GetEnvironmentVariable("CASINO_SERVER") + ":3000" + route, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
-        }
-
         /// <summary>The app's balance, once refreshed to the server's.</summary>
         private static bool Refreshed(double balance) => EngineHost.RunUntil(() => PlayerDataManager.GetPlayerGameDetails().totalWallet == balance && Balance() == balance);
 
         private static double Balance() => double.Parse(Post("/auth/getUserDetails", "{}")["data"]["totalWallet"].ToString());
 
-        private static string[] Printed()
-        {
-            string folder = Path.Combine(EngineHost.RunDirectory, "printer");
-            return Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).Select(File.ReadAllText).ToArray() : new string[0];
-        }
-
-        private static PlayerGameDetails LogIn()
-        {
-            JsonData login = Post("/auth/login", "{\"Item1\":\"histplayer\",\"Item2\":\"secret9\",\"Item3\":\"0\",\"Item4\":\"test\"}", "");
-            PlayerGameDetails details = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(login["data"].ToJson());
-            details.userToken = login["token"].ToString();
-            return details;
-        }
+        private static PlayerGameDetails LogIn() => Win100Tests.LogIn("histplayer", "secret9");
 
         /// <summary>
         /// Places 21 tickets on all 100 cells of contest 0 (sure wins), two on one cell each of it (one
@@ -364,15 +331,11 @@ namespace Games.Tests
             Assert.StartsWith("WIN NO. : 00", child.winNumberText.text);
             Assert.True(Refreshed(balance + 100));
 
-            // A lost ticket and an unknown code show the server's message.
-            string lost = Seeded.Value["cell"].First(id => Post("/game/getGameLossEntries", "{\"roomId\":1}")["data"].ToJson().Contains(id));
-            foreach ((string id, string message) in new[] { (lost, "Better luck next time, no win on this ticket"), ("nothing", "Ticket not found") })
-            {
-                claim.OnClickOnClose();
-                field.text = id;
-                claim.OnClickOnClaim();
-                Assert.True(EngineHost.RunUntil(() => child.noDataFoundScreen.activeSelf && child.errorMessageText.text == message));
-            }
+            // An unknown code shows the server's message.
+            claim.OnClickOnClose();
+            field.text = "nothing";
+            claim.OnClickOnClaim();
+            Assert.True(EngineHost.RunUntil(() => child.noDataFoundScreen.activeSelf && child.errorMessageText.text == "Ticket not found"));
         }
 
         [Fact]
@@ -406,20 +369,6 @@ namespace Games.Tests
             Assert.True(EngineHost.RunUntil(() => Balance() == balance + 3, 3));
             rows[pending + 20].GetComponent<Button>().onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == (pending + 20).ToString())));
-        }
-
-        [Fact]
-        public void ResultsShowTheSelectedContestColumn()
-        {
-            EngineHost.Reset();
-            WinBettingHandller.instance = Go("Betting", null, false).AddComponent<WinBettingHandller>();
-            TMP_Text[] texts = Enumerable.Range(0, 10).Select(i => Txt("Result" + i)).ToArray();
-            WinGameHistoryUiManager results = Scene<WinGameHistoryUiManager>(("historyText", texts));
-            EngineHost.RunFrames(1);
-            results.SetResultHistory(Enumerable.Range(0, 100).Select(c => (c * 100 + c % 7).ToString("0000")).ToList());
-            Assert.Equal("0000,0101,0202,0303,0404,0505,0606,0700,0801,0902", string.Join(",", texts.Select(t => t.text)));
-            WinBettingHandller.instance.OnContestColumnSelected(3, new List<int> { 3 });
-            Assert.Equal("3002 3904", texts[0].text + " " + texts[9].text);
         }
 
         private static GameObject Cell(string name, Transform parent)

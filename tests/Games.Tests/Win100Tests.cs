@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -34,22 +33,19 @@ namespace Games.Tests
         private TMP_InputField[] _rows, _columns, _grid;
         private TMP_Text[] _quantities, _points;
         private TMP_Text _totalQuantity, _totalPoints, _remainingTime, _lastTransaction, _drawTime;
-        private Transform _lowMultipliers, _contests;
+        private Transform _lowMultipliers, _contests, _contestColumns;
 
-        private static GameObject Go(string name, Transform parent = null)
+        internal static GameObject Go(string name, Transform parent = null, bool active = true)
         {
             GameObject gameObject = new GameObject(name);
-            if (parent != null)
-            {
-                gameObject.transform.SetParent(parent);
-            }
+            gameObject.SetActive(active);
+            gameObject.transform.SetParent(parent, false);
             return gameObject;
         }
 
-        private static T Add<T>(string name, Transform parent) where T : Component
-        {
-            return Go(name, parent).AddComponent<T>();
-        }
+        internal static T Add<T>(string name, Transform parent = null) where T : Component => Go(name, parent).AddComponent<T>();
+
+        internal static TMP_Text Txt(string name, Transform parent = null) => Add<TextMeshProUGUI>(name, parent);
 
         private static Button Btn(string name, Transform parent, string text = null)
         {
@@ -57,7 +53,7 @@ namespace Games.Tests
             button.image = button.gameObject.AddComponent<Image>();
             if (text != null)
             {
-                Add<TextMeshProUGUI>("Text", button.transform).text = text;
+                Txt("Text", button.transform).text = text;
             }
             return button;
         }
@@ -68,25 +64,37 @@ namespace Games.Tests
             TMP_InputField field = Add<TMP_InputField>(name, parent);
             field.image = field.gameObject.AddComponent<Image>();
             Add<Image>("InputFieldOverlay", field.transform);
-            Add<TextMeshProUGUI>("Label", field.transform);
+            Txt("Label", field.transform);
             field.gameObject.AddComponent<EventTrigger>();
             return field;
         }
 
         private static TMP_Text[] Lines(Transform parent, int count)
         {
-            return Enumerable.Range(0, count).Select(i => Add<TextMeshProUGUI>("Text", Go("Line" + i, parent).transform)).ToArray<TMP_Text>();
+            return Enumerable.Range(0, count).Select(i => Txt("Text", Go("Line" + i, parent).transform)).ToArray();
         }
 
-        private static JsonData Post(string route, string json, string token = null)
+        /// <summary>Posts to the server's stand-in as the logged-in player, or with the given token.</summary>
+        internal static JsonData Post(string route, string json, string token = null)
         {
             using HttpClient client = new HttpClient();
-            if (token != null)
-            {
-                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
-            }
-            string text = client.PostAsync(Environment.GetEnvironmentVariable("CASINO_SERVER") + ":3000" + route, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-            return JsonMapper.ToObject(text);
+            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + (token ?? PlayerDataManager.GetPlayerGameDetails().userToken));
+            return JsonMapper.ToObject(client.PostAsync(Environment.GetEnvironmentVariable("CASINO_SERVER") + ":3000" + route, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        internal static PlayerGameDetails LogIn(string user, string password)
+        {
+            JsonData login = Post("/auth/login", "{\"Item1\":\"" + user + "\",\"Item2\":\"" + password + "\",\"Item3\":\"0\",\"Item4\":\"test\"}", "");
+            PlayerGameDetails details = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(login["data"].ToJson());
+            details.userToken = login["token"].ToString();
+            return details;
+        }
+
+        /// <summary>The documents the printer's stand-in wrote, oldest first.</summary>
+        internal static string[] Printed()
+        {
+            string folder = Path.Combine(EngineHost.RunDirectory, "printer");
+            return Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).Select(File.ReadAllText).ToArray() : new string[0];
         }
 
         /// <summary>
@@ -95,13 +103,10 @@ namespace Games.Tests
         private void OpenTable(string user = "drawplayer", string password = "secret100")
         {
             EngineHost.Reset();
-            JsonData login = Post("/auth/login", "{\"Item1\":\"" + user + "\",\"Item2\":\"" + password + "\",\"Item3\":\"0\",\"Item4\":\"test\"}");
-            PlayerGameDetails details = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(login["data"].ToJson());
-            details.userToken = login["token"].ToString();
-            PlayerDataManager.SetPlayerData(details);
-            GameManager manager = Add<GameManager>("GameManager", null);
-            Add<WebServices>("WebServices", null);
-            Add<SocketController>("SocketController", null);
+            PlayerDataManager.SetPlayerData(LogIn(user, password));
+            GameManager manager = Add<GameManager>("GameManager");
+            Add<WebServices>("WebServices");
+            Add<SocketController>("SocketController");
             manager.OnLoginSuccess();
             Assert.True(EngineHost.RunUntil(() => manager.GetDownloadedRooms() != null && manager.GetAdvanceDrawConfig().TIME_DIFFERENCE > 0));
             EngineHost.RunFrames(20);
@@ -118,10 +123,10 @@ namespace Games.Tests
         private void BuildScene()
         {
             Go("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
-            PrintingManager printing = Add<PrintingManager>("Printing", null);
+            PrintingManager printing = Add<PrintingManager>("Printing");
             printing.barCodeManager = printing.gameObject.AddComponent<QRCodeEncodeController>();
 
-            _advance = Add<AdvanceDrawUiManager>("AdvanceDraw", null);
+            _advance = Add<AdvanceDrawUiManager>("AdvanceDraw");
             _advance.parentScreen = Go("Screen", _advance.transform);
             _advance.drawAllCheckMark = Go("DrawAll", _advance.transform);
             _advance.inputField = Add<TMP_InputField>("Count", _advance.transform);
@@ -131,18 +136,18 @@ namespace Games.Tests
                 Button slot = Btn("Slot" + i, _advance.timeSlotParent, "");
                 Add<Image>("Icon", Add<Image>("CheckMarkBg", slot.transform).transform);
             }
-            _results = Add<WinGameHistoryUiManager>("Results", null);
+            _results = Add<WinGameHistoryUiManager>("Results");
             _results.historyText = Lines(_results.transform, 10);
-            WinResultHistoryUiManager result = Add<WinResultHistoryUiManager>("Result", null);
+            WinResultHistoryUiManager result = Add<WinResultHistoryUiManager>("Result");
             result.parentScreen = Go("Screen", result.transform);
-            result.dateText = Add<TextMeshProUGUI>("Date", result.transform);
-            PlayerUiManager player = Add<PlayerUiManager>("Player", null);
+            result.dateText = Txt("Date", result.transform);
+            PlayerUiManager player = Add<PlayerUiManager>("Player");
             player.parentScreen = Go("Screen", player.transform);
-            player.userNameText = Add<TextMeshProUGUI>("Name", player.transform);
-            player.dateText = Add<TextMeshProUGUI>("Date", player.transform);
-            WinSupportUiManager support = Add<WinSupportUiManager>("Support", null);
+            player.userNameText = Txt("Name", player.transform);
+            player.dateText = Txt("Date", player.transform);
+            WinSupportUiManager support = Add<WinSupportUiManager>("Support");
             support.parentScreen = Go("Screen", support.transform);
-            TeamSelectionUiManager teams = Add<TeamSelectionUiManager>("Teams", null);
+            TeamSelectionUiManager teams = Add<TeamSelectionUiManager>("Teams");
             teams.parentScreen = Go("Screen", teams.transform);
             teams.toggleParent = Go("Toggles", teams.transform).transform;
             for (int i = 0; i < 10; i++)
@@ -150,8 +155,8 @@ namespace Games.Tests
                 Add<Toggle>("Column" + i, teams.toggleParent);
             }
 
-            ContestUiManager contests = Add<ContestUiManager>("Contests", null);
-            Transform columnParent = Go("Columns", contests.transform).transform;
+            ContestUiManager contests = Add<ContestUiManager>("Contests");
+            Transform columnParent = _contestColumns = Go("Columns", contests.transform).transform;
             _contests = Go("Contests", contests.transform).transform;
             for (int i = 0; i < 10; i++)
             {
@@ -162,7 +167,7 @@ namespace Games.Tests
             EngineHost.SetField(contests, "_contestParent", _contests);
             EngineHost.SetField(contests, "_allContestButton", Btn("All", contests.transform));
 
-            _betting = Add<WinBettingHandller>("Betting", null);
+            _betting = Add<WinBettingHandller>("Betting");
             Transform board = _betting.transform;
             WinBettingHandller.ChildData child = new WinBettingHandller.ChildData
             {
@@ -171,8 +176,8 @@ namespace Games.Tests
                 gridParent = Go("Grid", board).transform,
                 _quantityPointsUI = new WinBettingHandller.ChildData.QuantityPointsUI
                 {
-                    totalQuantityText = _totalQuantity = Add<TextMeshProUGUI>("TotalQuantity", board),
-                    totalPointsText = _totalPoints = Add<TextMeshProUGUI>("TotalPoints", board),
+                    totalQuantityText = _totalQuantity = Txt("TotalQuantity", board),
+                    totalPointsText = _totalPoints = Txt("TotalPoints", board),
                     quantityParent = Go("Quantities", board).transform,
                     pointsParent = Go("Points", board).transform
                 },
@@ -194,7 +199,7 @@ namespace Games.Tests
                 for (int i = 0; i < 10; i++)
                 {
                     Transform option = Go("Option" + i, parent).transform;
-                    Add<TextMeshProUGUI>("Text", option);
+                    Txt("Text", option);
                     Go("ActiveEffect", Btn("Button", option).transform);
                 }
             }
@@ -212,21 +217,21 @@ namespace Games.Tests
             EngineHost.SetField(_betting, "_bettingChips", chipData);
             EngineHost.SetField(_betting, "_contestUiManager", contests);
 
-            _game = Add<WinGameManager>("Game", null);
+            _game = Add<WinGameManager>("Game");
             WinGameManager.DrawTimeData drawTime = new WinGameManager.DrawTimeData
             {
-                drawTimeText = _drawTime = Add<TextMeshProUGUI>("DrawTime", _game.transform),
-                drawDateText = Add<TextMeshProUGUI>("DrawDate", _game.transform),
-                userNameText = Add<TextMeshProUGUI>("UserName", _game.transform),
-                slotStartTimeText = Add<TextMeshProUGUI>("SlotStart", _game.transform)
+                drawTimeText = _drawTime = Txt("DrawTime", _game.transform),
+                drawDateText = Txt("DrawDate", _game.transform),
+                userNameText = Txt("UserName", _game.transform),
+                slotStartTimeText = Txt("SlotStart", _game.transform)
             };
-            EngineHost.SetField(_game, "remainingTime", _remainingTime = Add<TextMeshProUGUI>("Remaining", _game.transform));
-            EngineHost.SetField(_game, "lastTransactionText", _lastTransaction = Add<TextMeshProUGUI>("LastTransaction", _game.transform));
-            EngineHost.SetField(_game, "lastPointsText", Add<TextMeshProUGUI>("LastPoints", _game.transform));
+            EngineHost.SetField(_game, "remainingTime", _remainingTime = Txt("Remaining", _game.transform));
+            EngineHost.SetField(_game, "lastTransactionText", _lastTransaction = Txt("LastTransaction", _game.transform));
+            EngineHost.SetField(_game, "lastPointsText", Txt("LastPoints", _game.transform));
             EngineHost.SetField(_game, "betLockTime", 1);
             EngineHost.SetField(_game, "_drawTimeData", drawTime);
 
-            _ui = Add<WinGameUiManager>("Ui", null);
+            _ui = Add<WinGameUiManager>("Ui");
             MessageScript message = Add<MessageScript>("Message", _ui.transform);
             foreach (string name in new[] { "_messageText", "_okButtonText", "_yesButtonText", "_noButtonText" })
             {
@@ -243,7 +248,7 @@ namespace Games.Tests
             EngineHost.SetField(_ui, "screens", new List<Screens> { new Screens { screenName = InGameScreens.Message, screenObject = message.gameObject } });
             foreach (string name in new[] { "_footerText", "_userBalanceText", "_TodayDateTime" })
             {
-                EngineHost.SetField(_ui, name, Add<TextMeshProUGUI>(name, _ui.transform));
+                EngineHost.SetField(_ui, name, Txt(name, _ui.transform));
             }
         }
 
@@ -265,38 +270,6 @@ namespace Games.Tests
             EngineHost.RunUntil(() => false, 0.3f);
         }
 
-        private static string[] Printed()
-        {
-            string folder = Path.Combine(EngineHost.RunDirectory, "printer");
-            return Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(f => f).Select(File.ReadAllText).ToArray() : new string[0];
-        }
-
-        /// <summary>Reads the code drawn in a PNG written by the stand-in (RGBA, rows unfiltered).</summary>
-        private static string ReadBarcode(string path)
-        {
-            byte[] png = File.ReadAllBytes(path);
-            int width = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19], height = (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23];
-            MemoryStream idat = new MemoryStream();
-            for (int at = 8; at < png.Length;)
-            {
-                int length = (png[at] << 24) | (png[at + 1] << 16) | (png[at + 2] << 8) | png[at + 3];
-                if (Encoding.ASCII.GetString(png, at + 4, 4) == "IDAT")
-                {
-                    idat.Write(png, at + 8, length);
-                }
-                at += length + 12;
-            }
-            idat.Position = 0;
-            MemoryStream raw = new MemoryStream();
-            new ZLibStream(idat, CompressionMode.Decompress).CopyTo(raw);
-            byte[] rows = raw.ToArray();
-            byte[] pixels = new byte[width * height * 4];
-            for (int y = 0; y < height; y++)
-            {
-                Array.Copy(rows, y * (width * 4 + 1) + 1, pixels, y * width * 4, width * 4);
-            }
-            return new BarcodeReaderGeneric().Decode(new RGBLuminanceSource(pixels, width, height, RGBLuminanceSource.BitmapFormat.RGBA32))?.Text;
-        }
 
         [Fact]
         public void EnterTable_TableMessagesDriveTheCountdownAndOpenAndLockBetting()
@@ -308,9 +281,12 @@ namespace Games.Tests
             WaitForBetting(2);
             Assert.True(EngineHost.RunUntil(() => _overlay.activeSelf, 12));
             WaitForBetting(2);
-            // The last draw's numbers come with the table messages: column 0 shows contests 0 to 9.
+            // The last draw's numbers come with the table messages: column 0 shows contests 0 to 9,
+            // and choosing column 3 shows contests 30 to 39.
             Assert.Matches("^00\\d\\d$", _results.historyText[0].text);
             Assert.Matches("^09\\d\\d$", _results.historyText[9].text);
+            _contestColumns.GetChild(3).GetComponent<Button>().onClick.Invoke();
+            Assert.Matches("^30\\d\\d 39\\d\\d$", _results.historyText[0].text + " " + _results.historyText[9].text);
         }
 
         [Fact]
@@ -377,6 +353,8 @@ namespace Games.Tests
             OpenTable();
             double balance = PlayerDataManager.GetPlayerGameDetails().totalWallet;
             int printedBefore = Printed().Length;
+            Texture2D barcode = null;
+            PrintingManager.instance.barCodeManager.onQREncodeFinished += texture => barcode = texture;
             WaitForBetting();
             Type(_grid[23], "5");
             Type(_grid[99], "1");
@@ -398,9 +376,11 @@ namespace Games.Tests
             Assert.Matches(@"\nDate:- \d\d/\d\d/\d\d \d\d:\d\d:\d\d [AP]M\n", ticket);
             Assert.Contains("00x23  5    10    00x99  1    2      \n30x23  5    10    30x99  1    2", ticket);
             Assert.Contains("Point:- 24\n" + ticketId + "\n", ticket);
-            string barcode = ticket.Split("\n").Last(l => l.StartsWith("[image] ")).Substring(8);
-            Assert.Equal(Path.Combine(Application.dataPath, "barCode_2.png"), barcode);
-            Assert.Equal(ticketId, ReadBarcode(barcode));
+            string image = ticket.Split("\n").Last(l => l.StartsWith("[image] ")).Substring(8);
+            Assert.Equal(Path.Combine(Application.dataPath, "barCode_2.png"), image);
+            Assert.True(File.Exists(image));
+            byte[] pixels = barcode.GetPixels32().SelectMany(c => new[] { c.r, c.g, c.b, c.a }).ToArray();
+            Assert.Equal(ticketId, new BarcodeReaderGeneric().Decode(new RGBLuminanceSource(pixels, barcode.width, barcode.height, RGBLuminanceSource.BitmapFormat.RGBA32))?.Text);
             _ui.HandleClickEvent("rePrint");
             Assert.True(EngineHost.RunUntil(() => Printed().Length > printedBefore + 1, 5));
             Assert.Contains("Point:- 24\n" + ticketId + "\n", Printed().Last());
@@ -452,6 +432,7 @@ namespace Games.Tests
             Assert.Equal(2, chosen.Count);
             _advance.HandleClickEvent("submit");
             Assert.False(_advance.parentScreen.activeSelf);
+            _lowMultipliers.GetChild(3).Find("Button").GetComponent<Button>().onClick.Invoke();
             Type(_grid[5], "2");
             Assert.Equal("4", _totalQuantity.text);
             _betting.HandleClickEvent("submitBet");
@@ -461,6 +442,8 @@ namespace Games.Tests
             Assert.Equal(2, tickets.Length);
             for (int i = 0; i < 2; i++)
             {
+                // Each slot's ticket keeps the bet's multiplier: 2 points of 25 are 50.
+                Assert.Contains("00x05  2    50    \n", tickets[i]);
                 Assert.Contains("\n" + _lastTransaction.text + "-" + (i + 1) + "\n", tickets[i]);
                 Assert.Matches("Game Time:- \\d{4}-\\d\\d-\\d\\d " + DateTime.Parse(chosen[i]).ToString("HH:mm:00") + "\n", tickets[i]);
             }

@@ -21,7 +21,6 @@ function dayOf(date) {
 module.exports = function (server) {
     const tickets = () => server.state.tickets || (server.state.tickets = []);
     const isSettled = t => t.winAmount !== undefined && t.winAmount !== null;
-    const ticketId = t => t.uniqueId || t.handId;
     const roomOf = body => Number(body.roomId !== undefined ? body.roomId : body.tableId);
     const userName = t => {
         const user = server.data.users.find(u => u.userId === t.userId);
@@ -36,7 +35,7 @@ module.exports = function (server) {
     /** A settled ticket as the ticket list and the loss entries send it. */
     function row(t) {
         return {
-            uniqueId: ticketId(t),
+            uniqueId: t.handId,
             created: formatDateTime(t.dateTime),
             playBetAmount: t.totalBet,
             winAmount: t.winAmount,
@@ -112,7 +111,6 @@ module.exports = function (server) {
             success: 1,
             data: {
                 userName: req.user.userName,
-                playerId: req.user.userId,
                 playBetAmount: list.reduce((s, t) => s + t.totalBet, 0),
                 winAmount: list.reduce((s, t) => s + t.winAmount, 0)
             }
@@ -157,7 +155,7 @@ module.exports = function (server) {
 
     function claim(user, body) {
         const id = String(body.ticketId || body.data || '');
-        const t = tickets().find(x => ticketId(x) === id || x.handId === id);
+        const t = tickets().find(x => x.handId === id);
         if (!t || !user || t.userId !== user.userId) {
             return { success: 0, message: 'Ticket not found' };
         }
@@ -176,7 +174,7 @@ module.exports = function (server) {
             success: 1,
             message: 'Ticket claimed, ' + t.winAmount + ' points added',
             data: {
-                uniqueId: ticketId(t),
+                uniqueId: t.handId,
                 userName: userName(t),
                 winAmount: t.winAmount,
                 created: formatDateTime(t.dateTime),
@@ -189,7 +187,7 @@ module.exports = function (server) {
     function cancel(user, body) {
         const id = String(body.ticketId || body.handId || '');
         const list = tickets();
-        const index = list.findIndex(x => x.handId === id || ticketId(x) === id);
+        const index = list.findIndex(x => x.handId === id);
         const t = list[index];
         if (!t || !user || t.userId !== user.userId) {
             return { success: 0, message: 'Ticket not found' };
@@ -199,7 +197,7 @@ module.exports = function (server) {
         }
         list.splice(index, 1);
         user.totalWallet = (user.totalWallet || 0) + t.totalBet;
-        return { success: 1, message: 'Ticket ' + id + ' cancelled', data: { handId: t.handId, totalWallet: user.totalWallet } };
+        return { success: 1, message: 'Ticket ' + id + ' cancelled' };
     }
 
     server.io[TABLE_PORT].on('connection', socket => {

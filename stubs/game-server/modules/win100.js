@@ -142,6 +142,8 @@ module.exports = function (server) {
         }
     }
     setInterval(tick, 200).unref();
+    // The first tick runs at once, so settings fetched right after the start have today's slots.
+    tick();
 
     function join(socket, payload, replyEvent) {
         const roomId = payload.roulleteRoomId !== undefined ? payload.roulleteRoomId : payload.roomId;
@@ -150,7 +152,7 @@ module.exports = function (server) {
         socket.data.lastSecond = undefined;
         rooms[roomId] = rooms[roomId] || { lastRound: roundOf(Date.now()) };
         socket.join('room_' + roomId);
-        socket.emit(replyEvent, { success: 1, message: 'Joined', roulleteRoomId: roomId, data: tableData(socket, Date.now()) });
+        socket.emit(replyEvent, { success: 1, message: 'Joined', roulleteRoomId: roomId });
     }
 
     function submitBet(socket, payload) {
@@ -192,8 +194,7 @@ module.exports = function (server) {
             bet: { totalBet, betData, dateTime: format(now), multiplier },
             betArray: betArray(user, roomId, startOf(roundOf(now) + 1)),
             wallet: { totalWallet: user.totalWallet },
-            advanceBetSlots: made.filter(t => t.isAdvance).map(t => ({ handId: t.handId, associateHandId: handId,
-                slotStartDatetime: format(t.slotStartTime), slotEndDatetime: format(t.slotEndTime) }))
+            advanceBetSlots: made.filter(t => t.isAdvance).map(t => ({ handId: t.handId, associateHandId: handId, slotEndDatetime: format(t.slotEndTime) }))
         } } };
     }
 
