@@ -53,21 +53,12 @@ namespace Ludo
         /// </summary>
         public void MoveToken(TokenScript token)
         {
-            int diceValue = (int)_rolledNumber + 1;
-            if (token.GetCurrentPos() == 0)
+            int target = token.GetCurrentPos() == 0 ? (_rolledNumber == DiceNumber.SIX ? 1 : 0) : token.GetCurrentPos() + (int)_rolledNumber + 1;
+            if (target > token.GetCurrentPos() && target <= 57)
             {
-                if (_rolledNumber != DiceNumber.SIX)
-                {
-                    return;
-                }
-                diceValue = 1;
+                token.SetCurrentPos(target);
+                InGameUiManager.instance.ToggleTokenClick(false);
             }
-            else if (token.GetCurrentPos() + diceValue > 57)
-            {
-                return;
-            }
-            token.SetCurrentPos(token.GetCurrentPos() + diceValue);
-            InGameUiManager.instance.ToggleTokenClick(false);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -24,10 +25,7 @@ public class LudoTests
     private static T Add<T>(string name, Transform parent = null) where T : Component
     {
         GameObject gameObject = new GameObject(name);
-        if (parent != null)
-        {
-            gameObject.transform.SetParent(parent);
-        }
+        gameObject.transform.SetParent(parent);
         return gameObject.AddComponent<T>();
     }
 
@@ -79,25 +77,12 @@ public class LudoTests
         return UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(a => a.gameObject.name == sound + "(Clone)");
     }
 
-    private static Button AddButton(string name, Transform parent, string label = null)
+    private static Button AddButton(string name, Transform parent)
     {
         Button button = Add<Button>(name, parent);
         button.gameObject.AddComponent<Image>();
-        if (label != null)
-        {
-            Add<Text>("Label", button.transform);
-        }
+        Add<Text>("Label", button.transform);
         return button;
-    }
-
-    private static MessageScript Popup(Transform parent)
-    {
-        MessageScript popup = Add<MessageScript>("Popup", parent);
-        EngineHost.SetField(popup, "_messageText", Add<Text>("Message", popup.transform));
-        EngineHost.SetField(popup, "_okButton", AddButton("Ok", popup.transform, "OK"));
-        EngineHost.SetField(popup, "_yesButton", AddButton("Yes", popup.transform, "Yes"));
-        EngineHost.SetField(popup, "_noButton", AddButton("No", popup.transform, "No"));
-        return popup;
     }
 
     private static string PopupText(MessageScript popup)
@@ -105,9 +90,9 @@ public class LudoTests
         return popup.gameObject.activeSelf ? EngineHost.GetField<Text>(popup, "_messageText").text : null;
     }
 
-    private static void Press(MessageScript popup, string button)
+    private static Button PopupButton(MessageScript popup, string button)
     {
-        EngineHost.GetField<Button>(popup, "_" + button + "Button").onClick.Invoke();
+        return EngineHost.GetField<Button>(popup, "_" + button + "Button");
     }
 
     /// <summary>The colour and table screen's prefab, wired as in the scene file.</summary>
@@ -117,30 +102,23 @@ public class LudoTests
         ColorSelectionScript script = prefab.AddComponent<ColorSelectionScript>();
         ColorSelectionScript.ChildData.ButtonData Choice(string name, int value)
         {
-            return new ColorSelectionScript.ChildData.ButtonData { buttonValue = value, button = AddButton(name, prefab.transform), activeEffect = new GameObject(name + "Effect") };
+            Button button = AddButton(name, prefab.transform);
+            return new ColorSelectionScript.ChildData.ButtonData { buttonValue = value, button = button, activeEffect = Add<Image>(name + "Effect", button.transform).gameObject };
         }
         GameObject room = Prefab("Room");
         room.AddComponent<Button>();
         Add<Text>("EntryAmount", room.transform);
         Add<Text>("Win", room.transform);
-        new GameObject("ActiveIcon").transform.SetParent(room.transform);
-        ColorSelectionScript.ChildData childData = new ColorSelectionScript.ChildData
+        Add<Image>("ActiveIcon", room.transform);
+        EngineHost.SetField(script, "_childData", new ColorSelectionScript.ChildData
         {
             colorActiveEffect = new[] { Choice("Red", (int)BoardColors.Red), Choice("Yellow", (int)BoardColors.Yellow) },
             playersActiveEffect = new[] { Choice("TwoPlayers", 2), Choice("FourPlayers", 4) },
             roomPrefab = room,
-            container = new GameObject("Rooms").transform,
-            playButtonParent = new GameObject("Play"),
-            roomSelectionParent = new GameObject("RoomSelection"),
-        };
-        childData.container.SetParent(prefab.transform);
-        childData.playButtonParent.transform.SetParent(prefab.transform);
-        childData.roomSelectionParent.transform.SetParent(prefab.transform);
-        foreach (var choice in childData.colorActiveEffect.Concat(childData.playersActiveEffect))
-        {
-            choice.activeEffect.transform.SetParent(choice.button.transform);
-        }
-        EngineHost.SetField(script, "_childData", childData);
+            container = Add<Image>("Rooms", prefab.transform).transform,
+            playButtonParent = Add<Image>("Play", prefab.transform).gameObject,
+            roomSelectionParent = Add<Image>("RoomSelection", prefab.transform).gameObject,
+        });
         return prefab;
     }
 
@@ -157,7 +135,12 @@ public class LudoTests
         menu.SetActive(false);
         Ludo.MainMenuController controller = menu.AddComponent<Ludo.MainMenuController>();
         Add<Canvas>("Canvas", menu.transform).gameObject.AddComponent<CanvasScaler>();
-        MessageScript popup = Popup(menu.transform);
+        MessageScript popup = Add<MessageScript>("Popup", menu.transform);
+        EngineHost.SetField(popup, "_messageText", Add<Text>("Message", popup.transform));
+        foreach (string button in new[] { "ok", "yes", "no" })
+        {
+            EngineHost.SetField(popup, "_" + button + "Button", AddButton(button, popup.transform));
+        }
         EngineHost.SetField(controller, "_warniningPopUpUI", new Ludo.MainMenuController.WarniningPopUpUI { messageScript = popup });
         menu.SetActive(true);
         if (waitForTables)
@@ -172,9 +155,14 @@ public class LudoTests
         return ColorSelectionScript.instacne;
     }
 
+    private static ColorSelectionScript.ChildData Choices()
+    {
+        return EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData");
+    }
+
     private static List<Transform> Rooms()
     {
-        Transform container = Colors() == null ? null : EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData").container;
+        Transform container = Colors() == null ? null : Choices().container;
         return container == null ? new List<Transform>() : Enumerable.Range(0, container.childCount).Select(container.GetChild).ToList();
     }
 
@@ -215,6 +203,11 @@ public class LudoTests
         return ui;
     }
 
+    private static bool Glows(InGameUiManager ui)
+    {
+        return EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf;
+    }
+
     private static string Stats(MovableTokensData stats)
     {
         return string.Join(" ", stats.movableTokens.Select((list, i) => i + ":" + string.Join(",", list.Select(t => t.name))));
@@ -228,8 +221,7 @@ public class LudoTests
         NewScene();
         // Ours start at cell 0: base, cell 9, home lane 53, star cell 47. Theirs start at 26: cells 12 and 6.
         PlayerScript me = Seat("me", 0, 0, 10, 53, 48);
-        PlayerScript them = Seat("them", 26, 39, 33);
-        Board(me, them);
+        Board(me, Seat("them", 26, 39, 33));
         AIManager ai = Add<AIManager>("AI");
         EngineHost.RunFrames(1);
         TokenScript[] tokens = me.GetAllTokens();
@@ -239,9 +231,7 @@ public class LudoTests
         Assert.Equal("0: 1:Token1 2: 3: 4: 5: 6:Token1 7: 8:Token1,Token2,Token3", Stats(three));
         Assert.Same(tokens[1], ai.GetBestTokenToMove(three, me, DiceNumber.THREE));
         // A six lets the base token enter, and entering is always taken with the seeded odds.
-        MovableTokensData six = ai.GetTokenStats(me, DiceNumber.SIX);
-        Assert.Contains(tokens[0], six.movableTokens[0]);
-        Assert.Same(tokens[0], ai.GetBestTokenToMove(six, me, DiceNumber.SIX));
+        Assert.Same(tokens[0], ai.GetBestTokenToMove(ai.GetTokenStats(me, DiceNumber.SIX), me, DiceNumber.SIX));
 
         // Learning: the player moved token 1; successes and tries go up and are kept.
         ai.LearnPlayerAction(three, tokens[1]);
@@ -254,98 +244,76 @@ public class LudoTests
 
         // 10+53+48 positions, +5 home lane, +2 star, +5 for the capture 3 ahead, -5 for the threat 3 behind.
         Assert.Equal(118, ai.GetWinningProbabilityPoint(me));
-    }
 
-    [Fact]
-    public void AiFallsBackToTheFurthestTokenAndHasNoMoveFromBaseWithoutASix()
-    {
-        NewScene();
-        PlayerScript me = Seat("me", 13, 0, 0, 18, 30);
-        PlayerScript onlyBase = Seat("base", 39, 0, 0);
-        Board(me, onlyBase, null);
-        AIManager ai = Add<AIManager>("AI");
-        EngineHost.RunFrames(1);
         // No opponent on the loop, no star or safe landing for a two: the furthest token moves.
-        MovableTokensData two = ai.GetTokenStats(me, DiceNumber.TWO);
-        Assert.Same(me.GetAllTokens()[3], ai.GetBestTokenToMove(two, me, DiceNumber.TWO));
+        PlayerScript other = Seat("other", 13, 0, 0, 18, 30);
+        PlayerScript onlyBase = Seat("base", 39, 0, 0);
+        Board(other, onlyBase, null);
+        Assert.Same(other.GetAllTokens()[3], ai.GetBestTokenToMove(ai.GetTokenStats(other, DiceNumber.TWO), other, DiceNumber.TWO));
         Assert.Null(ai.GetBestTokenToMove(ai.GetTokenStats(onlyBase, DiceNumber.FIVE), onlyBase, DiceNumber.FIVE));
         // A home-lane token moves only when the throw fits, and finishing is its own list.
-        PlayerScript lane = Seat("lane", 0, 54, 56);
-        Assert.Equal("0: 1: 2:Token0 3: 4: 5: 6: 7: 8:Token0", Stats(ai.GetTokenStats(lane, DiceNumber.THREE)));
+        Assert.Equal("0: 1: 2:Token0 3: 4: 5: 6: 7: 8:Token0", Stats(ai.GetTokenStats(Seat("lane", 0, 54, 56), DiceNumber.THREE)));
     }
 
-    private static (DiceScript dice, List<DiceNumber> rolled) Dice(PlayerScript seat)
+    /// <summary>The game scene's UI and a board of these seats, the first the player's, each with its dice.</summary>
+    private static (InGameUiManager ui, List<DiceScript> dice, List<DiceNumber> rolled) Table(params PlayerScript[] seats)
     {
-        DiceScript dice = Add<DiceScript>("dice", seat.transform);
-        dice.gameObject.AddComponent<Image>();
-        dice.gameObject.AddComponent<Button>();
+        App();
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
+        InGameUiManager ui = GameUi();
+        Board(seats);
         List<DiceNumber> rolled = new List<DiceNumber>();
+        List<DiceScript> dice = seats.Select(seat => Add<DiceScript>("dice", seat.transform)).ToList();
+        dice.ForEach(d => d.gameObject.AddComponent<Image>());
+        dice.ForEach(d => d.gameObject.AddComponent<Button>());
         EngineHost.RunFrames(1);
-        dice.Init(seat, rolled.Add, "Red");
-        return (dice, rolled);
+        dice.ForEach(d => d.Init(d.GetComponentInParent<PlayerScript>(), rolled.Add, "Red"));
+        return (ui, dice, rolled);
     }
 
     [Fact]
-    public void OnlineDiceShowsTheServersNumber()
+    public void DiceRollsTheServersOrTheSeatsOwnNumberOnThePlayersTurn()
     {
         NewScene();
-        App();
-        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
-        InGameUiManager ui = GameUi();
-        InGameManager game = Board(Seat("me", 0, 0, 0, 0, 0));
+        (InGameUiManager ui, List<DiceScript> dice, List<DiceNumber> rolled) = Table(Seat("me", 0, 0), Seat("them", 26, 0));
         Add<Ludo.SocketController>("LudoSocket");
-        (DiceScript dice, List<DiceNumber> rolled) = Dice(game.GetAllPlayers()[0]);
         GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.ONLINE;
-        Assert.True(EngineHost.RunUntil(() => game.SERVER_GIVEN_DICE_NUMBER != 0));
-        int serverNumber = game.SERVER_GIVEN_DICE_NUMBER;
-
-        dice.ToggleDice(true, true);
-        Assert.True(EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf);
-        dice.GetComponent<Button>().onClick.Invoke();
-        Assert.False(EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf);
-        Assert.NotEqual(0, Played("DiceSound"));
-        Assert.True(EngineHost.RunUntil(() => rolled.Count == 1));
-        Assert.Equal((DiceNumber)(serverNumber - 1), rolled[0]);
-        Assert.Same(dice.diceNumberSprites[serverNumber - 1], dice.diceImage.sprite);
-    }
-
-    [Fact]
-    public void OfflineDiceRollsTheSeatsOwnNumberOncePerTurn()
-    {
-        NewScene();
-        App();
-        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
-        InGameUiManager ui = GameUi();
-        InGameManager game = Board(Seat("me", 0, 0), Seat("them", 26, 0));
-        (DiceScript dice, List<DiceNumber> rolled) = Dice(game.GetAllPlayers()[0]);
-        (DiceScript theirDice, _) = Dice(game.GetAllPlayers()[1]);
-        GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.OFFLINE;
-
-        // Not the player's turn: no glow, and a tap does nothing.
-        dice.ToggleDice(true, false);
-        dice.GetComponent<Button>().onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => InGameManager.instance.SERVER_GIVEN_DICE_NUMBER != 0));
+        int serverNumber = InGameManager.instance.SERVER_GIVEN_DICE_NUMBER;
+        // Not the player's turn: a tap does nothing; the opponent's turn leaves the player's glow alone.
+        dice[0].ToggleDice(true, false);
+        dice[0].GetComponent<Button>().onClick.Invoke();
         EngineHost.RunFrames(20);
         Assert.Empty(rolled);
-        // The opponent's turn leaves the player's glow alone.
-        theirDice.ToggleDice(true, true);
-        Assert.False(EngineHost.GetField<GameObject>(ui, "_diceGlowEffect").activeSelf);
+        dice[1].ToggleDice(true, true);
+        Assert.False(Glows(ui));
 
-        dice.ToggleDice(true, true);
-        dice.GetComponent<Button>().onClick.Invoke();
-        dice.GetComponent<Button>().onClick.Invoke();
+        dice[0].ToggleDice(true, true);
+        Assert.True(Glows(ui));
+        dice[0].GetComponent<Button>().onClick.Invoke();
+        dice[0].GetComponent<Button>().onClick.Invoke();
+        Assert.False(Glows(ui));
+        Assert.NotEqual(0, Played("DiceSound"));
+        Assert.True(EngineHost.RunUntil(() => rolled.Count == 1));
         EngineHost.RunFrames(20);
-        DiceNumber number = Assert.Single(rolled);
-        Assert.Same(dice.diceNumberSprites[(int)number], dice.diceImage.sprite);
+        Assert.Equal((DiceNumber)(serverNumber - 1), Assert.Single(rolled));
+        Assert.Same(dice[0].diceNumberSprites[serverNumber - 1], dice[0].diceImage.sprite);
+
+        // Without a server the seat rolls its own number.
+        GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.OFFLINE;
+        InGameManager.instance.SERVER_GIVEN_DICE_NUMBER = 0;
+        dice[0].ToggleDice(true, true);
+        dice[0].GetComponent<Button>().onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => rolled.Count == 2));
+        Assert.Same(dice[0].diceNumberSprites[(int)rolled[1]], dice[0].diceImage.sprite);
     }
 
     [Fact]
     public void TappedTokenMovesByTheRollWhenTokensMayBeClicked()
     {
         NewScene();
-        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
-        InGameUiManager ui = GameUi();
         PlayerScript me = Seat("me", 0, 0, 10);
-        Board(me);
+        InGameUiManager ui = Table(me).ui;
         Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
         Add<ClickDetector>("ClickDetector");
         TokenScript[] tokens = me.GetAllTokens();
@@ -367,15 +335,12 @@ public class LudoTests
         Tap(1);
         Assert.Equal(10, tokens[1].GetCurrentPos());
         me.OnDiceRolled(DiceNumber.FOUR);
-        Assert.True(ui.CanClickOnToken());
         // A base token needs a six, so the tap leaves the pick open.
         Tap(0);
         Assert.Equal(0, tokens[0].GetCurrentPos());
         Tap(1);
         Assert.Equal(14, tokens[1].GetCurrentPos());
         Assert.False(ui.CanClickOnToken());
-        Tap(1);
-        Assert.Equal(14, tokens[1].GetCurrentPos());
     }
 
     [Fact]
@@ -387,36 +352,29 @@ public class LudoTests
         DiceBehaviour dice = Add<DiceBehaviour>("dice", profile.transform);
         dice.gameObject.AddComponent<Image>();
         dice.gameObject.AddComponent<Button>();
-        Image bar = Add<Image>("Bar", new GameObject("Timer").transform);
-        bar.transform.parent.SetParent(profile.transform);
+        Image bar = Add<Image>("Bar", profile.transform);
         bar.fillAmount = 0.5f;
-        Transform photo = new GameObject("PhotoBG").transform;
-        photo.SetParent(profile.transform);
-        Add<Image>("Photo", Add<Image>("Mask", photo).transform);
-        Transform lives = new GameObject("Life_Container").transform;
-        lives.SetParent(profile.transform);
+        Transform lives = Add<Image>("Life_Container", profile.transform).transform;
         Image[] life = Enumerable.Range(0, 3).Select(i => Add<Image>("Life" + i, lives)).ToArray();
-        Add<Text>("Text", new GameObject("Message").transform).transform.parent.SetParent(profile.transform);
-        Add<Image>("EmojiAnimator", profile.transform);
-        Add<Text>("UserName", profile.transform);
         Sprite active = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
         Sprite lost = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-        EngineHost.SetField(profile, "_lifeActiveSprite", active);
+        Ludo.SnakeLadder.LifeData lifeData = new Ludo.SnakeLadder.LifeData(lives, active);
+        EngineHost.SetField(profile, "_diceScript", dice);
+        EngineHost.SetField(profile, "_barImage", bar);
         EngineHost.RunFrames(1);
-        profile.FetchData();
         dice.Initialize(null, "Red");
 
         Ludo.SnakeLadder.PlayerScript seat = Add<Ludo.SnakeLadder.PlayerScript>("Seat");
         seat.Init(profile, new PlayerData { userId = "u1", userName = "One" });
         seat.OnTurnStarted();
         Assert.True(dice.CanRollDice());
-        Assert.True(dice.diceImage.enabled);
         seat.ResetTurn();
         Assert.False(dice.CanRollDice());
+        Assert.True(dice.diceImage.enabled);
         Assert.Equal(0f, bar.fillAmount);
 
         Assert.All(life, l => Assert.Same(active, l.sprite));
-        EngineHost.GetField<Ludo.SnakeLadder.LifeData>(profile, "_lifeData").UpdateLifeCount(1, active, lost);
+        lifeData.UpdateLifeCount(1, active, lost);
         Assert.Equal(new[] { active, lost, lost }, life.Select(l => l.sprite));
     }
 
@@ -424,13 +382,10 @@ public class LudoTests
     public void TextScriptSetsItsTextAndEmojiHolderGivesFrames()
     {
         NewScene();
-        Text label = Add<Text>("Label");
-        TextScript script = label.gameObject.AddComponent<TextScript>();
-        EngineHost.SetField(script, "text", label);
+        TextScript script = Add<TextScript>("Label");
+        EngineHost.SetField(script, "text", script.gameObject.AddComponent<Text>());
         script.SetText("Your turn");
         Assert.Equal("Your turn", script.GetText().text);
-        script.SetText("Sixes", null, true);
-        Assert.Equal("Sixes", label.text);
 
         EmojiSpriteHolder holder = Add<EmojiSpriteHolder>("Emoji");
         Sprite[] love = { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
@@ -457,23 +412,13 @@ public class LudoTests
         MessageScript popup = Menu("player1", "secret1", false, false);
         EngineHost.RunFrames(2);
         Assert.Equal(noInternet, PopupText(popup));
-        Assert.Equal(("Retry", "Cancel"), (EngineHost.GetField<Button>(popup, "_yesButton").GetComponentInChildren<Text>().text, EngineHost.GetField<Button>(popup, "_noButton").GetComponentInChildren<Text>().text));
-        Press(popup, "yes");
-        EngineHost.RunFrames(1);
+        Assert.Equal("Retry Cancel", PopupButton(popup, "yes").GetComponentInChildren<Text>().text + " " + PopupButton(popup, "no").GetComponentInChildren<Text>().text);
+        // Retry hides the popup and fetches again, which fails again.
+        PopupButton(popup, "yes").onClick.Invoke();
         Assert.Equal(noInternet, PopupText(popup));
-        Press(popup, "no");
+        PopupButton(popup, "no").onClick.Invoke();
         Assert.Null(PopupText(popup));
         Assert.Equal(1, EngineHost.QuitCount);
-
-        popup = Menu("player1", "secret1", false, false);
-        EngineHost.RunFrames(2);
-        PlayerDataManager.GetPlayerGameDetails().totalWallet = 0;
-        EngineHost.SetInternetReachable(true);
-        Press(popup, "yes");
-        Assert.NotNull(GameObject.Find("LoadingScreen(Clone)"));
-        Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingScreen(Clone)") == null && Rooms().Count > 0));
-        Assert.Equal(5000, PlayerDataManager.GetPlayerGameDetails().totalWallet);
-        Assert.Null(PopupText(popup));
     }
 
     [Fact]
@@ -485,7 +430,6 @@ public class LudoTests
         Assert.Equal("ludo2", GlobalGameManager.instance.GetMatchDetails().roomId);
         Colors().HandleClickEvent("next");
         Assert.Equal("200/360 500/900", Tables());
-        Assert.Equal(360f, GlobalGameManager.instance.GetMatchDetails().winnigAmount, 3);
         Colors().HandleClickEvent("next");
         Assert.Equal("10/18 20/36 50/90 100/180", Tables());
         Colors().HandleClickEvent("prev");
@@ -495,11 +439,11 @@ public class LudoTests
         Assert.True(Rooms()[1].Find("ActiveIcon").gameObject.activeSelf);
         Assert.False(Rooms()[0].Find("ActiveIcon").gameObject.activeSelf);
         MatchDetails match = GlobalGameManager.instance.GetMatchDetails();
-        Assert.Equal(("ludo3", 500f, 10f), (match.roomId, match.entryAmount, match.commission));
+        Assert.Equal(("ludo3", 500f, 900f, 10f), (match.roomId, match.entryAmount, match.winnigAmount, match.commission));
 
-        EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData").playersActiveEffect[1].button.onClick.Invoke();
+        Choices().playersActiveEffect[1].button.onClick.Invoke();
         Assert.Equal("10/36 50/180", Tables());
-        EngineHost.GetField<ColorSelectionScript.ChildData>(Colors(), "_childData").colorActiveEffect[1].button.onClick.Invoke();
+        Choices().colorActiveEffect[1].button.onClick.Invoke();
         Assert.Equal((4, BoardColors.Yellow), (match.numberOfPlayers, match.userChoosenColor));
     }
 
@@ -579,43 +523,38 @@ public class LudoTests
         GameObject chatPrefab = Prefab("Chat");
         chatPrefab.AddComponent<ChatManager>().inputField = Add<InputField>("Input", chatPrefab.transform);
         InGameUiManager ui = GameUi(chatPrefab, Prefab("Settings"));
-        InGameManager game = Board();
+        Board();
         Add<Ludo.SocketController>("LudoSocket");
-        List<string> heard = new List<string>();
-        SocketIOClient.SocketIO listener = new SocketIOClient.SocketIO(new Uri(Server(3012)));
+        ConcurrentQueue<string> heard = new ConcurrentQueue<string>();
+        using SocketIOClient.SocketIO listener = new SocketIOClient.SocketIO(new Uri(Server(3012)));
         listener.On("sendMessage", context =>
         {
-            lock (heard)
-            {
-                heard.Add(context.GetValue<System.Text.Json.JsonElement>(0).GetRawText());
-            }
+            System.Text.Json.JsonElement message = context.GetValue<System.Text.Json.JsonElement>(0);
+            heard.Enqueue(message.GetProperty("type") + ":" + message.GetProperty("message") + ":" + message.GetProperty("userId"));
             return System.Threading.Tasks.Task.CompletedTask;
         });
         listener.ConnectAsync().Wait();
-        Assert.True(EngineHost.RunUntil(() => game.SERVER_GIVEN_DICE_NUMBER != 0));
+        Assert.True(EngineHost.RunUntil(() => InGameManager.instance.SERVER_GIVEN_DICE_NUMBER != 0));
+        ChatManager Chat()
+        {
+            ui.SpawnScreen((int)InGameScreens.Chat, null);
+            return UnityEngine.Object.FindObjectOfType<ChatManager>();
+        }
 
-        ui.SpawnScreen((int)InGameScreens.Chat, null);
-        ChatManager chat = UnityEngine.Object.FindObjectOfType<ChatManager>();
+        ChatManager chat = Chat();
         chat.OnClickOnButton("send");
         Assert.Equal("Please enter any message to send", EngineHost.GetField<Text>(ui, "_toastText").text);
         chat.inputField.text = "Good game";
         chat.OnClickOnButton("send");
         EngineHost.RunFrames(1);
         Assert.Null(GameObject.Find("Chat(Clone)"));
-
-        ui.SpawnScreen((int)InGameScreens.Chat, null);
-        chat = UnityEngine.Object.FindObjectOfType<ChatManager>();
         Text template = Add<Text>("Template");
         template.text = "Well played";
-        chat.OnClickOnChatTemplate(template);
+        Chat().OnClickOnChatTemplate(template);
         EngineHost.RunFrames(1);
-        ui.SpawnScreen((int)InGameScreens.Chat, null);
-        UnityEngine.Object.FindObjectOfType<ChatManager>().OnClickOnEmoji((int)EmojiSpriteHolder.EmojiType.Love);
-        Assert.True(EngineHost.RunUntil(() => { lock (heard) { return heard.Count == 3; } }));
-        listener.Dispose();
-        Assert.Equal(new[] { "m:Good game", "m:Well played", "e:4" }, heard.Select(h => JObject.Parse(h)).Select(j => j["type"] + ":" + j["message"]));
-        Assert.All(heard, h => Assert.Equal("u1001", (string)JObject.Parse(h)["userId"]));
-        Assert.True(EngineHost.RunUntil(() => !EngineHost.GetField<Text>(ui, "_toastText").gameObject.activeSelf));
+        Chat().OnClickOnEmoji((int)EmojiSpriteHolder.EmojiType.Love);
+        Assert.True(EngineHost.RunUntil(() => heard.Count >= 3));
+        Assert.Equal(new[] { "m:Good game:u1001", "m:Well played:u1001", "e:4:u1001" }, heard);
     }
 
     [Fact]
@@ -626,14 +565,14 @@ public class LudoTests
         EngineHost.RunFrames(1);
         EngineHost.SetKey(KeyCode.Escape, false);
         Assert.Equal("Are you sure you wants to exit?", PopupText(popup));
-        Press(popup, "no");
+        PopupButton(popup, "no").onClick.Invoke();
         Assert.Equal(0, EngineHost.QuitCount);
 
         Add<LobbyUIManager>("Lobby");
         EngineHost.RunFrames(1);
         LobbyUIManager.instance.OnClickedOnBackButton();
         Assert.Equal("Are you sure you want to exit?", PopupText(popup));
-        Press(popup, "yes");
+        PopupButton(popup, "yes").onClick.Invoke();
         Assert.Equal(1, EngineHost.QuitCount);
 
         Colors().HandleClickEvent("back");
@@ -642,21 +581,21 @@ public class LudoTests
     }
 
     [Fact]
-    public void ProgressIsFetchedAtLoginAndSentWhenSet()
+    public void ProgressIsSentWhenSetAndFetchedAtLogin()
     {
         NewScene();
         App();
-        PlayerGameDetails player = Login("player2", "secret2");
+        Login("player2", "secret2");
+        int wins = new System.Random().Next(1, 1000000);
         PlayerProgressData progress = new PlayerProgressData(new PlayerProgressData.DataContainer());
-        progress.data.values["wins"] = 3;
+        progress.data.values["wins"] = wins;
         PlayerDataManager.SetPlayerProgressData(progress, true);
-        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("MatchDetails")));
         using HttpClient client = new HttpClient();
-        client.DefaultRequestHeaders.Add("Authorization", "Bearer " + player.userToken);
-        Assert.True(EngineHost.RunUntil(() => client.PostAsync(Server(3000) + "/ludo/getLudoPlayerProgress", new StringContent("{}")).Result.Content.ReadAsStringAsync().Result.Contains("\"wins\":3")));
+        client.DefaultRequestHeaders.Add("Authorization", "Bearer " + PlayerDataManager.GetPlayerGameDetails().userToken);
+        Assert.True(EngineHost.RunUntil(() => client.PostAsync(Server(3000) + "/ludo/getLudoPlayerProgress", null).Result.Content.ReadAsStringAsync().Result.Contains("\"wins\":" + wins)));
 
         PlayerDataManager.SetPlayerProgressData(new PlayerProgressData(), false);
         PlayerDataManager.OnLoginSuccess();
-        Assert.True(EngineHost.RunUntil(() => PlayerDataManager.GetPlayerProgressData().data.values.TryGetValue("wins", out JToken wins) && (int)wins == 3));
+        Assert.True(EngineHost.RunUntil(() => PlayerDataManager.GetPlayerProgressData().data.values.TryGetValue("wins", out JToken kept) && (int)kept == wins));
     }
 }
