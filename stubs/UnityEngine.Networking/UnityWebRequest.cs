@@ -13,17 +13,12 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         public byte[] data { get; protected set; }
         public string contentType { get; set; }
-
-        public void Dispose()
-        {
-        }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler
@@ -34,23 +29,11 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] received;
 
-        public byte[] data => received;
         public string text => received == null ? "" : Encoding.UTF8.GetString(received);
-        public bool isDone { get; internal set; }
-
-        internal virtual void OnReceived(byte[] bytes)
-        {
-            received = bytes;
-            isDone = true;
-        }
-
-        public void Dispose()
-        {
-        }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
@@ -79,11 +62,6 @@ namespace UnityEngine.Networking
                 return textureValue;
             }
         }
-
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            return ((DownloadHandlerTexture)www.downloadHandler).texture;
-        }
     }
 
     public static class UnityWebRequestTexture
@@ -107,12 +85,7 @@ namespace UnityEngine.Networking
             InProgress = 0,
             Success = 1,
             ConnectionError = 2,
-            ProtocolError = 3,
-            DataProcessingError = 4
-        }
-
-        public UnityWebRequest()
-        {
+            ProtocolError = 3
         }
 
         public UnityWebRequest(string url, string method) : this(url, method, new DownloadHandlerBuffer(), null)
@@ -138,7 +111,6 @@ namespace UnityEngine.Networking
         public bool isDone => sending != null && sending.IsCompleted;
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
-        public float downloadProgress => isDone ? 1f : 0f;
 
         public static UnityWebRequest Get(string uri)
         {
@@ -149,11 +121,6 @@ namespace UnityEngine.Networking
         {
             string body = string.Join("&", formData.fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)));
             return PostWwwForm(uri, body);
-        }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            return PostWwwForm(uri, postData);
         }
 
         public static UnityWebRequest PostWwwForm(string uri, string form)
@@ -168,14 +135,9 @@ namespace UnityEngine.Networking
             headers[name] = value;
         }
 
-        public string GetResponseHeader(string name)
-        {
-            return null;
-        }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
             sending = Send();
             operation.doneCheck = () => isDone;
             return operation;
@@ -206,7 +168,10 @@ namespace UnityEngine.Networking
                 using HttpResponseMessage response = await client.SendAsync(message, cancel.Token).ConfigureAwait(false);
                 responseCode = (long)response.StatusCode;
                 byte[] bytes = await response.Content.ReadAsByteArrayAsync(cancel.Token).ConfigureAwait(false);
-                downloadHandler?.OnReceived(bytes);
+                if (downloadHandler != null)
+                {
+                    downloadHandler.received = bytes;
+                }
                 if (responseCode >= 400)
                 {
                     error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
@@ -228,10 +193,6 @@ namespace UnityEngine.Networking
                 Debug.Log("UnityWebRequest " + url + ": " + e.Message);
                 result = Result.ConnectionError;
             }
-        }
-
-        public void Abort()
-        {
         }
 
         public void Dispose()
@@ -256,11 +217,6 @@ namespace UnityEngine
         internal AssetBundle(string content)
         {
             assetNames = content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return assetNames.ToArray();
         }
 
         public T LoadAsset<T>(string name) where T : Object
@@ -302,8 +258,6 @@ namespace UnityEngine
         public bool isDone => request.isDone;
         public float progress => request.isDone ? 1f : 0f;
         public string error => isDone ? request.error : null;
-        public string text => request.downloadHandler.text;
-        public byte[] bytes => request.downloadHandler.data;
 
         public AssetBundle assetBundle
         {

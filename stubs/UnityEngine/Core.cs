@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -22,24 +21,18 @@ namespace UnityEngine
     {
         private static readonly Stopwatch clock = Stopwatch.StartNew();
         private static float gameTime;
-        private static float unscaledGameTime;
 
         /// <summary>The fixed step each frame adds to the game clock, in seconds.</summary>
-        public static float frameStep = 0.05f;
-        public static float timeScale { get; set; } = 1f;
+        private const float frameStep = 0.05f;
         public static int frameCount { get; private set; }
         public static float time => gameTime;
-        public static float unscaledTime => unscaledGameTime;
-        public static float deltaTime => frameStep * timeScale;
-        public static float unscaledDeltaTime => frameStep;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float deltaTime => frameStep;
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
         public static double realtimeSinceStartupAsDouble => clock.Elapsed.TotalSeconds;
 
         internal static void Advance()
         {
             gameTime += deltaTime;
-            unscaledGameTime += frameStep;
             frameCount++;
         }
     }
@@ -51,44 +44,14 @@ namespace UnityEngine
             Console.Error.WriteLine(message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + message);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine("Exception: " + exception);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
     }
 
@@ -122,17 +85,11 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -141,8 +98,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key) => Values.Remove(key);
 
         public static void DeleteAll() => Values.Clear();
 
@@ -155,38 +110,25 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
-        LinuxEditor = 16,
         WebGLPlayer = 17
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static string version { get; internal set; } = "1.0";
+        public static string version { get; } = "1.0";
         public static string productName => "Casino";
         public static string dataPath => EngineHost.Folder("Data");
         public static string persistentDataPath => EngineHost.Folder("Persistent");
-        public static string temporaryCachePath => EngineHost.Folder("Temp");
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static bool isQuitting { get; internal set; }
 
         public static void OpenURL(string url)
         {
@@ -201,7 +143,6 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            isQuitting = true;
             EngineHost.QuitCount++;
             Debug.Log("Application.Quit");
         }
@@ -210,53 +151,19 @@ namespace UnityEngine
         {
             SceneManagement.SceneManager.LoadScene(index);
         }
-
-        public static void LoadLevel(string name)
-        {
-            SceneManagement.SceneManager.LoadScene(name);
-        }
-    }
-
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1920;
-        public static int height { get; internal set; } = 1080;
-        public static float dpi => 96f;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
         public static Rect safeArea => new Rect(0, 0, width, height);
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; }
-
-        public static void SetResolution(int w, int h, bool fullscreen)
-        {
-            width = w;
-            height = h;
-            fullScreen = fullscreen;
-        }
     }
 
     public static class SystemInfo
     {
         public static string graphicsDeviceName { get; internal set; } = "Stand-in Graphics Device";
         public static string deviceUniqueIdentifier => Environment.MachineName.ToLowerInvariant() + "-device";
-        public static string deviceModel => "Desktop";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class GUIUtility
@@ -266,16 +173,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2
+        Tab = 9, Return = 13, Escape = 27,
+        KeypadEnter = 271,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        PageUp = 280, PageDown,
+        F2 = 283, F3, F6 = 287, F8 = 289,
+        Mouse0 = 323, Mouse1
     }
 
     /// <summary>Keys and mouse as the host's part sets them; a press counts as "down" in the first frame after it.</summary>
@@ -286,16 +189,12 @@ namespace UnityEngine
         internal static readonly Dictionary<KeyCode, int> releasedFrame = new Dictionary<KeyCode, int>();
 
         public static Vector3 mousePosition { get; internal set; }
-        public static bool multiTouchEnabled { get; set; }
-        public static int touchCount => 0;
 
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => pressedFrame.Values.Any(f => f == Time.frameCount);
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => pressedFrame.TryGetValue(key, out int f) && f == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => releasedFrame.TryGetValue(key, out int f) && f == Time.frameCount;
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
     }
@@ -318,60 +217,11 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute()
-        {
-        }
-
-        public SpaceAttribute(float height)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute()
-        {
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type)
-        {
-        }
     }
 
     public class ScriptableObject : Object
@@ -389,29 +239,14 @@ namespace UnityEngine
         }
     }
 
-    public class TextAsset : Object
-    {
-        public TextAsset(string text)
-        {
-            this.text = text;
-        }
-
-        public string text { get; }
-    }
-
     public class Font : Object
-    {
-    }
-
-    public class Material : Object
     {
     }
 
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public class Texture : Object
@@ -434,9 +269,7 @@ namespace UnityEngine
 
     public enum RenderTextureReadWrite
     {
-        Default = 0,
-        Linear = 1,
-        sRGB = 2
+        Linear = 1
     }
 
     /// <summary>A render target kept as pixels, so Graphics.Blit and ReadPixels copy real pixels.</summary>
@@ -488,13 +321,6 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat
-    {
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
     public class Texture2D : Texture
     {
         private Color32[] pixels;
@@ -504,21 +330,11 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height)
-        {
-        }
-
         private void Resize(int w, int h)
         {
             width = w;
             height = h;
             pixels = Enumerable.Repeat(new Color32(255, 255, 255, 255), w * h).ToArray();
-        }
-
-        public bool Reinitialize(int w, int h)
-        {
-            Resize(w, h);
-            return true;
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -532,37 +348,6 @@ namespace UnityEngine
         public Color GetPixel(int x, int y)
         {
             return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        }
-
-        public Color[] GetPixels()
-        {
-            return pixels.Select(p => (Color)p).ToArray();
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            Color[] block = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    block[j * blockWidth + i] = GetPixel(x + i, y + j);
-                }
-            }
-            return block;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < colors.Length && i < pixels.Length; i++)
-            {
-                pixels[i] = colors[i];
-            }
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])pixels.Clone();
         }
 
         public void SetPixels32(Color32[] colors)
@@ -605,11 +390,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return Create(texture, rect, pivot, 100f);
@@ -617,21 +397,19 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+            return new Sprite { name = texture?.name ?? "" };
         }
     }
 
     public class AudioClip : Object
     {
-        public float length { get; internal set; } = 1f;
+        public float length { get; } = 1f;
     }
 
     public class AudioSource : Behaviour, Stand
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         private bool playing;
         private float startedAt;
@@ -648,53 +426,27 @@ namespace UnityEngine
         {
             playing = false;
         }
-
-        public void Pause()
-        {
-            playing = false;
-        }
-
-        public void PlayOneShot(AudioClip oneShot)
-        {
-            EngineHost.PlayedClips.Add(oneShot);
-        }
     }
 
     public class SpriteRenderer : Behaviour, Stand
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public int sortingOrder;
-    }
-
-    public class Renderer : Behaviour
-    {
     }
 
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            this.direction = direction;
         }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2
     }
 
     /// <summary>An orthographic camera at the origin whose screen maps one pixel to one world unit.</summary>
     public class Camera : Behaviour, Stand
     {
         public bool orthographic = true;
-        public float orthographicSize = 5f;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -706,11 +458,6 @@ namespace UnityEngine
             return transform.position + new Vector3(position.x, position.y, position.z);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return position - transform.position;
-        }
-
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 world = ScreenToWorldPoint(position);
@@ -720,15 +467,10 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>The shipped asset at Resources/&lt;path&gt; beside the program (a JSON file for a ScriptableObject, a text file for a TextAsset), else a blank placeholder of the asked type.</summary>
+        /// <summary>The shipped asset at Resources/&lt;path&gt; beside the program (a JSON file for a ScriptableObject), else a blank placeholder of the asked type.</summary>
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static Object Load(string path, Type type)
@@ -744,21 +486,12 @@ namespace UnityEngine
                 asset.name = Path.GetFileName(path);
                 return asset;
             }
-            if (type == typeof(TextAsset))
-            {
-                return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-            }
             return EngineHost.Placeholder(type, Path.GetFileName(path));
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
             return Enumerable.Range(0, 6).Select(i => (T)EngineHost.Placeholder(typeof(T), Path.GetFileName(path) + "_" + i)).ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
         }
 
         private static string FindShipped(string path)
@@ -769,24 +502,6 @@ namespace UnityEngine
                 return null;
             }
             return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).FirstOrDefault(f => Path.ChangeExtension(Path.GetRelativePath(folder, f), null).Replace('\\', '/') == path);
-        }
-    }
-
-    public static class JsonUtility
-    {
-        public static string ToJson(object obj)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), JsonOverwrite.Options);
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            return JsonSerializer.Deserialize<T>(json, JsonOverwrite.Options);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonOverwrite.Apply(json, objectToOverwrite);
         }
     }
 
@@ -811,27 +526,15 @@ namespace UnityEngine
     public class WWWForm
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value)
-        {
-            fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
-        }
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-
         /// <summary>The collider's rectangle in world space.</summary>
         internal virtual Rect WorldRect()
         {
             Vector3 p = transform.position;
-            return new Rect(p.x + offset.x, p.y + offset.y, 0, 0);
+            return new Rect(p.x, p.y, 0, 0);
         }
 
         public bool OverlapPoint(Vector2 point)
@@ -841,37 +544,22 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A box of Unity's default size, one unit square, scaled with its object.</summary>
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
-
         internal override Rect WorldRect()
         {
             Vector3 p = transform.position;
             Vector3 scale = transform.lossyScale;
-            float w = size.x * Math.Abs(scale.x);
-            float h = size.y * Math.Abs(scale.y);
-            return new Rect(p.x + offset.x - w / 2, p.y + offset.y - h / 2, w, h);
-        }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-
-        internal override Rect WorldRect()
-        {
-            Vector3 p = transform.position;
-            float r = radius * Math.Abs(transform.lossyScale.x);
-            return new Rect(p.x + offset.x - r, p.y + offset.y - r, 2 * r, 2 * r);
+            float w = Math.Abs(scale.x);
+            float h = Math.Abs(scale.y);
+            return new Rect(p.x - w / 2, p.y - h / 2, w, h);
         }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Vector2 point { get; internal set; }
 
         public static implicit operator bool(RaycastHit2D hit)
         {
@@ -890,22 +578,12 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
             Collider2D hit = Object.FindObjectsOfType<Collider2D>().LastOrDefault(c => c.enabled && c.OverlapPoint(origin));
-            return new RaycastHit2D { collider = hit, point = origin };
-        }
-
-        public static RaycastHit2D GetRayIntersection(Ray ray)
-        {
-            return GetRayIntersection(ray, Mathf.Infinity);
+            return new RaycastHit2D { collider = hit };
         }
 
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
         {
             return Raycast(new Vector2(ray.origin.x, ray.origin.y), Vector2.zero, distance);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            return Raycast(point, Vector2.zero).collider;
         }
     }
 }
@@ -914,9 +592,9 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft = 0, UpperCenter = 1, UpperRight = 2,
+        UpperLeft = 0, UpperRight = 2,
         MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5,
-        LowerLeft = 6, LowerCenter = 7, LowerRight = 8
+        LowerLeft = 6, LowerRight = 8
     }
 
     public enum TextAlignment
@@ -928,24 +606,12 @@ namespace UnityEngine
 
     public enum RenderMode
     {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceCamera = 1
     }
 
     public class Canvas : Behaviour, Stand
     {
         public Camera worldCamera;
         public RenderMode renderMode;
-        public int sortingOrder;
-        public bool overrideSorting;
-        public float planeDistance = 100f;
-    }
-
-    public class CanvasGroup : Behaviour, Stand
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }

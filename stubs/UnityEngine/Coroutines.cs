@@ -89,10 +89,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -150,42 +146,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal Func<bool> doneCheck = () => true;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public bool isDone
         {
             get { return doneCheck(); }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public event Action<AsyncOperation> completed;
-
-        internal void RaiseCompleted()
-        {
-            completed?.Invoke(this);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public static void StopCoroutine(MonoBehaviour owner, string methodName)
         {
-            foreach (Coroutine c in coroutines.Where(c => ReferenceEquals(c.owner, owner) && c.methodName != null && (c.methodName == methodName || c.methodName.StartsWith(methodName + ":"))))
+            foreach (Coroutine c in coroutines.Where(c => ReferenceEquals(c.owner, owner) && c.methodName == methodName))
             {
                 c.stopped = true;
             }

@@ -27,17 +27,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] componentTypes) : this(name, true, componentTypes.Contains(typeof(RectTransform)))
-        {
-            foreach (Type type in componentTypes)
-            {
-                if (!typeof(Transform).IsAssignableFrom(type))
-                {
-                    AddComponent(type);
-                }
-            }
-        }
-
         internal GameObject(string name, bool register, bool isRect)
         {
             this.name = name;
@@ -143,11 +132,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -177,11 +161,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.isDestroyed);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type && !c.isDestroyed);
         }
 
         public bool TryGetComponent<T>(out T component)
@@ -243,14 +222,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in components.ToList())
-            {
-                c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(c, null);
-            }
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -261,21 +232,6 @@ namespace UnityEngine
                 return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
             }
             return Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Engine.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
     }
 
@@ -320,21 +276,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return owner.TryGetComponent(out component);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
@@ -350,19 +291,9 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return owner.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
         }
     }
 
@@ -510,14 +441,6 @@ namespace UnityEngine
             Engine.StopCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.stopped = true;
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutine(this, methodName);
@@ -530,17 +453,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            StartCoroutine(InvokeLater(methodName, time, -1f));
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            StartCoroutine(InvokeLater(methodName, time, repeatRate));
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.StopCoroutine(this, "__invoke");
+            StartCoroutine(InvokeLater(methodName, time));
         }
 
         public void CancelInvoke(string methodName)
@@ -553,24 +466,11 @@ namespace UnityEngine
             return Engine.HasCoroutine(this, "__invoke:" + methodName);
         }
 
-        private IEnumerator InvokeLater(string methodName, float time, float repeatRate)
+        private IEnumerator InvokeLater(string methodName, float time)
         {
             Engine.TagCurrentCoroutine("__invoke:" + methodName);
             yield return new WaitForSeconds(time);
-            do
-            {
-                GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
-                if (repeatRate >= 0f)
-                {
-                    yield return new WaitForSeconds(repeatRate);
-                }
-            }
-            while (repeatRate >= 0f);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
+            GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
         }
     }
 }

@@ -9,8 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
-
     public class Object
     {
         private static int nextInstanceId = 1;
@@ -22,13 +20,6 @@ namespace UnityEngine
         {
             get { return objectName; }
             set { objectName = value; }
-        }
-
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return instanceId;
         }
 
         public override string ToString()
@@ -81,14 +72,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!(obj is null))
-            {
-                Engine.DestroyNow(obj);
-            }
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -129,37 +112,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, null);
+            return (T)Cloner.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Clone(original, parent, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, worldPositionStays, null);
+            return (T)Cloner.Clone(original, parent, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, Tuple.Create(position, rotation));
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, null);
+            return (T)Cloner.Clone(original, null, Tuple.Create(position, rotation));
         }
     }
 
@@ -169,7 +132,7 @@ namespace UnityEngine
     /// </summary>
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldPositionStays, Tuple<Vector3, Quaternion> placement)
+        public static Object Clone(Object original, Transform parent, Tuple<Vector3, Quaternion> placement)
         {
             if (original is null || original.isDestroyed)
             {
@@ -194,7 +157,7 @@ namespace UnityEngine
             }
             if (parent != null)
             {
-                clone.transform.SetParent(parent, worldPositionStays);
+                clone.transform.SetParent(parent, false);
             }
             if (placement != null)
             {
