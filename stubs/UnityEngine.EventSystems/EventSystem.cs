@@ -20,6 +20,27 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
+        /// <summary>As in Unity, a disabled or destroyed event system is no longer the current one.</summary>
+        private void OnDisable()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+
+        /// <summary>As in Unity, the selected object gets OnUpdateSelected once a frame.</summary>
+        private void Update()
+        {
+            if (current == this && currentSelectedGameObject != null)
+            {
+                foreach (IUpdateSelectedHandler handler in currentSelectedGameObject.GetComponents<IUpdateSelectedHandler>())
+                {
+                    handler.OnUpdateSelected(new BaseEventData(this));
+                }
+            }
+        }
+
         /// <summary>As in Unity, the object selected before gets OnDeselect.</summary>
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -68,6 +89,11 @@ namespace UnityEngine.EventSystems
         void OnDeselect(BaseEventData eventData);
     }
 
+    public interface IUpdateSelectedHandler : IEventSystemHandler
+    {
+        void OnUpdateSelected(BaseEventData eventData);
+    }
+
     public interface IPointerDownHandler : IEventSystemHandler
     {
         void OnPointerDown(PointerEventData eventData);
@@ -91,8 +117,8 @@ namespace UnityEngine.EventSystems
         UpdateSelected = 8
     }
 
-    /// <summary>Runs each entry's callback when the host's part raises that event on the object.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+    /// <summary>Runs each entry's callback when the host's part raises that event on the object, or the event system its UpdateSelected.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IUpdateSelectedHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -128,5 +154,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
         public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
+        public virtual void OnUpdateSelected(BaseEventData eventData) => Execute(EventTriggerType.UpdateSelected, eventData);
     }
 }
