@@ -20,6 +20,27 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
+        /// <summary>As in Unity, a disabled or destroyed event system is no longer the current one.</summary>
+        private void OnDisable()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+
+        /// <summary>As in Unity, the selected object gets OnUpdateSelected once a frame.</summary>
+        private void Update()
+        {
+            if (current == this && currentSelectedGameObject != null)
+            {
+                foreach (IUpdateSelectedHandler handler in currentSelectedGameObject.GetComponents<IUpdateSelectedHandler>())
+                {
+                    handler.OnUpdateSelected(new BaseEventData(this));
+                }
+            }
+        }
+
         /// <summary>As in Unity, the object selected before gets OnDeselect.</summary>
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -33,11 +54,6 @@ namespace UnityEngine.EventSystems
                 }
             }
         }
-
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
     }
 
     public class BaseEventData
@@ -45,8 +61,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -54,8 +68,7 @@ namespace UnityEngine.EventSystems
         public enum InputButton
         {
             Left = 0,
-            Right = 1,
-            Middle = 2
+            Right = 1
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -64,12 +77,7 @@ namespace UnityEngine.EventSystems
 
         /// <summary>-1 left, -2 right, -3 middle mouse button; touches count from 0.</summary>
         public int pointerId { get; set; } = -1;
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public InputButton button { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public int clickCount { get; set; } = 1;
     }
 
     public interface IEventSystemHandler
@@ -79,6 +87,11 @@ namespace UnityEngine.EventSystems
     public interface IDeselectHandler : IEventSystemHandler
     {
         void OnDeselect(BaseEventData eventData);
+    }
+
+    public interface IUpdateSelectedHandler : IEventSystemHandler
+    {
+        void OnUpdateSelected(BaseEventData eventData);
     }
 
     public interface IPointerDownHandler : IEventSystemHandler
@@ -96,59 +109,16 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
-    {
-        void OnSelect(BaseEventData eventData);
-    }
-
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
         PointerDown = 2,
         PointerUp = 3,
         PointerClick = 4,
-        Drag = 5,
-        Drop = 6,
-        Scroll = 7,
-        UpdateSelected = 8,
-        Select = 9,
-        Deselect = 10,
-        Move = 11,
-        InitializePotentialDrag = 12,
-        BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        UpdateSelected = 8
     }
 
-    /// <summary>Runs each entry's callback when the host's part raises that event on the object.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
+    /// <summary>Runs each entry's callback when the host's part raises that event on the object, or the event system its UpdateSelected.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IUpdateSelectedHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -168,7 +138,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return m_Delegates; }
-            set { m_Delegates = value; }
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
@@ -185,7 +154,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
         public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
-        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
-        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+        public virtual void OnUpdateSelected(BaseEventData eventData) => Execute(EventTriggerType.UpdateSelected, eventData);
     }
 }
