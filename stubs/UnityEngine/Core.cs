@@ -350,6 +350,11 @@ namespace UnityEngine
             return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         }
 
+        public Color32[] GetPixels32()
+        {
+            return (Color32[])pixels.Clone();
+        }
+
         public void SetPixels32(Color32[] colors)
         {
             Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
