@@ -66,7 +66,6 @@ namespace Ludo
                 {
                     SocketController.instance.SendDiceRequest(generatedDiceNumber);
                 }
-                SoundManager.instance.PlaySound(Sounds.Dice);
                 StartDiceRollRoutine(generatedDiceNumber);
             }
 

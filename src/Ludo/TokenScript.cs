@@ -65,11 +65,16 @@ namespace Ludo
         }
 
         /// <summary>
-        /// The player picked this token: its seat moves it by the rolled number.
+        /// The player picked this token: its seat moves it by the rolled number. Other seats'
+        /// tokens take no taps.
         /// </summary>
         public void OnClickOnToken()
         {
-            GetComponentInParent<PlayerScript>().MoveToken(this);
+            PlayerScript player = GetComponentInParent<PlayerScript>();
+            if (player.IsMe())
+            {
+                player.MoveToken(this);
+            }
         }
     }
 }

@@ -172,28 +172,6 @@ public class LudoTests
         return string.Join(" ", Rooms().Select(r => r.Find("EntryAmount").GetComponent<Text>().text + "/" + r.Find("Win").GetComponent<Text>().text));
     }
 
-    /// <summary>A seat with tokens at these progress values; its loop starts at startGlobalPos.</summary>
-    private static PlayerScript Seat(string userId, int startGlobalPos, params int[] positions)
-    {
-        PlayerScript seat = Add<PlayerScript>("Seat" + userId);
-        EngineHost.SetField(seat, "_playerData", new PlayerData { userId = userId });
-        EngineHost.SetField(seat, "_tokens", positions.Select((p, i) =>
-        {
-            TokenScript token = Add<TokenScript>("Token" + i, seat.transform);
-            EngineHost.SetField(token, "_startGlobalPos", startGlobalPos);
-            EngineHost.SetField(token, "_currentPos", p);
-            return token;
-        }).ToArray());
-        return seat;
-    }
-
-    private static InGameManager Board(params PlayerScript[] seats)
-    {
-        InGameManager game = Add<InGameManager>("InGameManager");
-        EngineHost.SetField(game, "_players", seats);
-        return game;
-    }
-
     private static InGameUiManager GameUi(params GameObject[] screens)
     {
         PrefabContainer.Prefabs.inGame = new PrefabContainer.ScreenPrefabs { screens = screens };
@@ -201,6 +179,62 @@ public class LudoTests
         EngineHost.SetField(ui, "_diceGlowEffect", new GameObject("DiceGlow"));
         EngineHost.SetField(ui, "_toastText", Add<Text>("Toast", ui.transform));
         return ui;
+    }
+
+    /// <summary>
+    /// The game scene, wired as in the scene file, for the match the colour screen stored: its UI,
+    /// the AI, the tap detector and the board's four seats (Red, Green, Yellow, Blue), each with
+    /// four tokens in base (token i of seat s at 100i, 100s) and its dice. The player is Red.
+    /// </summary>
+    private static PlayerScript[] Match(GameMode mode, int players, params GameObject[] screens)
+    {
+        App();
+        MatchDetails match = GlobalGameManager.instance.GetMatchDetails();
+        (match.gameMode, match.numberOfPlayers, match.userChoosenColor) = (mode, players, BoardColors.Red);
+        GameUi(screens);
+        Add<AIManager>("AI");
+        Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
+        Add<ClickDetector>("ClickDetector");
+        PlayerScript[] seats = Enumerable.Range(0, 4).Select(s =>
+        {
+            PlayerScript seat = Add<PlayerScript>("Seat" + s);
+            EngineHost.SetField(seat, "_tokens", Enumerable.Range(0, 4).Select(i =>
+            {
+                TokenScript token = Add<TokenScript>("Token" + i, seat.transform);
+                token.gameObject.tag = "Token";
+                token.gameObject.AddComponent<BoxCollider2D>();
+                token.transform.position = new Vector3(100 * i, 100 * s, 0);
+                EngineHost.SetField(token, "_startGlobalPos", 13 * s);
+                return token;
+            }).ToArray());
+            DiceScript dice = Add<DiceScript>("dice", seat.transform);
+            dice.gameObject.AddComponent<Image>();
+            dice.gameObject.AddComponent<Button>();
+            return seat;
+        }).ToArray();
+        EngineHost.SetField(Add<InGameManager>("InGameManager"), "_players", seats);
+        EngineHost.RunFrames(1);
+        return seats;
+    }
+
+    /// <summary>Puts the seat's tokens at these progress values, the rest in base.</summary>
+    private static TokenScript[] Place(PlayerScript seat, params int[] positions)
+    {
+        TokenScript[] tokens = seat.GetAllTokens();
+        for (int i = 0; i < tokens.Length; i++)
+        {
+            tokens[i].SetCurrentPos(i < positions.Length ? positions[i] : 0);
+        }
+        return tokens;
+    }
+
+    private static void Tap(int token, int seat)
+    {
+        EngineHost.SetMousePosition(new Vector3(100 * token, 100 * seat, 0));
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.RunFrames(1);
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunFrames(1);
     }
 
     private static bool Glows(InGameUiManager ui)
@@ -219,12 +253,13 @@ public class LudoTests
     public void AiSortsMovesPicksOneLearnsAndScores()
     {
         NewScene();
-        // Ours start at cell 0: base, cell 9, home lane 53, star cell 47. Theirs start at 26: cells 12 and 6.
-        PlayerScript me = Seat("me", 0, 0, 10, 53, 48);
-        Board(me, Seat("them", 26, 39, 33));
-        AIManager ai = Add<AIManager>("AI");
-        EngineHost.RunFrames(1);
-        TokenScript[] tokens = me.GetAllTokens();
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
+        PlayerScript[] seats = Match(GameMode.OFFLINE, 4);
+        AIManager ai = AIManager.instance;
+        // Ours start at cell 0: base, cell 9, home lane 53, star cell 47. Yellow's start at 26: cells 12 and 6.
+        PlayerScript me = seats[0];
+        TokenScript[] tokens = Place(me, 0, 10, 53, 48);
+        Place(seats[2], 39, 33);
 
         // A three takes token 1 onto the opponent 3 cells ahead; the base token stays.
         MovableTokensData three = ai.GetTokenStats(me, DiceNumber.THREE);
@@ -246,101 +281,73 @@ public class LudoTests
         Assert.Equal(118, ai.GetWinningProbabilityPoint(me));
 
         // No opponent on the loop, no star or safe landing for a two: the furthest token moves.
-        PlayerScript other = Seat("other", 13, 0, 0, 18, 30);
-        PlayerScript onlyBase = Seat("base", 39, 0, 0);
-        Board(other, onlyBase, null);
-        Assert.Same(other.GetAllTokens()[3], ai.GetBestTokenToMove(ai.GetTokenStats(other, DiceNumber.TWO), other, DiceNumber.TWO));
-        Assert.Null(ai.GetBestTokenToMove(ai.GetTokenStats(onlyBase, DiceNumber.FIVE), onlyBase, DiceNumber.FIVE));
+        Place(me);
+        Place(seats[2]);
+        TokenScript[] green = Place(seats[1], 0, 0, 18, 30);
+        Assert.Same(green[3], ai.GetBestTokenToMove(ai.GetTokenStats(seats[1], DiceNumber.TWO), seats[1], DiceNumber.TWO));
+        Assert.Null(ai.GetBestTokenToMove(ai.GetTokenStats(seats[3], DiceNumber.FIVE), seats[3], DiceNumber.FIVE));
         // A home-lane token moves only when the throw fits, and finishing is its own list.
-        Assert.Equal("0: 1: 2:Token0 3: 4: 5: 6: 7: 8:Token0", Stats(ai.GetTokenStats(Seat("lane", 0, 54, 56), DiceNumber.THREE)));
+        Place(me, 54, 56);
+        Assert.Equal("0: 1: 2:Token0 3: 4: 5: 6: 7: 8:Token0", Stats(ai.GetTokenStats(me, DiceNumber.THREE)));
     }
 
-    /// <summary>The game scene's UI and a board of these seats, the first the player's, each with its dice.</summary>
-    private static (InGameUiManager ui, List<DiceScript> dice, List<DiceNumber> rolled) Table(params PlayerScript[] seats)
+    [Fact]
+    public void OfflineMatchGoesRoundThePlayerAndTheAi()
     {
-        App();
+        NewScene();
         PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
-        InGameUiManager ui = GameUi();
-        Board(seats);
-        List<DiceNumber> rolled = new List<DiceNumber>();
-        List<DiceScript> dice = seats.Select(seat => Add<DiceScript>("dice", seat.transform)).ToList();
-        dice.ForEach(d => d.gameObject.AddComponent<Image>());
-        dice.ForEach(d => d.gameObject.AddComponent<Button>());
-        EngineHost.RunFrames(1);
-        dice.ForEach(d => d.Init(d.GetComponentInParent<PlayerScript>(), rolled.Add, "Red"));
-        return (ui, dice, rolled);
-    }
-
-    [Fact]
-    public void DiceRollsTheServersOrTheSeatsOwnNumberOnThePlayersTurn()
-    {
-        NewScene();
-        (InGameUiManager ui, List<DiceScript> dice, List<DiceNumber> rolled) = Table(Seat("me", 0, 0), Seat("them", 26, 0));
-        Add<Ludo.SocketController>("LudoSocket");
-        GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.ONLINE;
-        Assert.True(EngineHost.RunUntil(() => InGameManager.instance.SERVER_GIVEN_DICE_NUMBER != 0));
-        int serverNumber = InGameManager.instance.SERVER_GIVEN_DICE_NUMBER;
-        // Not the player's turn: a tap does nothing; the opponent's turn leaves the player's glow alone.
-        dice[0].ToggleDice(true, false);
-        dice[0].GetComponent<Button>().onClick.Invoke();
-        EngineHost.RunFrames(20);
-        Assert.Empty(rolled);
-        dice[1].ToggleDice(true, true);
-        Assert.False(Glows(ui));
-
-        dice[0].ToggleDice(true, true);
+        PlayerScript[] seats = Match(GameMode.OFFLINE, 2);
+        InGameUiManager ui = InGameUiManager.instance;
+        // Two players sit opposite: the player Red, the AI Yellow; Green and Blue stay empty.
+        Assert.Equal(new[] { true, false, true, false }, InGameManager.instance.GetAllPlayers().Select(p => p != null));
+        // Red's token on cell 13 lands on an unsafe cell (14..19) whatever the throw.
+        TokenScript[] mine = Place(seats[0], 14), theirs = Place(seats[2], 20);
+        DiceScript dice = seats[0].GetComponentInChildren<DiceScript>();
+        Assert.True(EngineHost.RunUntil(() => dice.CanRollDice()));
         Assert.True(Glows(ui));
-        dice[0].GetComponent<Button>().onClick.Invoke();
-        dice[0].GetComponent<Button>().onClick.Invoke();
+        // Tokens take no tap before the roll.
+        Tap(0, 0);
+        Assert.Equal(14, mine[0].GetCurrentPos());
+        dice.GetComponent<Button>().onClick.Invoke();
+        dice.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(1, Played("DiceSound"));
         Assert.False(Glows(ui));
-        Assert.NotEqual(0, Played("DiceSound"));
-        Assert.True(EngineHost.RunUntil(() => rolled.Count == 1));
-        EngineHost.RunFrames(20);
-        Assert.Equal((DiceNumber)(serverNumber - 1), Assert.Single(rolled));
-        Assert.Same(dice[0].diceNumberSprites[serverNumber - 1], dice[0].diceImage.sprite);
+        Assert.True(EngineHost.RunUntil(() => ui.CanClickOnToken()));
+        int pips = Array.IndexOf(dice.diceNumberSprites, dice.diceImage.sprite) + 1;
+        // An AI token waits where the player's lands; the AI's own tokens take no tap.
+        theirs[1].SetCurrentPos(40 + pips);
+        Tap(0, 2);
+        Assert.Equal(20, theirs[0].GetCurrentPos());
+        Tap(0, 0);
+        Assert.Equal((14 + pips, 0), (mine[0].GetCurrentPos(), theirs[1].GetCurrentPos()));
+        Assert.False(ui.CanClickOnToken());
+        Assert.Equal(11, (int)JObject.Parse(PlayerPrefs.GetString("AIData"))["actions"][8][1]);
 
-        // Without a server the seat rolls its own number.
-        GlobalGameManager.instance.GetMatchDetails().gameMode = GameMode.OFFLINE;
-        InGameManager.instance.SERVER_GIVEN_DICE_NUMBER = 0;
-        dice[0].ToggleDice(true, true);
-        dice[0].GetComponent<Button>().onClick.Invoke();
-        Assert.True(EngineHost.RunUntil(() => rolled.Count == 2));
-        Assert.Same(dice[0].diceNumberSprites[(int)rolled[1]], dice[0].diceImage.sprite);
+        // The AI rolls and moves by itself, then the turn comes back.
+        Assert.True(EngineHost.RunUntil(() => Glows(ui)));
+        int moved = theirs.Sum(t => t.GetCurrentPos());
+        Assert.True(moved > 20);
+
+        // With every token home, no roll moves one: the turn passes on to the AI and back.
+        Place(seats[0], 57, 57, 57, 57);
+        dice.GetComponent<Button>().onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => theirs.Sum(t => t.GetCurrentPos()) > moved && dice.CanRollDice()));
     }
 
     [Fact]
-    public void TappedTokenMovesByTheRollWhenTokensMayBeClicked()
+    public void OnlineDiceShowsTheServersNumberOnThePlayersTurn()
     {
         NewScene();
-        PlayerScript me = Seat("me", 0, 0, 10);
-        InGameUiManager ui = Table(me).ui;
-        Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
-        Add<ClickDetector>("ClickDetector");
-        TokenScript[] tokens = me.GetAllTokens();
-        for (int i = 0; i < tokens.Length; i++)
-        {
-            tokens[i].gameObject.tag = "Token";
-            tokens[i].gameObject.AddComponent<BoxCollider2D>();
-            tokens[i].transform.position = new Vector3(100 * i, 50, 0);
-        }
-        void Tap(int token)
-        {
-            EngineHost.SetMousePosition(new Vector3(100 * token, 50, 0));
-            EngineHost.SetMouseButton(0, true);
-            EngineHost.RunFrames(1);
-            EngineHost.SetMouseButton(0, false);
-            EngineHost.RunFrames(1);
-        }
-
-        Tap(1);
-        Assert.Equal(10, tokens[1].GetCurrentPos());
-        me.OnDiceRolled(DiceNumber.FOUR);
-        // A base token needs a six, so the tap leaves the pick open.
-        Tap(0);
-        Assert.Equal(0, tokens[0].GetCurrentPos());
-        Tap(1);
-        Assert.Equal(14, tokens[1].GetCurrentPos());
-        Assert.False(ui.CanClickOnToken());
+        PlayerDataManager.SetPlayerData(new PlayerGameDetails { userId = "me" });
+        PlayerScript[] seats = Match(GameMode.ONLINE, 2);
+        Add<Ludo.SocketController>("LudoSocket");
+        Place(seats[0], 14);
+        DiceScript dice = seats[0].GetComponentInChildren<DiceScript>();
+        Assert.True(EngineHost.RunUntil(() => InGameManager.instance.SERVER_GIVEN_DICE_NUMBER != 0 && dice.CanRollDice()));
+        int serverNumber = InGameManager.instance.SERVER_GIVEN_DICE_NUMBER;
+        dice.GetComponent<Button>().onClick.Invoke();
+        Assert.True(EngineHost.RunUntil(() => InGameUiManager.instance.CanClickOnToken()));
+        Assert.Same(dice.diceNumberSprites[serverNumber - 1], dice.diceImage.sprite);
     }
 
     [Fact]
@@ -518,12 +525,11 @@ public class LudoTests
     public void ChatSendsTextTemplateAndEmojiOverTheLudoSocket()
     {
         NewScene();
-        App();
         Login("player1", "secret1");
         GameObject chatPrefab = Prefab("Chat");
         chatPrefab.AddComponent<ChatManager>().inputField = Add<InputField>("Input", chatPrefab.transform);
-        InGameUiManager ui = GameUi(chatPrefab, Prefab("Settings"));
-        Board();
+        Match(GameMode.ONLINE, 2, chatPrefab, Prefab("Settings"));
+        InGameUiManager ui = InGameUiManager.instance;
         Add<Ludo.SocketController>("LudoSocket");
         ConcurrentQueue<string> heard = new ConcurrentQueue<string>();
         using SocketIOClient.SocketIO listener = new SocketIOClient.SocketIO(new Uri(Server(3012)));
