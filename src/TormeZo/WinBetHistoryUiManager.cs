@@ -230,10 +230,13 @@ namespace TormeZo
                     .PostRequest(WebRequestKey.GetListOfTickets,
                         JsonUtility.ParseIntoString(request),
                         OnServerResponseFound));
-                // Loss entries are requested right after the ticket list, only in normal mode, and
+                // Loss entries are requested after the first page only, in normal mode, and
                 // are added to the same container. Their callback never touches the loading
                 // screen.
-                ShowLossHistory();
+                if (_pageNo == 0)
+                {
+                    ShowLossHistory();
+                }
             }
         }
 

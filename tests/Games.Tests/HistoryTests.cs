@@ -233,8 +233,13 @@ namespace Games.Tests
             int loadMore = rows.FindIndex(r => !isTicket(r));
             Assert.Equal(21, loadMore);
             Assert.All(rows.Skip(loadMore + 1), r => Assert.True(!Shown(r, "Layout/Claim") && Shown(r, "Layout/Print")));
+            Func<int> losses = () => Rows(container).Count(r => Seeded.Value["cell"].Contains(Text(r, "HandId")) && !Shown(r, "Layout/Claim"));
+            int lost = losses();
             rows[loadMore].GetComponent<Button>().onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == "21")));
+            // The losses came with the first page; the next page brings none again.
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count(r => isTicket(r) && Shown(r, "Layout/Claim")) > 20));
+            Assert.False(EngineHost.RunUntil(() => losses() > lost, 2));
 
             Click(rows[1], "copy");
             Assert.Equal(Text(rows[1], "HandId"), GUIUtility.systemCopyBuffer);
