@@ -223,6 +223,8 @@ public class TicketHistoryUiManager : MonoBehaviour
         printingData.totalBet = betJson["totalBet"].ToString();
         printingData.winAmt = jsonData["winAmount"].ToString();
         printingData.betHistory = betList;
+        printingData.multiplier = jsonData["multiplier"].ToString();
+        printingData.drawTime = System.DateTime.Parse(JsonUtility.ParseIntoJsonObject(JsonUtility.ConvertToValidJson(jsonData["roomDetails"].ToJson()))["currentSlot"]["endSlotTime"].ToString()).ToString("hh:mm");
         // Flags the print job as a reprint of an existing ticket.
         printingData.isRePrinting = true;
         PrintingManager.instance.TakePrint(printingData);

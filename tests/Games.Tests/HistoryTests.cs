@@ -83,8 +83,8 @@ namespace Games.Tests
         private static PlayerGameDetails LogIn() => Win100Tests.LogIn("histplayer", "secret9");
 
         /// <summary>
-        /// Places 21 tickets on all 100 cells of contest 0 (sure wins), two on one cell each of it (one
-        /// at least loses) and an advance ticket, and waits for their draw.
+        /// Places a x5 ticket of 5 on each of the 100 cells of contest 0, 21 tickets of 1 on all of them
+        /// (sure wins), two on one cell each of it (one at least loses) and an advance ticket, and waits for their draw.
         /// </summary>
         private static Dictionary<string, List<string>> Seed()
         {
@@ -101,11 +101,11 @@ namespace Games.Tests
             });
             socket.ConnectAsync().Wait();
             socket.EmitAsync("joinGame", new object[] { new { roomId = Room } }).Wait();
-            Dictionary<string, List<string>> seeded = new Dictionary<string, List<string>> { ["win"] = new List<string>(), ["cell"] = new List<string>(), ["advance"] = new List<string>() };
-            void Submit(string kind, IEnumerable<int> cells, object slots = null)
+            Dictionary<string, List<string>> seeded = new Dictionary<string, List<string>> { ["x5"] = new List<string>(), ["win"] = new List<string>(), ["cell"] = new List<string>(), ["advance"] = new List<string>() };
+            void Submit(string kind, IEnumerable<int> cells, object slots = null, int multiplier = 1)
             {
-                object bets = new Dictionary<string, object> { ["0"] = cells.Select(n => new Dictionary<string, int> { [n.ToString()] = 1 }) };
-                string json = CasinoGames.JsonUtility.ParseIntoString(new { roulleteRoomId = Room, bets, advanceBetSlots = slots ?? new object[0], multiplier = "1" });
+                object bets = new Dictionary<string, object> { ["0"] = cells.Select(n => new Dictionary<string, int> { [n.ToString()] = multiplier }) };
+                string json = CasinoGames.JsonUtility.ParseIntoString(new { roulleteRoomId = Room, bets, advanceBetSlots = slots ?? new object[0], multiplier = multiplier.ToString() });
                 for (int attempt = 0; attempt < 40; attempt++)
                 {
                     socket.EmitAsync("submitBet", new object[] { System.Text.Json.JsonDocument.Parse(json).RootElement.Clone() }).Wait();
@@ -121,6 +121,7 @@ namespace Games.Tests
                 }
                 throw new Exception("No bet placed");
             }
+            Submit("x5", Enumerable.Range(1, 100), multiplier: 5);
             for (int i = 0; i < 21; i++)
             {
                 Submit("win", Enumerable.Range(1, 100));
@@ -374,6 +375,12 @@ namespace Games.Tests
             Assert.True(EngineHost.RunUntil(() => Balance() == balance + 3, 3));
             rows[pending + 20].GetComponent<Button>().onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "SrNo") == (pending + 20).ToString())));
+            // The x5 ticket (5 on each cell) reprints with its game time and 1 point a cell.
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Any(r => Text(r, "TotalBet") == "500")));
+            printed = Printed().Length;
+            Click(Rows(container).First(r => Text(r, "TotalBet") == "500"), "Button");
+            Assert.True(EngineHost.RunUntil(() => Printed().Length > printed));
+            Assert.Matches(@"Game Time:- \d\d:\d\d\n[\s\S]*00x00  1    5 ", Printed().Last());
         }
 
         private static GameObject Cell(string name, Transform parent)
