@@ -230,7 +230,7 @@ namespace TormeZo
                     .PostRequest(WebRequestKey.GetListOfTickets,
                         JsonUtility.ParseIntoString(request),
                         OnServerResponseFound));
-                // Loss entries are requested after the first page only, in normal mode, and
+                // Loss entries are requested with the first page only, in normal mode, and
                 // are added to the same container. Their callback never touches the loading
                 // screen.
                 if (_pageNo == 0)
