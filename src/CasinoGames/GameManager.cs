@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
+using TormeZo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -9,11 +10,10 @@ namespace CasinoGames
 {
     /// <summary>
     /// The app's singleton, kept across scenes: the current scene and room, the room list from the
-    /// server, the scene prefabs from the asset bundle, the server's clock, and closing the app.
-    /// Other parts of the class (GetAdvanceDrawConfig, SpawnTimer) live in the files of the game
-    /// that uses them.
+    /// server, the scene prefabs from the asset bundle, the server's clock, the Win100 advance
+    /// draw's slot settings and timer, and closing the app.
     /// </summary>
-    public partial class GameManager : MonoBehaviour
+    public class GameManager : MonoBehaviour
     {
         public static GameManager instance;
 
@@ -24,6 +24,7 @@ namespace CasinoGames
         private List<RoomData> _downloadedRooms;
         private List<SceneData> _downloadedScenes = new List<SceneData>();
         private TimeSpan _serverTimeOffset = TimeSpan.Zero;
+        private AdvanceDrawConfigTime _advanceDrawConfig = new AdvanceDrawConfigTime();
 
         public bool isShowLoginScreenAtStartup;
 
@@ -136,10 +137,21 @@ namespace CasinoGames
         }
 
         /// <summary>
-        /// Takes the settings a game reads from the GetSettings reply; written by that game's part
-        /// of the class.
+        /// Takes the Win100 advance draw's slot settings from the GetSettings reply (slotStartTime,
+        /// TIME_DIFFERENCE in minutes).
         /// </summary>
-        partial void OnSettingsDownloaded(JsonData settings);
+        private void OnSettingsDownloaded(JsonData settings)
+        {
+            if (settings != null && settings.Keys.Contains("TIME_DIFFERENCE"))
+            {
+                _advanceDrawConfig = JsonUtility.ParseIntoObject<AdvanceDrawConfigTime>(settings.ToJson());
+            }
+        }
+
+        public AdvanceDrawConfigTime GetAdvanceDrawConfig()
+        {
+            return _advanceDrawConfig;
+        }
 
         private void DownloadServerTime()
         {
@@ -184,6 +196,14 @@ namespace CasinoGames
             // The new scene is in place from the next frame on.
             yield return null;
             Instantiate(prefab);
+        }
+
+        /// <summary>
+        /// The countdown timer of the Win100 table's round.
+        /// </summary>
+        public TimerScript SpawnTimer()
+        {
+            return new GameObject("Timer").AddComponent<TimerScript>();
         }
 
         public void CloseApplication()

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using TormeZo;
 using UnityEngine;
 
 namespace CasinoGames
@@ -6,7 +8,7 @@ namespace CasinoGames
     /// Round state of the table game in the loaded scene: its scene, the last result and the
     /// round flags.
     /// </summary>
-    public partial class InGameManager : MonoBehaviour
+    public class InGameManager : MonoBehaviour
     {
         public static InGameManager instance;
 
@@ -29,6 +31,19 @@ namespace CasinoGames
         public Flags GetFlags()
         {
             return _flags;
+        }
+
+        /// <summary>
+        /// The multi bets this device placed in the room; the draw game keeps them on its own
+        /// manager.
+        /// </summary>
+        public List<MultiBetData> GetMultiBets()
+        {
+            if (WinGameManager.instance != null)
+            {
+                return WinGameManager.instance.GetMultiBets();
+            }
+            return new List<MultiBetData>();
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using LitJson;
 using Newtonsoft.Json.Linq;
 using SocketIOClient;
+using TormeZo;
 using UnityEngine;
 
 namespace CasinoGames
@@ -15,10 +16,9 @@ namespace CasinoGames
     /// The app's socket.io client for the table server. It connects after login, joins and leaves
     /// the current room's table, sends the events of WebConstants.SocketEmits, and hands each
     /// reply to the part of the app that takes it. Replies arrive on other threads, so they are
-    /// queued and handed on in Update. The hand-over to each game's screens lives in that game's
-    /// part of the class.
+    /// queued and handed on in Update.
     /// </summary>
-    public partial class SocketController : MonoBehaviour
+    public class SocketController : MonoBehaviour
     {
         public static SocketController instance;
 
@@ -213,13 +213,65 @@ namespace CasinoGames
         }
 
         /// <summary>
-        /// Hands the table's replies to the game on the table; written in the game's part.
+        /// Hands the Win100 table's replies to WinGameManager: the table message, the player
+        /// object, the bet reply and the join and rejoin replies.
         /// </summary>
-        partial void OnTableResponseFound(string eventName, string data);
+        private void OnTableResponseFound(string eventName, string data)
+        {
+            if (WinGameManager.instance == null)
+            {
+                return;
+            }
+            if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.TABLE_MESSAGE))
+            {
+                WinGameManager.instance.OnTableMessageFound(data);
+            }
+            else if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.PLAYER_OBJECT))
+            {
+                WinGameManager.instance.OnPlayerObjectFound(data);
+            }
+            else if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.ON_BET_RESPONSE_FOUND))
+            {
+                WinGameManager.instance.OnBetSubmitResponseFound(data);
+            }
+            else if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.ON_JOININNING_MESSAGE_FOUND))
+            {
+                WinGameManager.instance.OnReconnected(IsSuccess(data), GetMessage(data), true);
+            }
+            else if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.ON_RECONNECTED))
+            {
+                WinGameManager.instance.OnReconnected(IsSuccess(data), GetMessage(data), false);
+            }
+        }
 
         /// <summary>
-        /// Hands the ticket claim and cancel replies to the ticket screens; written in their part.
+        /// Hands claim replies to the claim and history screens, and a confirmed cancel to the
+        /// history and cancel screens.
         /// </summary>
-        partial void OnTicketResponseFound(string eventName, string data);
+        private void OnTicketResponseFound(string eventName, string data)
+        {
+            if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.CLAIM_TICKET_REPONSE))
+            {
+                if (TicketClaimUiManager.instance != null)
+                {
+                    TicketClaimUiManager.instance.OnClaimTicketSocketResponseFound(data);
+                }
+                if (WinBetHistoryUiManager.instance != null)
+                {
+                    WinBetHistoryUiManager.instance.OnClaimTicketSocketResponseFound(data);
+                }
+            }
+            else if (eventName == WebConstants.GetSocketResponseEvent(SocketResponseEvents.CANCEL_BET) && IsSuccess(data))
+            {
+                if (WinBetHistoryUiManager.instance != null)
+                {
+                    WinBetHistoryUiManager.instance.OnTicketCanceled();
+                }
+                if (WinCancelLastBetUiManager.instance != null)
+                {
+                    WinCancelLastBetUiManager.instance.OnBetCancled();
+                }
+            }
+        }
     }
 }
