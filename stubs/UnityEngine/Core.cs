@@ -431,6 +431,15 @@ namespace UnityEngine
         {
             playing = false;
         }
+
+        /// <summary>Starts the clip when playOnAwake is set, as the engine does when the source is enabled in an active object.</summary>
+        internal void OnEnable()
+        {
+            if (playOnAwake && clip != null)
+            {
+                Play();
+            }
+        }
     }
 
     public class SpriteRenderer : Behaviour, Stand

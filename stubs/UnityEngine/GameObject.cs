@@ -104,6 +104,10 @@ namespace UnityEngine
                 {
                     mb.Activate();
                 }
+                else if (c is AudioSource source && source.enabledValue && activeInHierarchy)
+                {
+                    source.OnEnable();
+                }
             }
             foreach (Transform child in transform.children.ToList())
             {
@@ -322,6 +326,10 @@ namespace UnityEngine
                         mb.CallMessage("OnDisable");
                         mb.isEnabledNow = false;
                     }
+                }
+                else if (this is AudioSource source && value && gameObject != null && gameObject.activeInHierarchy)
+                {
+                    source.OnEnable();
                 }
             }
         }

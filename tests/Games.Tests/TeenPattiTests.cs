@@ -313,12 +313,16 @@ namespace Games.Tests
 
             sound.ToggleTimerSound(true);
             sound.PlayBetSound();
+            sound.ToggleWinningSound(true);
+            sound.ToggleWinningSound(true);
             EngineHost.RunFrames(1);
             Assert.Equal(1, CountObjects("Timer(Clone)"));
             Assert.Equal(1, CountObjects("Bet(Clone)"));
+            Assert.Equal(1, CountObjects("Winning(Clone)"));
             sound.ToggleTimerSound(false);
+            sound.ToggleWinningSound(false);
             EngineHost.RunFrames(1);
-            Assert.Equal(0, CountObjects("Timer(Clone)"));
+            Assert.Equal(0, CountObjects("Timer(Clone)") + CountObjects("Winning(Clone)"));
 
             global.GetSettingsData().settings[2] = false;
             sound.PlayClickSound();
