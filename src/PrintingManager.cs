@@ -216,8 +216,8 @@ public class PrintingManager : MonoBehaviour
                 tempMult = digitMultiplier[lastDigit];
             }
 
-            // Points are the amount divided by the multiplier. For example, 100 on a position
-            // ending in 7 gives 100 / 40 = 2.
+            // Points are the amount divided by the multiplier. For example, 100 in a hot-and-cold
+            // contest whose slot is 7 gives 100 / 40 = 2.
             int pointValue = (int)(betData[i].betAmount / tempMult);
 
             if (currentLine == 0)
