@@ -23,7 +23,7 @@ namespace TMPro
     {
     }
 
-    /// <summary>Setting text raises onValueChanged; the host's part ends an edit with EndEdit, which raises onEndEdit.</summary>
+    /// <summary>Setting text raises onValueChanged.</summary>
     public class TMP_InputField : Selectable
     {
         [Serializable]
@@ -54,12 +54,6 @@ namespace TMPro
                 m_Text = value;
                 onValueChanged.Invoke(value);
             }
-        }
-
-        /// <summary>The host's part: the user leaves the field.</summary>
-        public void EndEdit()
-        {
-            onEndEdit.Invoke(m_Text);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Networking): UnityWebRequest and its handlers, doing
 // real HTTP through HttpClient; SendWebRequest is an AsyncOperation that is done when the answer
-// (or the error) has arrived.
+// (or the error) has arrived. Also the legacy WWW download over it, AssetBundle and Caching
+// (UnityEngine).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,14 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes are names. Loading one
-// records it, destroys the objects not kept with DontDestroyOnLoad and raises sceneLoaded.
-using UnityEngine.Events;
-
+// records it and destroys the objects not kept with DontDestroyOnLoad.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode
-    {
-        Single = 0
-    }
-
     public struct Scene
     {
         public string name { get; internal set; }
@@ -17,8 +10,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         private static Scene activeScene = new Scene { name = "" };
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene()
         {
@@ -40,7 +31,6 @@ namespace UnityEngine.SceneManagement
             Engine.UnloadScene();
             activeScene = scene;
             Debug.Log("Scene loaded: " + scene.name);
-            sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
         }
 
         internal static void Reset()
