@@ -20,7 +20,7 @@ public static class Program
         scene.userName.text = args[0];
         scene.password.text = args[1];
         scene.loginButton.onClick.Invoke();
-        EngineHost.RunUntil(() => scene.errorText.text != "" || (scene.screens[CasinoGames.MainMenuScreens.Lobby].activeSelf && scene.ShownRooms().Count > 0));
+        EngineHost.RunUntil(() => scene.errorText.text != "" || scene.screens[CasinoGames.MainMenuScreens.Message].activeSelf || (scene.screens[CasinoGames.MainMenuScreens.Lobby].activeSelf && scene.ShownRooms().Count > 0));
         EngineHost.RunFrames(10);
 
         Console.WriteLine("Screen: " + scene.ActiveScreens());
