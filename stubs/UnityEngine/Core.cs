@@ -432,7 +432,7 @@ namespace UnityEngine
             playing = false;
         }
 
-        /// <summary>Starts the clip when playOnAwake is set, as the engine does when the source is enabled in an active object.</summary>
+        /// <summary>Starts the clip when playOnAwake is set, as the engine does when the source's object becomes active.</summary>
         internal void OnEnable()
         {
             if (playOnAwake && clip != null)

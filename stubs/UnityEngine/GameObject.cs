@@ -327,10 +327,6 @@ namespace UnityEngine
                         mb.isEnabledNow = false;
                     }
                 }
-                else if (this is AudioSource source && value && gameObject != null && gameObject.activeInHierarchy)
-                {
-                    source.OnEnable();
-                }
             }
         }
 
