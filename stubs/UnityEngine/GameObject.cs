@@ -104,6 +104,10 @@ namespace UnityEngine
                 {
                     mb.Activate();
                 }
+                else if (c is AudioSource source && source.enabledValue && activeInHierarchy)
+                {
+                    source.OnEnable();
+                }
             }
             foreach (Transform child in transform.children.ToList())
             {
