@@ -482,13 +482,14 @@ namespace Games.Tests
             _game.localBetAmount = 7;
             WinGameUiManager.instance.HandleClickEvent("report");
             Assert.True(EngineHost.RunUntil(() => Rows(container).Count == 1));
-            // Today as the end date is taken (the sale counts this device's pending bets); a start after the end is refused.
+            // Today as the end date is taken (the sale counts this device's pending bets, which the table's messages may
+            // renew); a start after the end is refused.
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             Agree(() => { report.HandleClickEvent("toDate"); PickDay(Obj.FindObjectOfType<Calender>(), DateTime.Today.Day); }, () =>
             {
                 JsonData sums = Post("/game/getNetSellDetails", "{\"roomId\":1,\"fromDate\":\"" + today + "\",\"toDate\":\"" + today + "\"}")["data"];
                 double play = double.Parse(sums["playBetAmount"].ToString()), win = double.Parse(sums["winAmount"].ToString());
-                return Rows(container).Count == 1 && Text(Rows(container)[0], "Sale") + " " + Text(Rows(container)[0], "Net") == (play + 7) + " " + (play - win).ToString("00.00");
+                return Rows(container).Count == 1 && Text(Rows(container)[0], "Sale") + " " + Text(Rows(container)[0], "Net") == (play + _game.localBetAmount) + " " + (play - win).ToString("00.00");
             });
             Assert.Equal("", _message.text);
             int printed = Printed().Length;
