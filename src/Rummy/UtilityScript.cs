@@ -552,14 +552,14 @@ namespace Rummy
         }
 
         /// <summary>
-        /// A value whose two-decimal form contains ".00" is printed as its whole part via a long
-        /// cast. For example, 2 gives "2" and 2.5 gives "2.50".
+        /// A value whose two-decimal form contains ".00" is printed as the whole number it rounds
+        /// to. For example, 2 gives "2", 1.999 gives "2" and 2.5 gives "2.50".
         /// </summary>
         public static string GetRound(this float floatVaue)
         {
             string valueString = floatVaue.ToString("0.00"); ;
             if (valueString.Contains(".00"))
-                valueString = ((long)floatVaue).ToString();
+                valueString = ((long)Math.Round(floatVaue)).ToString();
             return valueString;
         }
 
@@ -567,7 +567,7 @@ namespace Rummy
         {
             string valueString = floatVaue.ToString("0.00"); ;
             if (valueString.Contains(".00"))
-                valueString = ((long)floatVaue).ToString();
+                valueString = ((long)Math.Round(floatVaue)).ToString();
             return valueString;
         }
 

@@ -171,6 +171,8 @@ public class RummyTests
         Assert.Equal("2.50", 2.5.MakeString());
         Assert.Equal("2", 2f.GetRound());
         Assert.Equal("2.25", 2.25.GetRound());
+        Assert.Equal("2", 1.999f.GetRound());
+        Assert.Equal("3", 2.996.GetRound());
         Assert.Equal("₹12.50", 12.5f.ConvertToAmountPre());
         Assert.Equal("02:05", 125.GetRemainingCountDown());
         Assert.Equal("62:00", 3720.GetRemainingCountDown());
@@ -225,6 +227,7 @@ public class RummyTests
         Assert.Equal("startPvtGameRes", GameConstants.GetResponseEvent(SocketEvents.PRIVATE_TABLE_START_RESP));
         Assert.Equal("leftFromTable", GameConstants.GetRequestEvent(RequestEvents.LEAVE_TABLE));
         Assert.Equal("wb", GameConstants.GetStateCode("West Bengal"));
+        Assert.Equal("ch cg", GameConstants.GetStateCode("Chandigarh") + " " + GameConstants.GetStateCode("Chhattisgarh"));
         Assert.Equal("", GameConstants.GetStateCode("Atlantis"));
         // Every enum value has its event name.
         Assert.All(Enum.GetValues<SocketEvents>(), e => Assert.NotEqual("", GameConstants.GetResponseEvent(e)));
