@@ -56,10 +56,12 @@ public class BundleWebLoader : MonoBehaviour
             }
         }
         yield return new WaitForSeconds(0.05f);
-        // On error only a log is written; the object stays alive and no scene data is handed on.
+        // On error a log is written and the download released; the object stays alive and no
+        // scene data is handed on.
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
+            www.Dispose();
         }
         else
         {

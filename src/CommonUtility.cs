@@ -191,8 +191,8 @@ public static class CommonUtility
             return true; // Do not update
         }
 
-        var present = presentVersion.Split('.');
-        var target = targetVersion.Split('.');
+        var present = presentVersion.Split('.', StringSplitOptions.RemoveEmptyEntries);
+        var target = targetVersion.Split('.', StringSplitOptions.RemoveEmptyEntries);
 
         int index = 0;
         for (int i = 0; i < present.Length; i++)

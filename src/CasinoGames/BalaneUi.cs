@@ -32,6 +32,9 @@ namespace CasinoGames
 
         public void Init()
         {
+            // Stops a count-up that may still be running from an earlier round before the labels
+            // are reused.
+            ToggleWinAmtAnim(false);
             // Balance starts from the stored wallet and the stake from zero, so any chips still on
             // the table when this runs are not counted.
             availableBalance = PlayerDataManager.GetPlayerGameDetails().totalWallet;
@@ -46,9 +49,6 @@ namespace CasinoGames
                 }
             }
             UpdateAllText();
-            // Stops a count-up that may still be running from an earlier round before the labels
-            // are reused.
-            ToggleWinAmtAnim(false);
         }
 
         public void OnPlaceBet(double betAmt)

@@ -408,7 +408,7 @@ namespace CasinoGames
                     default:
                         if (num == "32" || num == "19" || num == "21" || num == "25" || num == "34" || num == "27" ||
                             num == "36" || num == "30" || num == "23" || num == "5" || num == "16" || num == "1" ||
-                            num == "14" || num == "9" || num == "18" || num == "7" || num == "13" || num == "3")
+                            num == "14" || num == "9" || num == "18" || num == "7" || num == "12" || num == "3")
                         {
                             return new NumberColorData(rightAlignmenetColor, TextAlignment.Right);
                         }

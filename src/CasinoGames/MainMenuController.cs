@@ -332,7 +332,11 @@ namespace CasinoGames
                     {
                         screens[i].screenObject.GetComponent<AppUpdateManager>().DownloadApp(parameters);
                     }
-                    break;
+                    // Closing others goes on past the target, so screens listed after it close too.
+                    if (!isCloseOtherScreens)
+                    {
+                        break;
+                    }
                 }
                 else if (isCloseOtherScreens)
                 {

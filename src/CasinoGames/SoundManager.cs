@@ -50,10 +50,10 @@ namespace CasinoGames
             // Callers pass numbers starting at 1, so number 1 plays _numberSounds[0]; zero,
             // negatives and numbers past the array length play nothing.
             number--;
-            if (_numberSounds != null && number >= 0 && _numberSounds.Length > number && _numberSounds[number] != null)
+            if (_isSoundOn && _numberSounds != null && number >= 0 && _numberSounds.Length > number && _numberSounds[number] != null)
             {
-                // Each call creates its own temporary object, so number sounds can overlap, and
-                // none of them checks _isSoundOn or the skip flag.
+                // Each call creates its own temporary object, so number sounds can overlap. None
+                // plays while sound is off, and the skip flag does not apply to them.
                 GameObject gameObject = new GameObject();
                 gameObject.AddComponent<AudioSource>();
                 AudioSource m_source;

@@ -56,9 +56,9 @@ namespace CasinoGames
                     // The form body is replaced by the raw JSON handler below, so only the URL and
                     // verb come from this call.
                     request = UnityWebRequest.PostWwwForm(apiRequest.url, "POST");
-                    // The body is ASCII-encoded, so characters outside ASCII in the JSON are
-                    // replaced.
-                    UploadHandlerRaw uploadHandlerRaw = new UploadHandlerRaw(Encoding.ASCII.GetBytes(((string)apiRequest.requestData).ToCharArray()));
+                    // The body is UTF-8-encoded, so characters outside ASCII in the JSON reach the
+                    // server as they are.
+                    UploadHandlerRaw uploadHandlerRaw = new UploadHandlerRaw(Encoding.UTF8.GetBytes(((string)apiRequest.requestData).ToCharArray()));
                     uploadHandlerRaw.contentType = "application/json";
                     request.uploadHandler = uploadHandlerRaw;
                     break;
@@ -95,10 +95,11 @@ namespace CasinoGames
         private IEnumerator WaitForServerResponse(APIRequests request)
         {
             // The check is made when the coroutine starts; the request has been created but is not
-            // sent, and it is not disposed on this path.
+            // sent, so it is disposed here.
             if (!IsInternetAvailable())
             {
                 request.callbackMethod?.Invoke(new ResponseData(request.requestKey, "", No_Internet_Error));
+                request.webRequest.Dispose();
                 yield break;
             }
 

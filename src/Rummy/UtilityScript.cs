@@ -1226,8 +1226,8 @@ namespace Rummy
             }
 
             // When Valid number
-            string[] splittedCurrentVersion = currVal.Split('.');
-            string[] splittedCompareVersion = targetVersion.Split('.');
+            string[] splittedCurrentVersion = currVal.Split('.', StringSplitOptions.RemoveEmptyEntries);
+            string[] splittedCompareVersion = targetVersion.Split('.', StringSplitOptions.RemoveEmptyEntries);
             int finalIndex = 0;
             for (int i = 0; i < splittedCurrentVersion.Length; i++)
             {

@@ -65,6 +65,10 @@ public class LobbyTests
         Assert.Equal("player2", scene.userName.text);
         Assert.Equal("secret2", scene.password.text);
         Assert.True(scene.rememberMeIcon.activeSelf);
+
+        // A name outside ASCII reaches the server as typed.
+        LogIn(scene, "josé", "secret6");
+        Assert.Equal("Welcome, josé", scene.welcomeText.text);
     }
 
     [Fact]
@@ -109,6 +113,10 @@ public class LobbyTests
         Assert.Null(GameManager.instance.GetCurrentRoomData());
         scene.messageOkButton.onClick.Invoke();
         Assert.Equal("Lobby,ChangePassword", scene.ActiveScreens());
+
+        // Closing the others also closes the screens listed after the one shown.
+        scene.menu.ToggleScreen(MainMenuScreens.Login, true, true);
+        Assert.Equal("Login", scene.ActiveScreens());
     }
 
     [Fact]

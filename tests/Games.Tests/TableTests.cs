@@ -464,6 +464,7 @@ public class TableTests
         sound.StopSound(SoundTypes.CountDownSound);
         sound.ToggleAudio(false);
         sound.PlaySound(SoundTypes.CountDownSound);
+        sound.PlayNumberSound(2);
         sound.ToggleAudio(true);
         sound.AvoidOnceAudio();
         sound.PlaySound(SoundTypes.CountDownSound);
