@@ -49,8 +49,8 @@ namespace Ludo
                     // probability of that state = Succcess in that action / total tryout to take that action
                     float probability = ((float)actionParameters.actions[i, 0] / (float)actionParameters.actions[i, 1]) * 100f;
                     // The integer Random.Range excludes its maximum, so it returns 0..99. A
-                    // probability of 70 passes on 71 of the 100 values.
-                    if (Random.Range(0, 100) <= probability)
+                    // probability of 70 passes on 70 of the 100 values.
+                    if (Random.Range(0, 100) < probability)
                     {
                         return movableTokens.movableTokens[i][Random.Range(0, movableTokens.movableTokens[i].Count)];
                     }

@@ -109,17 +109,23 @@ namespace Ludo
                 }
             }
             // Auto-selects the first table on the page, so the match details always hold a table
-            // from the visible page. If the page is empty, the previous table's values stay in
-            // place.
+            // from the visible page. If the page is empty, the table fields are cleared.
             if (firstRoomButton != null)
             {
                 firstRoomButton.onClick.Invoke();
+            }
+            else
+            {
+                GlobalGameManager.instance.GetMatchDetails().roomId = "";
+                GlobalGameManager.instance.GetMatchDetails().entryAmount = 0;
+                GlobalGameManager.instance.GetMatchDetails().winnigAmount = 0;
+                GlobalGameManager.instance.GetMatchDetails().commission = 0;
             }
         }
 
         /// <summary>
         /// The block check comes first. Offline play clears the table fields so that no fee is
-        /// charged. Online play needs the total balance to cover the entry fee.
+        /// charged. Online play needs a chosen table and the total balance to cover its entry fee.
         /// </summary>
         public void OnClickOnPlay()
         {
@@ -135,6 +141,10 @@ namespace Ludo
                     GlobalGameManager.instance.GetMatchDetails().entryAmount = 0;
                     GlobalGameManager.instance.GetMatchDetails().winnigAmount = 0;
                     MainMenuController.instance.LoadInGameScene();
+                }
+                else if (string.IsNullOrEmpty(GlobalGameManager.instance.GetMatchDetails().roomId))
+                {
+                    MessageUtilities.ShowSingleButtonPopUP("No table found for the selected players, please select another.");
                 }
                 else
                 {

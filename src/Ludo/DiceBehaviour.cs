@@ -39,9 +39,12 @@ namespace Ludo
             _isDiceAnimationRunning = false;
         }
 
+        /// <summary>
+        /// A tap on the dice is the player's own roll, not a script roll, so the turn checks apply.
+        /// </summary>
         public void RollDice()
         {
-            OnClickOnDice(true);
+            OnClickOnDice(false);
         }
 
         public virtual void OnClickOnDice(bool isRollThroughScript, bool isRollForOpponent = false, DiceNumber diceNumberToGenerate = DiceNumber.ONE)

@@ -31,7 +31,7 @@ namespace Ludo
                 soundLength[i] = sounds[i].GetComponent<AudioSource>().clip.length;
             }
             Debug.Log("Enter in Init sound is music on = " + GlobalGameManager.instance.GetSettingsData().isMusicOn);
-            if (GlobalGameManager.instance.GetSettingsData().isMusicOn)
+            if (!GlobalGameManager.instance.GetSettingsData().isMusicOn)
             {
 
                 bgMusic.Stop();

@@ -305,6 +305,12 @@ public class LudoTests
         DiceScript dice = seats[0].GetComponentInChildren<DiceScript>();
         Assert.True(EngineHost.RunUntil(() => dice.CanRollDice()));
         Assert.True(Glows(ui));
+        // A tap on the AI's dice does not roll it, even while it could roll.
+        DiceScript aiDice = seats[2].GetComponentInChildren<DiceScript>();
+        aiDice.ToggleDiceRollAvailability(true);
+        aiDice.GetComponent<Button>().onClick.Invoke();
+        aiDice.ToggleDiceRollAvailability(false);
+        Assert.Equal(0, Played("DiceSound"));
         // Tokens take no tap before the roll.
         Tap(0, 0);
         Assert.Equal(14, mine[0].GetCurrentPos());
@@ -474,6 +480,12 @@ public class LudoTests
         Assert.Equal("You don't have sufficient balance.", PopupText(popup));
         Colors().HandleClickEvent("confirmPlay");
         Assert.Equal("You don't have sufficient balance please add balance to continue.", PopupText(popup));
+        // A player count with no table clears the chosen one, and Play is refused.
+        Colors().OnPlayerCountChange(3);
+        Assert.Equal("", Tables());
+        Assert.Equal(("", 0f), (GlobalGameManager.instance.GetMatchDetails().roomId, GlobalGameManager.instance.GetMatchDetails().entryAmount));
+        Colors().HandleClickEvent("play");
+        Assert.Equal("No table found for the selected players, please select another.", PopupText(popup));
 
         Ludo.MainMenuController.instance.StartOfflineGame();
         Colors().HandleClickEvent("play");
@@ -501,6 +513,7 @@ public class LudoTests
         }).ToArray();
         EngineHost.SetField(settings, "_childData", toggles);
         EngineHost.RunFrames(1);
+        sounds.Init();
         Assert.True(sounds.bgMusic.isPlaying);
         Assert.Equal(new[] { true, false, true, false, true, false }, onOff.Select(o => o.activeSelf));
 
