@@ -87,8 +87,8 @@ public class PrintingManager : MonoBehaviour
                 {
                     if (currentPrintingData.isPrintReport)
                     {
-                        // A report gets a fixed code. Its image is later written over
-                        // EMPTY_IMAGE_PATH, not a numbered barcode file.
+                        // A report gets a fixed code only to start the encoder; the blank
+                        // image is written to EMPTY_IMAGE_PATH in its place.
                         barCodeManager.Encode("999999999999888", true);
                     }
                     else
@@ -259,14 +259,18 @@ public class PrintingManager : MonoBehaviour
 
         try
         {
+            // A report keeps the placeholder blank: it writes the blank image there, not its code.
+            Texture2D readableTexture = DuplicateTexture(currentPrintingData.isPrintReport ? blankImage : tex);
             if (currentPrintingData.isPrintReport)
             {
-                File.WriteAllBytes(EMPTY_IMAGE_PATH, DuplicateTexture(tex).EncodeToPNG());
+                File.WriteAllBytes(EMPTY_IMAGE_PATH, readableTexture.EncodeToPNG());
             }
             else
             {
-                File.WriteAllBytes(tempPath, DuplicateTexture(tex).EncodeToPNG());
+                File.WriteAllBytes(tempPath, readableTexture.EncodeToPNG());
             }
+            // The copy is only needed for the file, so it is destroyed here.
+            Destroy(readableTexture);
 
         }
         catch (System.Exception e)

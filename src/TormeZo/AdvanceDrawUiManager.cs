@@ -52,8 +52,8 @@ namespace TormeZo
                     _button.onClick.RemoveAllListeners();
                     _button.onClick.AddListener(() =>
                     {
-                        // The toggle is ignored while the slot is not interactable, since
-                        // ToggleCheckMark checks IsInteractable.
+                        // A tick is ignored while the slot is not interactable, since
+                        // ToggleCheckMark checks IsInteractable; clearing one always works.
                         ToggleCheckMark(!checkMark.activeSelf);
                         callBack?.Invoke(this);
                     });
@@ -69,7 +69,7 @@ namespace TormeZo
 
             public void ToggleCheckMark(bool isShow)
             {
-                if (IsInteractable)
+                if (IsInteractable || !isShow)
                 {
                     checkMark.SetActive(isShow);
                 }
@@ -130,7 +130,7 @@ namespace TormeZo
                 inputField.onValueChanged.AddListener((string enteredText)=>{
                     if(!drawAllCheckMark.activeSelf){
                         if(!string.IsNullOrEmpty(enteredText)){
-                            int ii=int.Parse(enteredText);
+                            int.TryParse(enteredText,out int ii);
                             for(int i=0;i<availableTimeSlot.Count;i++){
                                 availableTimeSlot[i].ToggleCheckMark(i<ii);
                             }
@@ -184,7 +184,7 @@ namespace TormeZo
                     break;
                 case "drawAll":
                     // Draw All ticks or clears every slot; slots that are not interactable ignore
-                    // the change.
+                    // the tick.
                     drawAllCheckMark.SetActive(!drawAllCheckMark.activeSelf);
                     for (int i = 0; i < listOfTimeSlots.Count; i++)
                     {

@@ -358,9 +358,9 @@ namespace TormeZo
                 m_gameObj.transform.Find("Layout/Cancel").GetComponent<Button>().onClick.AddListener(() =>
                 {
                     CancelTicket(m_gameObj, ticketId);
-                    // The local bet total is reduced as soon as Cancel is clicked, before the
-                    // server confirms the cancel.
-                    WinGameManager.instance.localBetAmount = WinGameManager.instance.localBetAmount - betData.totalBet;
+                    // The local bet total is reduced by this stake once the server confirms the
+                    // cancel.
+                    betAmt = betData.totalBet;
                     
                 });
                 
@@ -378,7 +378,9 @@ namespace TormeZo
 
         private void ShowHistory(JsonData data)
         {
-            if (_container.childCount >= 150 || _pageNo == 0)
+            // The first page's rows were cleared when it was fetched, so loss rows that came back
+            // before this reply stay.
+            if (_container.childCount >= 150)
             {
                 CommonUtility.DeleteAllChild(_container);
             }
@@ -640,13 +642,14 @@ namespace TormeZo
         
         public void OnTicketCanceled()
         {
-            // The row is removed and the balance refetched only when a cancel was sent from this
-            // screen.
+            // The row is removed, its stake taken off the local bet total and the balance
+            // refetched only when a cancel was sent from this screen.
             if (isCancelingTicket)
             {
                 if (_lastCancelingTicketObj != null)
                 {
                     Destroy(_lastCancelingTicketObj);
+                    WinGameManager.instance.localBetAmount = WinGameManager.instance.localBetAmount - betAmt;
                     
                     //FETCH USER BALANCE.
                     PlayerDataManager.FetchUserBalance();

@@ -51,15 +51,15 @@ namespace TormeZo
             int m_startIndex = (m_contestId) * NUMBER_OF_CONTEST_IN_ONE_COLUMN;
             int lastIndex = m_startIndex + historyText.Length;
             int index2 = 0;
-            // Shows nothing unless the history holds a full page for the column, so texts keep
-            // older values when it is shorter.
-            if (resultHistory != null && resultHistory.Count >= m_startIndex + historyText.Length)
+            // Slots past the end of the history are blanked, so a column the history only partly
+            // fills shows its results and no older ones.
+            if (resultHistory != null)
             {
-                for (int index = m_startIndex; index < lastIndex && index < resultHistory.Count; index++)
+                for (int index = m_startIndex; index < lastIndex; index++)
                 {
                     if (index2 < historyText.Length)
                     {
-                        historyText[index2].text = resultHistory[index];
+                        historyText[index2].text = index < resultHistory.Count ? resultHistory[index] : "";
                     }
                     else
                     {

@@ -348,7 +348,7 @@ namespace TormeZo
 
             public void ResetText()
             {
-                drawDateText.text = drawDateText.text = "";
+                drawTimeText.text = drawDateText.text = slotStartTimeText.text = "";
             }
         }
     }

@@ -247,6 +247,13 @@ namespace Games.Tests
             int printed = Printed().Length;
             Click(rows[1], "Layout/Print");
             Assert.True(EngineHost.RunUntil(() => Printed().Skip(printed).Any(t => t.StartsWith("Reprint") && t.Contains(Text(rows[1], "HandId")))));
+
+            // Loss rows that come back before the first page's tickets stay when the tickets come.
+            WinBetHistoryUiManager.instance.ToggleScreen(true);
+            WinBetHistoryUiManager.instance.OnLossHistoryResponseFound(new ResponseData(WebRequestKey.GetGameLossEntries, Post("/game/getGameLossEntries", "{\"roomId\":1}").ToJson(), ""));
+            GameObject earlyLoss = Rows(container).Last();
+            Assert.True(EngineHost.RunUntil(() => Rows(container).Count(r => isTicket(r) && Shown(r, "Layout/Claim")) == 20));
+            Assert.True(earlyLoss != null);
         }
 
         [Fact]
@@ -285,8 +292,13 @@ namespace Games.Tests
             history.ToggleScreen(true);
             Assert.True(EngineHost.RunUntil(() => Rows(container).Count > 0 && Text(Rows(container)[0], "HandId") == first));
             GameObject row = Rows(container)[0];
+            double local = _game.localBetAmount, stake = double.Parse(Text(row, "Play"));
             Click(row, "Layout/Cancel");
+            Click(row, "Layout/Cancel");
+            // The local bet total waits for the server's word, then drops by the stake once.
+            Assert.Equal(local, _game.localBetAmount);
             Assert.True(EngineHost.RunUntil(() => row == null));
+            Assert.Equal(local - stake, _game.localBetAmount);
             Assert.True(Refreshed(balance + 3));
 
             WinGameUiManager.instance.HandleClickEvent("cancel");

@@ -287,6 +287,10 @@ namespace Games.Tests
             Assert.Matches("^09\\d\\d$", _results.historyText[9].text);
             _contestColumns.GetChild(3).GetComponent<Button>().onClick.Invoke();
             Assert.Matches("^30\\d\\d 39\\d\\d$", _results.historyText[0].text + " " + _results.historyText[9].text);
+            // A column the history only partly fills shows its results and blanks the rest.
+            _results.SetResultHistory(Enumerable.Range(0, 25).Select(i => i.ToString("0000")).ToList());
+            _contestColumns.GetChild(2).GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("0024 ", _results.historyText[4].text + " " + _results.historyText[5].text);
         }
 
         [Fact]
@@ -447,6 +451,15 @@ namespace Games.Tests
                 Assert.Contains("\n" + _lastTransaction.text + "-" + (i + 1) + "\n", tickets[i]);
                 Assert.Matches("Game Time:- \\d{4}-\\d\\d-\\d\\d " + DateTime.Parse(chosen[i]).ToString("HH:mm:00") + "\n", tickets[i]);
             }
+
+            // A slot ticked by hand that expires before the screen closes loses its tick.
+            _ui.HandleClickEvent("advanceDraw");
+            GameObject lastTick = slots.GetChild(99).Find("CheckMarkBg/Icon").gameObject;
+            slots.GetChild(99).GetComponent<Button>().onClick.Invoke();
+            Assert.True(lastTick.activeSelf);
+            _advance.GetServerDateTime(DateTime.Now.AddDays(2));
+            _advance.HandleClickEvent("back");
+            Assert.False(lastTick.activeSelf);
         }
 
         [Fact]
