@@ -54,10 +54,10 @@ namespace CasinoGames
             {
                 // Each call creates its own temporary object, so number sounds can overlap. None
                 // plays while sound is off, and the skip flag does not apply to them.
-                GameObject gameObject = new GameObject();
-                gameObject.AddComponent<AudioSource>();
+                GameObject soundObject = new GameObject();
+                soundObject.AddComponent<AudioSource>();
                 AudioSource m_source;
-                if (gameObject.TryGetComponent(out m_source))
+                if (soundObject.TryGetComponent(out m_source))
                 {
                     m_source.playOnAwake = false;
                     m_source.loop = false;
@@ -65,7 +65,7 @@ namespace CasinoGames
                     m_source.Play();
                     // The object is destroyed once the clip length has passed, so each temporary
                     // source lives only as long as its clip.
-                    Destroy(gameObject, m_source.clip.length);
+                    Destroy(soundObject, m_source.clip.length);
                 }
             }
         }
