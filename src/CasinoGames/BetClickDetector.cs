@@ -122,8 +122,7 @@ namespace CasinoGames
                 GameObject hitObject;
                 if (CastRay(out hitObject) && hitObject.tag == "Number")
                 {
-                    string num = hitObject.name;
-                    TogglePlaceBetRoutine(true, num, _mouseDownPos);
+                    TogglePlaceBetRoutine(true, hitObject.name, _mouseDownPos);
                 }
             }
 
@@ -140,8 +139,7 @@ namespace CasinoGames
                 GameObject hitObject;
                 if (CastRay(out hitObject) && hitObject.tag == "Number")
                 {
-                    string num = hitObject.name;
-                    _onLongPressOrRightClickOnNumber?.Invoke(num);
+                    _onLongPressOrRightClickOnNumber?.Invoke(hitObject.name);
                 }
             }
         }
