@@ -144,9 +144,9 @@ namespace CasinoGames
             }
         }
 
-        void TogglePlaceBetRoutine(bool isShow, string num, Vector2 mousePos)
+        void TogglePlaceBetRoutine(bool isStart, string num, Vector2 mousePos)
         {
-            if (isShow)
+            if (isStart)
             {
                 if (_placeBetRoutine != null)
                 {
