@@ -42,7 +42,7 @@ namespace CasinoGames
 
             // The coroutine is created before the request, but it does not run until
             // StartCoroutine, by which time webRequest has been assigned.
-            IEnumerator ienum = WaitForServerResponse(apiRequest);
+            IEnumerator responseRoutine = WaitForServerResponse(apiRequest);
             UnityWebRequest request = null;
             apiRequest.url = WebConstants.GetServerUrl(apiRequest.url);
             switch (apiRequest.requestMethod)
@@ -80,10 +80,10 @@ namespace CasinoGames
             }
             request.timeout = requestParameters.timeOut;
 
-            APIDetails apiDetail = new APIDetails(apiRequest.requestKey, request, ienum);
+            APIDetails apiDetail = new APIDetails(apiRequest.requestKey, request, responseRoutine);
             apiRequest.webRequest = request;
 
-            StartCoroutine(ienum);
+            StartCoroutine(responseRoutine);
             return apiDetail;
         }
 
