@@ -171,8 +171,8 @@ namespace CasinoGames
             float targetRatio = 1366f / 768f;
             float screenRatio = (float)Screen.width / Screen.height;
 
-            float old = scaleNew.x / targetRatio;
-            scaleNew.x = old * screenRatio;
+            float scalePerRatio = scaleNew.x / targetRatio;
+            scaleNew.x = scalePerRatio * screenRatio;
 
             _rootObject.transform.localScale = scaleNew;
         }
