@@ -100,9 +100,9 @@ namespace CasinoGames
 
                 // Trims from the front so only the newest historyTexts.Length results remain. For
                 // example, 12 entries and 10 slots drops the two oldest.
-                int tempMax = manualModeHistoryList.Count - historyTexts.Length;
+                int excessCount = manualModeHistoryList.Count - historyTexts.Length;
 
-                for (int i = 0; i < tempMax; i++)
+                for (int i = 0; i < excessCount; i++)
                 {
                     if (manualModeHistoryList.Count <= 0)
                     {
@@ -169,31 +169,31 @@ namespace CasinoGames
             // Cleared only once data exists, so an empty call leaves the request pending.
             _isFetchingHistoryData = false;
 
-            int tempMax = historyTexts.Length;
-            int tempI = 0;
-            if (tempMax > serverGivenTableHistoryList.Count)
+            int endIndex = historyTexts.Length;
+            int startIndex = 0;
+            if (endIndex > serverGivenTableHistoryList.Count)
             {
-                tempMax = serverGivenTableHistoryList.Count;
+                endIndex = serverGivenTableHistoryList.Count;
             }
 
             // Skips index 0 and shifts the window by one. For example, with 10 slots and 20
             // entries it reads indices 1 to 10.
             if (isAvoidLastNumber)
             {
-                tempMax++;
-                tempI++;
+                endIndex++;
+                startIndex++;
             }
 
             List<HistoryData> tempHistoryDataList = new List<HistoryData>();
             // When skipping would run past the end, skipping is dropped and the whole list is
             // shown from index 0.
-            if (serverGivenTableHistoryList.Count < tempMax)
+            if (serverGivenTableHistoryList.Count < endIndex)
             {
-                tempI = 0;
-                tempMax = serverGivenTableHistoryList.Count;
+                startIndex = 0;
+                endIndex = serverGivenTableHistoryList.Count;
             }
 
-            for (int i = tempI; i < tempMax; i++)
+            for (int i = startIndex; i < endIndex; i++)
             {
                 tempHistoryDataList.Add(new HistoryData(serverGivenTableHistoryList[i]));
             }
@@ -488,20 +488,20 @@ namespace CasinoGames
     
 
         /// <summary>
-        /// Child objects named "SrNo", "GameID", "Play" and "Win" must exist on gm, or Find returns
+        /// Child objects named "SrNo", "GameID", "Play" and "Win" must exist on element, or Find returns
         /// null and the call throws. "BallPos" is needed only when isAddBallPos is true.
         /// </summary>
-        public void UpdateUI(GameObject gm, int index, bool isAddBallPos = false)
+        public void UpdateUI(GameObject element, int index, bool isAddBallPos = false)
         {
-            gm.transform.Find("SrNo").GetComponent<Text>().text = index + ""??"";
-            gm.transform.Find("GameID").GetComponent<Text>().text = handID;
+            element.transform.Find("SrNo").GetComponent<Text>().text = index + ""??"";
+            element.transform.Find("GameID").GetComponent<Text>().text = handID;
             // The cast to long truncates fractions toward zero, so 12.9 shows as 12.
-            gm.transform.Find("Play").GetComponent<Text>().text = (long)playPoint + "";
-            gm.transform.Find("Win").GetComponent<Text>().text = ((long)winPoint) + "";
+            element.transform.Find("Play").GetComponent<Text>().text = (long)playPoint + "";
+            element.transform.Find("Win").GetComponent<Text>().text = ((long)winPoint) + "";
 
             if (isAddBallPos)
             {
-                gm.transform.Find("BallPos").GetComponent<Text>().text = resultNumber??"";
+                element.transform.Find("BallPos").GetComponent<Text>().text = resultNumber??"";
             }
         }
 
