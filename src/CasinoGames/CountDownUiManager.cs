@@ -117,23 +117,23 @@ namespace CasinoGames
 			{
 				// Fraction of time left: 15 of 60 gives 0.25, or 0.75 when the bar runs in
 				// reverse. A totalTime of 0 gives infinity or NaN.
-				float tempValue = (float)timeData.remainingTime / (float)timeData.totalTime;
+				float fillValue = (float)timeData.remainingTime / (float)timeData.totalTime;
 				if(isRevereseMoveBar)
                 {
-					tempValue = 1.0f - tempValue;
+					fillValue = 1.0f - fillValue;
                 }
-				_imageBar.fillAmount = tempValue;
+				_imageBar.fillAmount = fillValue;
 				if(isLimitBar)
 				{
 					// The cap applies only to the first bar; the second bar gets the raw value.
-					if(tempValue> barMaxFillAmount)
+					if(fillValue> barMaxFillAmount)
 					{
 						_imageBar.fillAmount = barMaxFillAmount;
 					}
 				}
 				if(_imageBar2!=null)
                 {
-					_imageBar2.fillAmount = tempValue;
+					_imageBar2.fillAmount = fillValue;
 				}
 				if(_colorData.isApplyColorToBars)
                 {
