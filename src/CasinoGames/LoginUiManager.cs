@@ -115,11 +115,11 @@ namespace CasinoGames
                     if (parsedData["success"].ToString() == "1")
                     {
                         mobileNumbers = parsedData["data"]["whatsAppNumbers"].ToString();
-                        string[] stringList = mobileNumbers.Split(',');
-                        if (stringList.Length >= 1)
+                        string[] numbers = mobileNumbers.Split(',');
+                        if (numbers.Length >= 1)
                         {
-                            int randomIndex = UnityEngine.Random.Range(0, stringList.Length);
-                            string randomNumber = stringList[randomIndex];
+                            int randomIndex = UnityEngine.Random.Range(0, numbers.Length);
+                            string randomNumber = numbers[randomIndex];
                             RedirectOnWhatsapp(randomNumber);
                         }
                     }
