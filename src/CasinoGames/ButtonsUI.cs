@@ -144,7 +144,7 @@ namespace CasinoGames
 
             }
 
-            public void SetCallBackMethod(Action<ButtonEvent> callBackMethod,ButtonEvent eventName)
+            public void SetCallBackMethod(Action<ButtonEvent> callBackMethod,ButtonEvent buttonEvent)
             {
                 if (button)
                 {
@@ -156,7 +156,7 @@ namespace CasinoGames
                         
                         if (callBackMethod != null)
                         {
-                            callBackMethod(eventName);
+                            callBackMethod(buttonEvent);
                         }
                     });
                 }
