@@ -47,8 +47,8 @@ namespace TormeZo
             if(m_betMultiplier.MULTIPLIER == null || m_betMultiplier.MULTIPLIER.Length == 0) return;
 
             // Column 2 covers contests 20 to 29.
-            int startFieldIndex = (int)(selectedColumn * NUMBER_OF_COLUMNS_AND_ROWS);
-            int endFieldIndex = (int)(startFieldIndex + NUMBER_OF_COLUMNS_AND_ROWS);
+            int startFieldIndex = selectedColumn * NUMBER_OF_COLUMNS_AND_ROWS;
+            int endFieldIndex = startFieldIndex + NUMBER_OF_COLUMNS_AND_ROWS;
             int arrayIndex = 0;
             for (int i = startFieldIndex; i < endFieldIndex; i++)
             {
@@ -101,8 +101,8 @@ namespace TormeZo
                 if (selectedColmnsList.Contains(i))
                 {
                     bool isBetPlaced = false;
-                    int endFieldIndex = (int)((i * NUMBER_OF_COLUMNS_AND_ROWS) + NUMBER_OF_COLUMNS_AND_ROWS);
-                    for (int j = (int)(i * NUMBER_OF_COLUMNS_AND_ROWS); j < endFieldIndex; j++)
+                    int endFieldIndex = (i * NUMBER_OF_COLUMNS_AND_ROWS) + NUMBER_OF_COLUMNS_AND_ROWS;
+                    for (int j = i * NUMBER_OF_COLUMNS_AND_ROWS; j < endFieldIndex; j++)
                     {
                         if (bets[j].CalculateTotalBet() > 0)
                         {
@@ -112,7 +112,7 @@ namespace TormeZo
                     }
                     if (isBetPlaced)
                     {
-                        for (int j = (int)(i * NUMBER_OF_COLUMNS_AND_ROWS); j < endFieldIndex; j++)
+                        for (int j = i * NUMBER_OF_COLUMNS_AND_ROWS; j < endFieldIndex; j++)
                         {
                             storedData.Add(bets[j].Clone());
                         }
@@ -127,9 +127,9 @@ namespace TormeZo
                 {
                     if (selectedColmnsList.Contains(i))
                     {
-                        int endFieldIndex = (int)((i * NUMBER_OF_COLUMNS_AND_ROWS) + NUMBER_OF_COLUMNS_AND_ROWS);
+                        int endFieldIndex = (i * NUMBER_OF_COLUMNS_AND_ROWS) + NUMBER_OF_COLUMNS_AND_ROWS;
                         int dataIndex = 0;
-                        for (int j = (int)(i * NUMBER_OF_COLUMNS_AND_ROWS); j < endFieldIndex; j++)
+                        for (int j = i * NUMBER_OF_COLUMNS_AND_ROWS; j < endFieldIndex; j++)
                         {
                             // A fresh clone per target, so the columns never share lists.
                             bets[j].StoreData(storedData[dataIndex].Clone());
@@ -138,8 +138,8 @@ namespace TormeZo
                     }
                     else
                     {
-                        int endFieldIndex = (int)((i * NUMBER_OF_COLUMNS_AND_ROWS) + NUMBER_OF_COLUMNS_AND_ROWS);
-                        for (int j = (int)(i * NUMBER_OF_COLUMNS_AND_ROWS); j < endFieldIndex; j++)
+                        int endFieldIndex = (i * NUMBER_OF_COLUMNS_AND_ROWS) + NUMBER_OF_COLUMNS_AND_ROWS;
+                        for (int j = i * NUMBER_OF_COLUMNS_AND_ROWS; j < endFieldIndex; j++)
                         {
                             bets[j].ResetAllBet();
                         }
