@@ -698,19 +698,19 @@ namespace TormeZo
             for (int i = 0; i < _allContestBetDetails.bets.Count; i++)
             {
                 // The multiplier slot repeats every 10 contests. Contest 13 uses MULTIPLIER[3].
-                int currentContestNumber = (int)(i % 10f);
+                int multiplierIndex = (int)(i % 10f);
                 for (int j = 0; j < _allContestBetDetails.bets[i].fieldMattrix.Count; j++)
                 {
                     for (int k = 0; k < _allContestBetDetails.bets[i].fieldMattrix[j].Count; k++)
                     {
                         if (_allContestBetDetails.bets[i].fieldMattrix[j][k].GetTotalBet() > 0)
                         {
-                            CasinoGames.BetData tempBet = new CasinoGames.BetData();
-                            tempBet.betNumber = "" + betNumberCounter;
+                            CasinoGames.BetData betData = new CasinoGames.BetData();
+                            betData.betNumber = "" + betNumberCounter;
                             // The amount sent is the entered amount times the multiplier for that
                             // contest slot. An entry of 5 with a multiplier of 2 sends 10.
-                            tempBet.totalBetAmt = _allContestBetDetails.bets[i].fieldMattrix[j][k].GetTotalBet() * _betMultiplier.MULTIPLIER[currentContestNumber];
-                            betdatas.Add(tempBet);
+                            betData.totalBetAmt = _allContestBetDetails.bets[i].fieldMattrix[j][k].GetTotalBet() * _betMultiplier.MULTIPLIER[multiplierIndex];
+                            betdatas.Add(betData);
                         }
                         // The counter advances for every cell, empty or not, so a bet number
                         // records the cell's position across all contests. With a 10x10 grid, cell
