@@ -447,7 +447,7 @@ namespace TormeZo
                 }
                 else
                 {
-                    JsonData data1 =
+                    JsonData betData =
                         JsonUtility.ParseIntoJsonObject(
                             JsonUtility.ConvertToValidJson(data["data"][i]["betData"].ToJson()));
                     ticketId = data["data"][i]["uniqueId"].ToString();
@@ -461,7 +461,7 @@ namespace TormeZo
                     // the bet was placed.
                     drawTime = DateTime.Parse(currentSlot["endSlotTime"].ToString());
                     m_gameObj.transform.Find("Play").GetComponent<TMP_Text>().text = data["data"][i]["playBetAmount"].ToString();
-                    BetUtility.ParseServerGivenBetData(data1["betData"]);
+                    BetUtility.ParseServerGivenBetData(betData["betData"]);
                 }
 
                 m_gameObj.transform.Find("SrNo").GetComponent<TMP_Text>().text = (filledRecord + i + 1).ToString() ?? "";
@@ -502,19 +502,19 @@ namespace TormeZo
                 // "betData".
                 if (_isAdvanceBet)
                 {
-                    JsonData data1 =
+                    JsonData betData =
                         JsonUtility.ParseIntoJsonObject(
                             JsonUtility.ConvertToValidJson(data["data"][i]["bets"].ToJson()));
                     m_gameObj.transform.Find("Layout/Print").gameObject.SetActive(true);
                     m_gameObj.transform.Find("Layout/Print").GetComponent<Button>().onClick.AddListener(() =>
                     {
-                        PrintHistory(data1, dateTimeObj,UIUtility.MakeString(winAmt),drawTime.ToString("hh:mm"),  multiplier);
+                        PrintHistory(betData, dateTimeObj,UIUtility.MakeString(winAmt),drawTime.ToString("hh:mm"),  multiplier);
                     });
                 }
 
                 else
                 {
-                    JsonData data1 =
+                    JsonData betData =
                         JsonUtility.ParseIntoJsonObject(
                             JsonUtility.ConvertToValidJson(data["data"][i]["betData"].ToJson()));
                     
@@ -522,7 +522,7 @@ namespace TormeZo
                     
                     m_gameObj.transform.Find("Layout/Print").GetComponent<Button>().onClick.AddListener(() =>
                     {
-                        PrintHistory(data1, dateTimeObj, UIUtility.MakeString(winAmt),drawTime.ToString("hh:mm"), multiplier);
+                        PrintHistory(betData, dateTimeObj, UIUtility.MakeString(winAmt),drawTime.ToString("hh:mm"), multiplier);
                     });
                 }
             }
@@ -585,12 +585,12 @@ namespace TormeZo
             PrintingManager.instance.TakePrint(printingData);
         }
 
-        private void ClaimTicket(GameObject gm, string ticketId)
+        private void ClaimTicket(GameObject ticketObj, string ticketId)
         {
             var model = new { ticketId = ticketId };
             // Only the most recent claim row is remembered. An earlier pending claim's row stays
             // on screen when its reply comes back.
-            _lastClaimTicket = gm;
+            _lastClaimTicket = ticketObj;
             SocketController.instance.SendToSocketServer("claimTicket", JsonUtility.ParseIntoString(model));
         }
 
@@ -624,7 +624,7 @@ namespace TormeZo
             WinGameUiManager.instance.ShowMessage(JsonUtility.GetMessage(data));
         }
 
-        private void CancelTicket(GameObject gm, string ticketID)
+        private void CancelTicket(GameObject ticketObj, string ticketID)
         {
             var request = new
             {
@@ -634,7 +634,7 @@ namespace TormeZo
 
             // Only one pending cancel is tracked. A second click before the reply replaces the row
             // that will be removed.
-            _lastCancelingTicketObj = gm;
+            _lastCancelingTicketObj = ticketObj;
             isCancelingTicket = true;
             SocketController.instance.SendToSocketServer("cancleBet",
                 JsonUtility.ParseIntoString(request));
