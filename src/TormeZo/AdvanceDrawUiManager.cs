@@ -30,13 +30,13 @@ namespace TormeZo
 
             public bool IsInteractable;
             public GameObject parentObj;
-            public TimeSlotData(GameObject gm, DateTime m_timeSlot, bool m_isInteractable, Action<TimeSlotData> callBack)
+            public TimeSlotData(GameObject slotObj, DateTime m_timeSlot, bool m_isInteractable, Action<TimeSlotData> callBack)
             {
-                parentObj=gm;
-                label = gm.transform.Find("Text").GetComponent<TMP_Text>();
+                parentObj=slotObj;
+                label = slotObj.transform.Find("Text").GetComponent<TMP_Text>();
                 label.text = m_timeSlot.ToString("hh:mm tt");
-                checkMark = gm.transform.Find("CheckMarkBg/Icon").gameObject;
-                checkMarkBg = gm.transform.Find("CheckMarkBg").GetComponent<Image>();
+                checkMark = slotObj.transform.Find("CheckMarkBg/Icon").gameObject;
+                checkMarkBg = slotObj.transform.Find("CheckMarkBg").GetComponent<Image>();
                 IsInteractable = m_isInteractable;
                 ToggleInteractable(IsInteractable);
                 drawTime = m_timeSlot;
@@ -130,9 +130,9 @@ namespace TormeZo
                 inputField.onValueChanged.AddListener((string enteredText)=>{
                     if(!drawAllCheckMark.activeSelf){
                         if(!string.IsNullOrEmpty(enteredText)){
-                            int.TryParse(enteredText,out int ii);
+                            int.TryParse(enteredText,out int drawCount);
                             for(int i=0;i<availableTimeSlot.Count;i++){
-                                availableTimeSlot[i].ToggleCheckMark(i<ii);
+                                availableTimeSlot[i].ToggleCheckMark(i<drawCount);
                             }
                         }else{
                             for(int i=0;i<listOfTimeSlots.Count;i++){
