@@ -103,19 +103,19 @@ namespace TormeZo
 
 		private void SpawnReportHistory(Report report)
 		{
-			var obj = Instantiate(_reportPrefab, _container);
+			var reportObj = Instantiate(_reportPrefab, _container);
 			PrintingData printData = new PrintingData();
-			obj.transform.Find("SrNo").GetComponent<TMPro.TMP_Text>().text = (1) + "";
+			reportObj.transform.Find("SrNo").GetComponent<TMPro.TMP_Text>().text = (1) + "";
 			// Sale adds bets stored this session to the server figure, while Net and the printout
 			// use the server figure alone.
 			double totalBet = report.data.playBetAmount + WinGameManager.instance.localBetAmount;
-			obj.transform.Find("Sale").GetComponent<TMPro.TMP_Text>().text = totalBet + "";
-			obj.transform.Find("Win").GetComponent<TMPro.TMP_Text>().text = report.data.winAmount.ToString() + "";
+			reportObj.transform.Find("Sale").GetComponent<TMPro.TMP_Text>().text = totalBet + "";
+			reportObj.transform.Find("Win").GetComponent<TMPro.TMP_Text>().text = report.data.winAmount.ToString() + "";
 			double netpoint = report.data.playBetAmount - report.data.winAmount;
-			obj.transform.Find("Net").GetComponent<TMPro.TMP_Text>().text = netpoint.ToString("00.00") + "";
+			reportObj.transform.Find("Net").GetComponent<TMPro.TMP_Text>().text = netpoint.ToString("00.00") + "";
 
 			printData.isPrintReport = true;
-			obj.transform.Find("Print").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+			reportObj.transform.Find("Print").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
 				{
 					// The printed time comes from the server at click time, not from the device
 					// clock.
@@ -123,7 +123,7 @@ namespace TormeZo
 						LitJson.JsonData rawData = JsonUtility.ParseIntoJsonObject(responseData.response);
 						if (JsonUtility.IsSuccess(rawData))
 						{
-							string m_string =
+							string reportText =
 									"Point Summery" + "\n"
 									+ "Login Id:-" + report.data.userName + "\n"
 									+ "From Date: " + fromDateText.text + "\n"
@@ -135,7 +135,7 @@ namespace TormeZo
 									+ "Winning Points " + report.data.winAmount.ToString("00.00") + "\n"
 									+ "Net Points " + netpoint.ToString("00.00") + "\n\n"
 									+ "------------------------";
-							printData.winReport = m_string;
+							printData.winReport = reportText;
 							PrintingManager.instance.TakePrint(printData);
 						}
 					}));
