@@ -147,11 +147,11 @@ namespace TormeZo
             // Each pick spawns a new picker; calenderObj only keeps the latest, and the picker
             // destroys itself on pick or cancel.
             calenderObj=Instantiate(calenderPrefab, parentScreen.transform);
-            Calender _childData=calenderObj.GetComponent<Calender>();
-            if(_childData!=null){
+            Calender calender=calenderObj.GetComponent<Calender>();
+            if(calender!=null){
                 // The upper limit is now, so future dates cannot be chosen; the lower limit is the
                 // picker's default of 100 years back.
-                _childData.ShowDatePicker(DateTime.Now,(m_selectedDate,isSuccess)=>{
+                calender.ShowDatePicker(DateTime.Now,(m_selectedDate,isSuccess)=>{
                     // A cancel (isSuccess false) leaves both dates and the report unchanged.
                     if(isSuccess){
                         if(isFromDate){
