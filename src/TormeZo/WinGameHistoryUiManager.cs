@@ -45,27 +45,27 @@ namespace TormeZo
             }
 
         }
-        public void ShowHistoryOfContest(int m_contestId)
+        public void ShowHistoryOfContest(int m_contestColumn)
         {
             // E.g. column 2 with 10 text slots reads entries 20 to 29.
-            int m_startIndex = (m_contestId) * NUMBER_OF_CONTEST_IN_ONE_COLUMN;
+            int m_startIndex = (m_contestColumn) * NUMBER_OF_CONTEST_IN_ONE_COLUMN;
             int lastIndex = m_startIndex + historyText.Length;
-            int index2 = 0;
+            int textIndex = 0;
             // Slots past the end of the history are blanked, so a column the history only partly
             // fills shows its results and no older ones.
             if (resultHistory != null)
             {
                 for (int index = m_startIndex; index < lastIndex; index++)
                 {
-                    if (index2 < historyText.Length)
+                    if (textIndex < historyText.Length)
                     {
-                        historyText[index2].text = index < resultHistory.Count ? resultHistory[index] : "";
+                        historyText[textIndex].text = index < resultHistory.Count ? resultHistory[index] : "";
                     }
                     else
                     {
                         Debug.LogError("Error found here");
                     }
-                    index2++;
+                    textIndex++;
                 }
             }
         }
