@@ -61,17 +61,17 @@ namespace Ludo
             // No situation was picked, so move the furthest-advanced piece among the normal moves.
             if (movableTokens.movableTokens[8].Count > 0)
             {
-                TokenScript tempToken = movableTokens.movableTokens[8][0];
+                TokenScript furthestToken = movableTokens.movableTokens[8][0];
                 for (int i = 1; i < movableTokens.movableTokens[8].Count; i++)
                 {
-                    if (tempToken.GetCurrentPos() < movableTokens.movableTokens[8][i].GetCurrentPos())
+                    if (furthestToken.GetCurrentPos() < movableTokens.movableTokens[8][i].GetCurrentPos())
                     {
-                        tempToken = movableTokens.movableTokens[8][i];
+                        furthestToken = movableTokens.movableTokens[8][i];
                     }
 
                 }
 
-                return tempToken;
+                return furthestToken;
             }
 
 
@@ -146,11 +146,11 @@ namespace Ludo
 
             // The list count follows the enum, so the fixed indices 0..8 below need the enum to
             // have at least nine values.
-            int actionIndex = System.Enum.GetNames(typeof(ActionStates)).Length;
+            int stateCount = System.Enum.GetNames(typeof(ActionStates)).Length;
 
             // loop for creating token status list in our movable data variable and creating list according 
             // to number of state generated
-            for (int i = 0; i < actionIndex; i++)
+            for (int i = 0; i < stateCount; i++)
             {
                 movableData.movableTokens.Add(new List<TokenScript>());
             }
@@ -243,9 +243,9 @@ namespace Ludo
 
                                     /* Looping through exntire board and see that which position is close up with each other tokens as per dice roll*/
                                     /* Getting flee stat and flee from home stat*/
-                                    int tokenDistance2 = GetTokenDistance(opponetToken, token);
+                                    int threatDistance = GetTokenDistance(opponetToken, token);
                                     //Getting tokens that are fleeable
-                                    if (tokenDistance2 > 0 && tokenDistance2 < maxLookDistance)
+                                    if (threatDistance > 0 && threatDistance < maxLookDistance)
                                     {
                                         movableData.movableTokens[6].Add(token);
 
