@@ -287,7 +287,7 @@ namespace Ludo
                 if (dist < 0)
                 {
                     // 52 is no of cells in exntire board
-                    dist += 52;
+                    dist += GameConstant.TOTAL_GLOBAL_POS;
                 }
                 return dist;
             }
