@@ -247,9 +247,9 @@ namespace Ludo
                     {
                         // Next wraps to the first page after the last one. With 9 tables the start
                         // index goes 0, 4, 8, then back to 0.
-                        if (filteredRoomList.Count > roomStartIndex + 4)
+                        if (filteredRoomList.Count > roomStartIndex + MAX_ROOMS_PER_PAGE)
                         {
-                            roomStartIndex += 4;
+                            roomStartIndex += MAX_ROOMS_PER_PAGE;
                         }
                         else
                         {
@@ -263,21 +263,21 @@ namespace Ludo
                         // Previous from the first page wraps to the last page's start. With 9
                         // tables that is 9/4*4 = 8. With 8 tables it is 8, which holds no table,
                         // so it steps back to 4.
-                        if (filteredRoomList.Count <= 4)
+                        if (filteredRoomList.Count <= MAX_ROOMS_PER_PAGE)
                         {
                             roomStartIndex = 0;
                         }
-                        else if (roomStartIndex >= 4)
+                        else if (roomStartIndex >= MAX_ROOMS_PER_PAGE)
                         {
-                            roomStartIndex -= 4;
+                            roomStartIndex -= MAX_ROOMS_PER_PAGE;
                         }
                         else
                         {
-                            roomStartIndex = (filteredRoomList.Count / 4);
-                            roomStartIndex *= 4;
-                            if (roomStartIndex > 0 && filteredRoomList.Count % 4 == 0)
+                            roomStartIndex = (filteredRoomList.Count / MAX_ROOMS_PER_PAGE);
+                            roomStartIndex *= MAX_ROOMS_PER_PAGE;
+                            if (roomStartIndex > 0 && filteredRoomList.Count % MAX_ROOMS_PER_PAGE == 0)
                             {
-                                roomStartIndex -= 4;
+                                roomStartIndex -= MAX_ROOMS_PER_PAGE;
                             }
                         }
                         SpawnRooms();
