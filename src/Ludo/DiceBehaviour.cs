@@ -84,7 +84,7 @@ namespace Ludo
                 if (diceImage.isActiveAndEnabled)
                 {
                     diceImage.sprite = diceAnimationSprites[i];
-                    yield return new WaitForSeconds(0.03f);
+                    yield return new WaitForSeconds(GameConstant.DICE_ANIMATION_DELAY);
                 }
             }
             // The DiceNumber value is used as the sprite index, so the sprites must follow the

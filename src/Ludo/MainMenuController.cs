@@ -158,9 +158,9 @@ namespace Ludo
         /// </summary>
         private IEnumerator WaitAndDestroySplash()
         {
-            yield return new WaitForSeconds(8f);
+            yield return new WaitForSeconds(GameConstant.SPLASH_SCREEN_DELAY);
             ScreenUtility.DestroyScreen(MainMenuScreens.Splash);
-            yield return new WaitForSeconds(0.2F);
+            yield return new WaitForSeconds(GameConstant.NEXT_SCREEN_COME_DELAY);
             OnSplashScreenDestroy();
         }
 
