@@ -45,10 +45,10 @@ namespace Ludo
             {
                 // The enum value is used directly as an index, so the order of Sounds must match
                 // the order of the sounds array.
-                int v = (int)soundName;
+                int soundIndex = (int)soundName;
                 // Each effect is a fresh instance that destroys itself once its clip length has
                 // passed, so overlapping plays never cut each other off.
-                Destroy(Instantiate(sounds[v], Vector3.zero, Quaternion.identity), soundLength[v]);
+                Destroy(Instantiate(sounds[soundIndex], Vector3.zero, Quaternion.identity), soundLength[soundIndex]);
             }
         }
 
