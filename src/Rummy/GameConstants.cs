@@ -413,16 +413,16 @@ namespace Rummy
             return "";
         }
 
-        public static string GetStateCode(string m_countryName)
+        public static string GetStateCode(string m_stateName)
         {
             // A null name throws here. Matching is by substring of the stored name, so "bengal"
             // gives "wb". A fragment shared by several names, such as "pradesh", matches more than
             // one entry, and which key comes back depends on dictionary enumeration order. If
             // nothing matches, "" is returned.
-            m_countryName = m_countryName.ToLower();
+            m_stateName = m_stateName.ToLower();
             foreach (KeyValuePair<string, string> entry in StateNames)
             {
-                if (entry.Value.Contains(m_countryName))
+                if (entry.Value.Contains(m_stateName))
                 {
                     return entry.Key;
                 }
