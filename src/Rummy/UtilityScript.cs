@@ -1393,18 +1393,18 @@ namespace Rummy
         /// <summary>
         /// Uses 100 pixels per unit and a centred pivot. The random default name is not unique.
         /// </summary>
-        public static Sprite ConvertIntoSprite(this Texture2D m_text, string spriteName = "")
+        public static Sprite ConvertIntoSprite(this Texture2D m_texture, string spriteName = "")
         {
-            if (m_text != null)
+            if (m_texture != null)
             {
                 if (string.IsNullOrEmpty(spriteName))
                 {
                     spriteName = "sprite" + UnityEngine.Random.Range(1, 100);
                 }
                 const float pixelPerUnits = 100.0f;
-                Rect rect = new Rect(0, 0, m_text.width, m_text.height);
+                Rect rect = new Rect(0, 0, m_texture.width, m_texture.height);
                 Vector2 pivot = new Vector2(0.5f, 0.5f);
-                Sprite newSprite = Sprite.Create(m_text, rect, pivot, pixelPerUnits);
+                Sprite newSprite = Sprite.Create(m_texture, rect, pivot, pixelPerUnits);
                 newSprite.name = spriteName;
                 return newSprite; ;
             }
