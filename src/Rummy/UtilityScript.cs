@@ -301,7 +301,7 @@ namespace Rummy
                 if (!cardsList[i].GetCardData().IsJokerCard(wildJoker))
                 {
                     int pointForCard = (int)cardsList[i].GetCardData().rank + 2;
-                    if (pointForCard > 10) pointForCard = 10;
+                    if (pointForCard > GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD) pointForCard = GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD;
                     result += pointForCard;
                 }
             }
@@ -316,7 +316,7 @@ namespace Rummy
                 if (!cardsList[i].IsJokerCard(wildJoker))
                 {
                     int pointForCard = (int)cardsList[i].rank + 2;
-                    if (pointForCard > 10) pointForCard = 10;
+                    if (pointForCard > GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD) pointForCard = GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD;
                     result += pointForCard;
                 }
             }
