@@ -1036,16 +1036,16 @@ namespace Rummy
         /// </summary>
         public static Texture2D ResizeTexture(this Texture2D source, float maxSize)
         {
-            float xscale = 1;
+            float scale = 1;
             if (source.width > source.height || source.height > maxSize)
             {
-                xscale = maxSize / (float)source.height;
+                scale = maxSize / (float)source.height;
             }
             else if (source.width > maxSize)
             {
-                xscale = maxSize / (float)source.width;
+                scale = maxSize / (float)source.width;
             }
-            int width = (int)(source.width * xscale), height = (int)(source.height * xscale);
+            int width = (int)(source.width * scale), height = (int)(source.height * scale);
             // This sets point filtering on the source texture itself, and it stays set after the
             // call.
             source.filterMode = FilterMode.Point;
