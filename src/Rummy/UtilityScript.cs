@@ -1039,11 +1039,11 @@ namespace Rummy
             float scale = 1;
             if (source.width > source.height || source.height > maxSize)
             {
-                scale = maxSize / (float)source.height;
+                scale = maxSize / source.height;
             }
             else if (source.width > maxSize)
             {
-                scale = maxSize / (float)source.width;
+                scale = maxSize / source.width;
             }
             int width = (int)(source.width * scale), height = (int)(source.height * scale);
             // This sets point filtering on the source texture itself, and it stays set after the
