@@ -557,7 +557,7 @@ namespace Rummy
         /// </summary>
         public static string GetRound(this float floatVaue)
         {
-            string valueString = floatVaue.ToString("0.00"); ;
+            string valueString = floatVaue.ToString("0.00");
             if (valueString.Contains(".00"))
                 valueString = ((long)Math.Round(floatVaue)).ToString();
             return valueString;
@@ -565,7 +565,7 @@ namespace Rummy
 
         public static string GetRound(this double floatVaue)
         {
-            string valueString = floatVaue.ToString("0.00"); ;
+            string valueString = floatVaue.ToString("0.00");
             if (valueString.Contains(".00"))
                 valueString = ((long)Math.Round(floatVaue)).ToString();
             return valueString;
@@ -765,7 +765,7 @@ namespace Rummy
         /// </summary>
         public static string ConvertToJsonString(this string str)
         {
-            return Newtonsoft.Json.Linq.JToken.Parse(str).ToString(); ;
+            return Newtonsoft.Json.Linq.JToken.Parse(str).ToString();
         }
 
         public static bool TryGetComponent<T>(this Component component, out T componentType)
@@ -1406,7 +1406,7 @@ namespace Rummy
                 Vector2 pivot = new Vector2(0.5f, 0.5f);
                 Sprite newSprite = Sprite.Create(m_texture, rect, pivot, pixelPerUnits);
                 newSprite.name = spriteName;
-                return newSprite; ;
+                return newSprite;
             }
             return null;
         }
