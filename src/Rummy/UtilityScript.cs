@@ -711,8 +711,8 @@ namespace Rummy
             Rect rect2 = rectTransform2.rect;
             rect1.position = rectTransform1.position;
             rect2.position = rectTransform2.position;
-            rect1.width = rect1.width *= scale;
-            rect1.height = rect1.height *= scale;
+            rect1.width *= scale;
+            rect1.height *= scale;
             return rect1.Overlaps(rect2);
         }
 
