@@ -301,7 +301,7 @@ namespace Rummy
                 if (!cardsList[i].GetCardData().IsJokerCard(wildJoker))
                 {
                     int pointForCard = (int)cardsList[i].GetCardData().rank + 2;
-                    if (pointForCard > 10) pointForCard = 10;
+                    if (pointForCard > GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD) pointForCard = GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD;
                     result += pointForCard;
                 }
             }
@@ -316,7 +316,7 @@ namespace Rummy
                 if (!cardsList[i].IsJokerCard(wildJoker))
                 {
                     int pointForCard = (int)cardsList[i].rank + 2;
-                    if (pointForCard > 10) pointForCard = 10;
+                    if (pointForCard > GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD) pointForCard = GameConstants.GamePlay.MAXIMUM_POINT_FOR_SINGLE_CARD;
                     result += pointForCard;
                 }
             }
@@ -557,7 +557,7 @@ namespace Rummy
         /// </summary>
         public static string GetRound(this float floatVaue)
         {
-            string valueString = floatVaue.ToString("0.00"); ;
+            string valueString = floatVaue.ToString("0.00");
             if (valueString.Contains(".00"))
                 valueString = ((long)Math.Round(floatVaue)).ToString();
             return valueString;
@@ -565,7 +565,7 @@ namespace Rummy
 
         public static string GetRound(this double floatVaue)
         {
-            string valueString = floatVaue.ToString("0.00"); ;
+            string valueString = floatVaue.ToString("0.00");
             if (valueString.Contains(".00"))
                 valueString = ((long)Math.Round(floatVaue)).ToString();
             return valueString;
@@ -711,8 +711,8 @@ namespace Rummy
             Rect rect2 = rectTransform2.rect;
             rect1.position = rectTransform1.position;
             rect2.position = rectTransform2.position;
-            rect1.width = rect1.width *= scale;
-            rect1.height = rect1.height *= scale;
+            rect1.width *= scale;
+            rect1.height *= scale;
             return rect1.Overlaps(rect2);
         }
 
@@ -765,7 +765,7 @@ namespace Rummy
         /// </summary>
         public static string ConvertToJsonString(this string str)
         {
-            return Newtonsoft.Json.Linq.JToken.Parse(str).ToString(); ;
+            return Newtonsoft.Json.Linq.JToken.Parse(str).ToString();
         }
 
         public static bool TryGetComponent<T>(this Component component, out T componentType)
@@ -1036,16 +1036,16 @@ namespace Rummy
         /// </summary>
         public static Texture2D ResizeTexture(this Texture2D source, float maxSize)
         {
-            float xscale = 1;
+            float scale = 1;
             if (source.width > source.height || source.height > maxSize)
             {
-                xscale = maxSize / (float)source.height;
+                scale = maxSize / source.height;
             }
             else if (source.width > maxSize)
             {
-                xscale = maxSize / (float)source.width;
+                scale = maxSize / source.width;
             }
-            int width = (int)(source.width * xscale), height = (int)(source.height * xscale);
+            int width = (int)(source.width * scale), height = (int)(source.height * scale);
             // This sets point filtering on the source texture itself, and it stays set after the
             // call.
             source.filterMode = FilterMode.Point;
@@ -1393,20 +1393,20 @@ namespace Rummy
         /// <summary>
         /// Uses 100 pixels per unit and a centred pivot. The random default name is not unique.
         /// </summary>
-        public static Sprite ConvertIntoSprite(this Texture2D m_text, string spriteName = "")
+        public static Sprite ConvertIntoSprite(this Texture2D m_texture, string spriteName = "")
         {
-            if (m_text != null)
+            if (m_texture != null)
             {
                 if (string.IsNullOrEmpty(spriteName))
                 {
                     spriteName = "sprite" + UnityEngine.Random.Range(1, 100);
                 }
                 const float pixelPerUnits = 100.0f;
-                Rect rect = new Rect(0, 0, m_text.width, m_text.height);
+                Rect rect = new Rect(0, 0, m_texture.width, m_texture.height);
                 Vector2 pivot = new Vector2(0.5f, 0.5f);
-                Sprite newSprite = Sprite.Create(m_text, rect, pivot, pixelPerUnits);
+                Sprite newSprite = Sprite.Create(m_texture, rect, pivot, pixelPerUnits);
                 newSprite.name = spriteName;
-                return newSprite; ;
+                return newSprite;
             }
             return null;
         }
