@@ -192,14 +192,14 @@ namespace TeenPatti
 
             // Thresholds double from 10, e.g. 25 points passes 10 and 20, giving level 3 and next
             // threshold 40.
-            int checkVar = 10;
+            int nextLevelThreshold = 10;
 
             while (!isNextStageFound)
             {
-                if (totalPoints >= checkVar)
+                if (totalPoints >= nextLevelThreshold)
                 {
                     level++;
-                    checkVar *= 2;
+                    nextLevelThreshold *= 2;
                 }
                 else
                 {
@@ -208,7 +208,7 @@ namespace TeenPatti
             }
 
             // Returns level, total points and the threshold for the next level, in that order.
-            return new int[] { level, totalPoints, checkVar };
+            return new int[] { level, totalPoints, nextLevelThreshold };
         }
 
         public static bool IsValidAdharNo(string enteredText)
