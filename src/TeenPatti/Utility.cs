@@ -329,16 +329,16 @@ namespace TeenPatti
         public static bool IsAllColorSame(this List<CardDataTeenPatti> list)
         {
             int sameCount = 0;
-            CardColor i = CardColor.CLUB;
+            CardColor firstColor = CardColor.CLUB;
             for(int k =0; k < list.Count; k++)
             {
                 if(k==0)
                 {
-                i = list[k].cardColor;
+                firstColor = list[k].cardColor;
                     sameCount++;
                 }
             else
-                if(i==list[k].cardColor)
+                if(firstColor==list[k].cardColor)
                 {
                     sameCount++;
                 }
@@ -351,16 +351,16 @@ namespace TeenPatti
         public static bool IsAllNumberSame(this List<CardDataTeenPatti> list)
         {
             int sameCount = 0;
-            CardNumberTeenPatti i = CardNumberTeenPatti.ACE;
+            CardNumberTeenPatti firstNumber = CardNumberTeenPatti.ACE;
             for (int k = 0; k < list.Count; k++)
             {
                 if (k == 0)
                 {
-                    i = list[k].cardNumber;
+                    firstNumber = list[k].cardNumber;
                     sameCount++;
                 }
                 else
-                if (i == list[k].cardNumber)
+                if (firstNumber == list[k].cardNumber)
                 {
                     sameCount++;
                 }
