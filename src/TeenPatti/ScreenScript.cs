@@ -22,21 +22,21 @@ namespace TeenPatti
         private bool isAnimatingScreen;
         private bool isWaitingForMethodToCallAgain;
         private bool isShowCurrentScreen;
-        private bool isDestroyCurrentScren;
+        private bool isAvoidDestroyCurrentScreen;
 
         /// <summary>
         /// Replays the last requested toggle once the current animation has finished.
         /// </summary>
         void WaitAndCallMethodAgain()
         {
-            ToggleScreen(isShowCurrentScreen, isDestroyCurrentScren);
+            ToggleScreen(isShowCurrentScreen, isAvoidDestroyCurrentScreen);
         }
         public void ToggleScreen(bool isShow, bool isAvoidDestroy = false)
         {
             // The latest request is stored so a deferred retry applies the newest state, not the
             // first one that arrived while busy.
             isShowCurrentScreen = isShow;
-            isDestroyCurrentScren = isAvoidDestroy;
+            isAvoidDestroyCurrentScreen = isAvoidDestroy;
             // While animating, the request is deferred a frame instead of dropped; repeated calls
             // collapse into one pending retry because of the IsInvoking check.
             if (isAnimatingScreen)
