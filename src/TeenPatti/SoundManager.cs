@@ -55,8 +55,8 @@ namespace TeenPatti
             winningSoundLength = Mathf.Clamp(winningSoundLength, 0f, 5f);
             // Index 0 is forced to true and indexes 1 to 4 are kept, so the settings array must
             // hold at least five entries.
-            bool[] allOn = new bool[] { true, GlobalGameManager.instance.GetSettingsData().settings[1], GlobalGameManager.instance.GetSettingsData().settings[2], GlobalGameManager.instance.GetSettingsData().settings[3], GlobalGameManager.instance.GetSettingsData().settings[4] };
-            GlobalGameManager.instance.SetSettingsData(new SettingsData() { settings = allOn });
+            bool[] musicOnSettings = new bool[] { true, GlobalGameManager.instance.GetSettingsData().settings[1], GlobalGameManager.instance.GetSettingsData().settings[2], GlobalGameManager.instance.GetSettingsData().settings[3], GlobalGameManager.instance.GetSettingsData().settings[4] };
+            GlobalGameManager.instance.SetSettingsData(new SettingsData() { settings = musicOnSettings });
             bool isMusicOn = GlobalGameManager.instance.GetSettingsData().settings[0];
         }
 
