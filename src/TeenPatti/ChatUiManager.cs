@@ -45,17 +45,17 @@ namespace TeenPatti
             for(int c =0; c < chatData.Count; c++)
             {
                 Debug.Log("Chat data  " + c.ToString() + "    title =   " + chatData[c].title + "  message " + chatData[c].message);
-            GameObject go = null;
+            GameObject messagePrefab = null;
 
            
                 // Own messages use myMsg and everyone else's use opMsg; both prefabs need Text,
                 // Time and Name children.
                 if (chatData[c].senderId == GlobalGameManager.USER_ID)
-                    go = myMsg;
+                    messagePrefab = myMsg;
                 else
-                    go = opMsg;
+                    messagePrefab = opMsg;
 
-            GameObject msg = GameObject.Instantiate<GameObject>(go, container);
+            GameObject msg = GameObject.Instantiate<GameObject>(messagePrefab, container);
                 Text txtMessage = msg.transform.Find("Text").GetComponent<Text>();
                 Text txtTime = msg.transform.Find("Time").GetComponent<Text>();
                 Text txtPlayerName = msg.transform.Find("Name").GetComponent<Text>();
