@@ -5,17 +5,17 @@ namespace TeenPatti
 {
     public class TextScript : MonoBehaviour
     {
-        string str = "";
+        string labelText = "";
         void Start()
         {
-            str = GetComponent<Text>().text;
+            labelText = GetComponent<Text>().text;
             // Shows "TeenPatti Rules" in place of any label containing "Rummy"; every label is
             // then shown in upper case.
-            if (GlobalGameManager.instance.isPlayingTeenPatti && str.Contains("Rummy"))
+            if (GlobalGameManager.instance.isPlayingTeenPatti && labelText.Contains("Rummy"))
             {
-                str = "TeenPatti Rules";
+                labelText = "TeenPatti Rules";
             }
-            GetComponent<Text>().text = str.ToUpper();
+            GetComponent<Text>().text = labelText.ToUpper();
         }
     }
 }
