@@ -168,12 +168,12 @@ namespace TeenPatti
             Graphics.Blit(source, renderTex);
             RenderTexture previous = RenderTexture.active;
             RenderTexture.active = renderTex;
-            Texture2D readableText = new Texture2D(source.width, source.height);
-            readableText.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
-            readableText.Apply();
+            Texture2D readableTexture = new Texture2D(source.width, source.height);
+            readableTexture.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
+            readableTexture.Apply();
             RenderTexture.active = previous;
             RenderTexture.ReleaseTemporary(renderTex);
-            return readableText;
+            return readableTexture;
         }
 
         //get user level
@@ -192,14 +192,14 @@ namespace TeenPatti
 
             // Thresholds double from 10, e.g. 25 points passes 10 and 20, giving level 3 and next
             // threshold 40.
-            int checkVar = 10;
+            int nextLevelThreshold = 10;
 
             while (!isNextStageFound)
             {
-                if (totalPoints >= checkVar)
+                if (totalPoints >= nextLevelThreshold)
                 {
                     level++;
-                    checkVar *= 2;
+                    nextLevelThreshold *= 2;
                 }
                 else
                 {
@@ -208,7 +208,7 @@ namespace TeenPatti
             }
 
             // Returns level, total points and the threshold for the next level, in that order.
-            return new int[] { level, totalPoints, checkVar };
+            return new int[] { level, totalPoints, nextLevelThreshold };
         }
 
         public static bool IsValidAdharNo(string enteredText)
@@ -329,16 +329,16 @@ namespace TeenPatti
         public static bool IsAllColorSame(this List<CardDataTeenPatti> list)
         {
             int sameCount = 0;
-            CardColor i = CardColor.CLUB;
+            CardColor firstColor = CardColor.CLUB;
             for(int k =0; k < list.Count; k++)
             {
                 if(k==0)
                 {
-                i = list[k].cardColor;
+                firstColor = list[k].cardColor;
                     sameCount++;
                 }
             else
-                if(i==list[k].cardColor)
+                if(firstColor==list[k].cardColor)
                 {
                     sameCount++;
                 }
@@ -351,16 +351,16 @@ namespace TeenPatti
         public static bool IsAllNumberSame(this List<CardDataTeenPatti> list)
         {
             int sameCount = 0;
-            CardNumberTeenPatti i = CardNumberTeenPatti.ACE;
+            CardNumberTeenPatti firstNumber = CardNumberTeenPatti.ACE;
             for (int k = 0; k < list.Count; k++)
             {
                 if (k == 0)
                 {
-                    i = list[k].cardNumber;
+                    firstNumber = list[k].cardNumber;
                     sameCount++;
                 }
                 else
-                if (i == list[k].cardNumber)
+                if (firstNumber == list[k].cardNumber)
                 {
                     sameCount++;
                 }
