@@ -106,9 +106,9 @@ namespace CalenderPicker {
                 // Init years
                 for(int i=minDate.Year;i<=maxDate.Year;i++){
                     int year=i;
-                    GameObject g=Instantiate(_childData.yearPrefab,_childData.yearContainer);
-                    g.transform.Find("Text").GetComponent<Text>().text=year.ToString();
-                    g.GetComponent<Button>().onClick.AddListener(()=>{
+                    GameObject yearObject=Instantiate(_childData.yearPrefab,_childData.yearContainer);
+                    yearObject.transform.Find("Text").GetComponent<Text>().text=year.ToString();
+                    yearObject.GetComponent<Button>().onClick.AddListener(()=>{
                         OnClickOnYear(year);
                     });
                 }
@@ -193,9 +193,9 @@ namespace CalenderPicker {
             for (int i = 0; i < startingDateIndex; i++) {
                 allDates[i].Hide();
             }
-            int maxDate = GetMaxDate(currentSelectedDate.Year, currentSelectedDate.Month);
-            int cycle = 1;
-            int maxDateToShow = maxDate;
+            int daysInMonth = GetMaxDate(currentSelectedDate.Year, currentSelectedDate.Month);
+            int day = 1;
+            int maxDateToShow = daysInMonth;
             // 0 means no lower day limit, since every shown day is at least 1.
             int minDateToShow = 0;
             // Only the month holding maxDate cuts off later days; other months show all their days
@@ -209,17 +209,17 @@ namespace CalenderPicker {
             }
             // Also bounded by allDates.Count so a month that would run past the grid cannot index
             // out of range.
-            for (int i = startingDateIndex; i < (startingDateIndex + maxDate) && i < allDates.Count; i++) {
-                allDates[i].text.text = cycle.ToString();
-                if (cycle <= maxDateToShow && cycle>=minDateToShow) {
+            for (int i = startingDateIndex; i < (startingDateIndex + daysInMonth) && i < allDates.Count; i++) {
+                allDates[i].text.text = day.ToString();
+                if (day <= maxDateToShow && day>=minDateToShow) {
                     allDates[i].Toggle(true,_childData.GetColor(true));
                 } else {
                     allDates[i].Toggle(false,_childData.GetColor(false));
                 }
-                cycle++;
+                day++;
             }
             // Cells after the last day are hidden so leftovers from a longer month do not show.
-            for (int i = (startingDateIndex + maxDate); i < allDates.Count; i++) {
+            for (int i = (startingDateIndex + daysInMonth); i < allDates.Count; i++) {
                 allDates[i].Hide();
             }
             _childData.yearText.text = currentSelectedDate.Year.ToString();
