@@ -122,13 +122,13 @@ public class PrintingManager : MonoBehaviour
 
     public string GetAllBetsInStringFormatForOtherModes(List<BetHistory> betData)
     {
-        bool currBool = false;
+        bool isLeftColumn = false;
         string str = "Num     Bet     Num     Bet\n";
         Scenes scene = GameManager.instance.GetCurrentScene();
         for (int i = 0; i < betData.Count; i++)
         {
-            currBool = !currBool;
-            if (currBool)
+            isLeftColumn = !isLeftColumn;
+            if (isLeftColumn)
             {
                 str += CommonUtility.ConvertWheelNumberIntoLocalValue(betData[i].betPosition, scene) + "            " + GetAmount(((int)betData[i].betAmount).ToString());
             }
@@ -205,20 +205,20 @@ public class PrintingManager : MonoBehaviour
         {
             // ParseHistoryNumber gets the position minus one. int.Parse throws on a position that
             // isn't numeric.
-            string currNum = WinbetUtility.ParseHistoryNumber((int.Parse(betData[i].betPosition) - 1).ToString()).ToString();
+            string currNum = WinbetUtility.ParseHistoryNumber((int.Parse(betData[i].betPosition) - 1).ToString());
             currentLine++;
-            int tempMult = normalMultiplier;
+            int betMultiplier = normalMultiplier;
             if (isHotAndCold)
             {
                 // The contest's slot (the second digit of the four-digit number) picks the
                 // hot-and-cold multiplier.
-                int lastDigit = int.Parse(currNum[1].ToString());
-                tempMult = digitMultiplier[lastDigit];
+                int slotDigit = int.Parse(currNum[1].ToString());
+                betMultiplier = digitMultiplier[slotDigit];
             }
 
             // Points are the amount divided by the multiplier. For example, 100 in a hot-and-cold
             // contest whose slot is 7 gives 100 / 40 = 2.
-            int pointValue = (int)(betData[i].betAmount / tempMult);
+            int pointValue = (int)(betData[i].betAmount / betMultiplier);
 
             if (currentLine == 0)
             {
@@ -250,7 +250,7 @@ public class PrintingManager : MonoBehaviour
         {
             barCodeIndex = 1;
         }
-        string tempPath = FILE_PATH + barCodeIndex.ToString() + ".png";
+        string barCodePath = FILE_PATH + barCodeIndex.ToString() + ".png";
         if (currentPrintingData == null)
         {
             Debug.Log("current printing null");
@@ -267,7 +267,7 @@ public class PrintingManager : MonoBehaviour
             }
             else
             {
-                File.WriteAllBytes(tempPath, readableTexture.EncodeToPNG());
+                File.WriteAllBytes(barCodePath, readableTexture.EncodeToPNG());
             }
             // The copy is only needed for the file, so it is destroyed here.
             Destroy(readableTexture);
@@ -368,7 +368,7 @@ public class PrintingManager : MonoBehaviour
             }
             else
             {
-                smartPrinter.PrintDocument(str, EMPTY_IMAGE_PATH, tempPath, GetTotalDistance(str), FONT_SIZE, FONT_STYLE);
+                smartPrinter.PrintDocument(str, EMPTY_IMAGE_PATH, barCodePath, GetTotalDistance(str), FONT_SIZE, FONT_STYLE);
             }
         }
         catch (System.Exception e)
@@ -470,12 +470,12 @@ public class PrintingManager : MonoBehaviour
         Graphics.Blit(source, renderTex);
         RenderTexture previous = RenderTexture.active;
         RenderTexture.active = renderTex;
-        Texture2D readableText = new Texture2D(source.width, source.height);
-        readableText.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
-        readableText.Apply();
+        Texture2D readableTexture = new Texture2D(source.width, source.height);
+        readableTexture.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
+        readableTexture.Apply();
         // Restores the caller's active render target before the temporary one is released.
         RenderTexture.active = previous;
         RenderTexture.ReleaseTemporary(renderTex);
-        return readableText;
+        return readableTexture;
     }
 }
