@@ -61,23 +61,23 @@ public static class CommonUtility
         return allSuits;
     }
 
-    public static bool TryGetComponent<T>(this GameObject gm, out T componentType)
+    public static bool TryGetComponent<T>(this GameObject gm, out T component)
     {
-        componentType = gm.GetComponent<T>();
-        return componentType != null;
+        component = gm.GetComponent<T>();
+        return component != null;
     }
 
-    public static bool TryGetComponentInChild<T>(this Transform gm, string childPath, out T childComponent)
+    public static bool TryGetComponentInChild<T>(this Transform parent, string childPath, out T childComponent)
     {
         {
             childComponent = default(T);
 
-            if (gm == null)
+            if (parent == null)
             {
                 return false;
             }
 
-            Transform childObj = gm.Find(childPath);
+            Transform childObj = parent.Find(childPath);
             if (childObj != null)
             {
                 childComponent = childObj.GetComponent<T>();
@@ -87,20 +87,20 @@ public static class CommonUtility
         }
     }
 
-    public static bool TryGetGameObjectInChild(this Transform gm, string childPath, out GameObject childObj)
+    public static bool TryGetGameObjectInChild(this Transform parent, string childPath, out GameObject childObj)
     {
         {
             childObj = null;
 
-            if (gm == null)
+            if (parent == null)
             {
                 return false;
             }
 
-            Transform obj = gm.Find(childPath);
-            if (obj != null)
+            Transform child = parent.Find(childPath);
+            if (child != null)
             {
-                childObj = obj.gameObject;
+                childObj = child.gameObject;
             }
 
             return childObj != null;
@@ -135,12 +135,12 @@ public static class CommonUtility
         // other rendering is not left drawing into it.
         RenderTexture previous = RenderTexture.active;
         RenderTexture.active = renderTex;
-        Texture2D readableText = new Texture2D(source.width, source.height);
-        readableText.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
-        readableText.Apply();
+        Texture2D readableTexture = new Texture2D(source.width, source.height);
+        readableTexture.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
+        readableTexture.Apply();
         RenderTexture.active = previous;
         RenderTexture.ReleaseTemporary(renderTex);
-        return readableText;
+        return readableTexture;
     }
 
     /// <summary>
