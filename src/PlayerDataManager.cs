@@ -23,10 +23,10 @@ public static class PlayerDataManager
         // null.
         if (_playerData == null)
         {
-            string keyPrint = GameConstants.PrefsKey.PlayerPersonalDetails.ToString();
-            if (PlayerPrefs.HasKey(keyPrint))
+            string prefsKey = GameConstants.PrefsKey.PlayerPersonalDetails.ToString();
+            if (PlayerPrefs.HasKey(prefsKey))
             {
-                _playerData = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(PlayerPrefs.GetString(keyPrint));
+                _playerData = CasinoGames.JsonUtility.ParseIntoObject<PlayerGameDetails>(PlayerPrefs.GetString(prefsKey));
             }
 
             // This also covers saved JSON that parses to null.
@@ -235,22 +235,22 @@ public static class PlayerDataManager
         IS_LOGED_IN = true;
         
         //Get User's Persistent Progress Data
-        RequestParameters rp = CasinoGames.RequestParameters.PostRequest(WebRequestKey.GetLudoPlayerProgressData,
+        RequestParameters requestParameters = CasinoGames.RequestParameters.PostRequest(WebRequestKey.GetLudoPlayerProgressData,
             "{}", (ResponseData m_respData) =>
             {
                 string message;
                 if (m_respData.IsResponseFound(out message))
                 {
-                    JsonData temp = CasinoGames.JsonUtility.ParseIntoJsonObject(m_respData.response);
-                    if (CasinoGames.JsonUtility.IsSuccess(temp) && temp.Keys.Contains("data") && CasinoGames.JsonUtility.ExtractData(temp) != null)
+                    JsonData responseJson = CasinoGames.JsonUtility.ParseIntoJsonObject(m_respData.response);
+                    if (CasinoGames.JsonUtility.IsSuccess(responseJson) && responseJson.Keys.Contains("data") && CasinoGames.JsonUtility.ExtractData(responseJson) != null)
                     {
                         // Passing false keeps the data just received from being sent back to the
                         // server.
-                        SetPlayerProgressData(new Ludo.PlayerProgressData(CasinoGames.JsonUtility.ParseIntoObject<Ludo.PlayerProgressData.DataContainer>(CasinoGames.JsonUtility.ConvertToValidJson(temp["data"].ToJson()))), false);
+                        SetPlayerProgressData(new Ludo.PlayerProgressData(CasinoGames.JsonUtility.ParseIntoObject<Ludo.PlayerProgressData.DataContainer>(CasinoGames.JsonUtility.ConvertToValidJson(responseJson["data"].ToJson()))), false);
                     }
                 }
             });
-        CasinoGames.WebServices.instance.SendWebRequest(rp);
+        CasinoGames.WebServices.instance.SendWebRequest(requestParameters);
     }
 
     public static void SetPlayerData(PlayerGameDetails playerData)
