@@ -44,14 +44,14 @@ public class TicketHistoryUiManager : MonoBehaviour
 
     void FetchRecords()
     {
-        var obj = new
+        var requestBody = new
         {
             tableId = GameManager.instance.GetCurrentRoomData().roulleteRoomId,
             pageNo = _startIndex.ToString(),
             itemPerPage = MAX_RECORDS_PER_PAGE.ToString()
         };
         WebServices.instance.SendWebRequest(RequestParameters.PostRequest(WebRequestKey.GetListOfTickets,
-                                              JsonUtility.ParseIntoString(obj),
+                                              JsonUtility.ParseIntoString(requestBody),
                                               OnServerResponseFound));
 
     }
@@ -104,12 +104,12 @@ public class TicketHistoryUiManager : MonoBehaviour
             // by one. The row is removed straight after sending, without waiting for a socket
             // reply.
             multiBetTotalCount--;
-            var obj = new
+            var requestBody = new
             {
                 tableId = GameManager.instance.GetCurrentRoomData().roulleteRoomId,
                 handId = bet.handId
             };
-            SocketController.instance.SendToSocketServer("cancleBet", JsonUtility.ParseIntoString(obj));
+            SocketController.instance.SendToSocketServer("cancleBet", JsonUtility.ParseIntoString(requestBody));
             Destroy(gm);
         });
     }
@@ -117,7 +117,7 @@ public class TicketHistoryUiManager : MonoBehaviour
 
     void ShowHistory(string serverResponse)
     {
-        JsonData _data = JsonUtility.ParseIntoJsonObject(serverResponse);
+        JsonData responseJson = JsonUtility.ParseIntoJsonObject(serverResponse);
 
         // On the first page, or once 200 rows exist, the list is rebuilt and the multi bets are
         // spawned again at the top.
@@ -139,19 +139,19 @@ public class TicketHistoryUiManager : MonoBehaviour
             }
         }
 
-        if (JsonUtility.IsSuccess(_data))
+        if (JsonUtility.IsSuccess(responseJson))
         {
             messageText.text = "";
-            for (int i = 0; i < _data["data"].Count; i++)
+            for (int i = 0; i < responseJson["data"].Count; i++)
             {
                 // Serial numbers continue after the multi bets. For example, with 3 multi bets and
                 // offset 20, the first row of this page is 20 + 0 + 1 + 3 = 24.
-                SpawnHistory(_data["data"][i], _startIndex + i + 1 + multiBetTotalCount);
+                SpawnHistory(responseJson["data"][i], _startIndex + i + 1 + multiBetTotalCount);
             }
 
             // Only a full page offers "load more". If the last page holds exactly 20 records, the
             // next request returns none.
-            if (_data["data"].Count >= MAX_RECORDS_PER_PAGE)
+            if (responseJson["data"].Count >= MAX_RECORDS_PER_PAGE)
             {
                 SpawnLoadMoreObj(() =>
                 {
@@ -167,7 +167,7 @@ public class TicketHistoryUiManager : MonoBehaviour
             // takes effect at the end of the frame.
             if (container.childCount <= 0)
             {
-                messageText.text = JsonUtility.GetMessage(_data);
+                messageText.text = JsonUtility.GetMessage(responseJson);
             }
         }
     }
@@ -217,8 +217,7 @@ public class TicketHistoryUiManager : MonoBehaviour
     {
         List<BetHistory> betList = BetUtility.ParseServerGivenBetData(betJson["betData"]);
         PrintingData printingData = new PrintingData();
-        string ticketId = jsonData["uniqueId"].ToString();
-        printingData.ticketId = ticketId;
+        printingData.ticketId = jsonData["uniqueId"].ToString();
         printingData.ticketTime = System.DateTime.Parse(jsonData["created"].ToString()).ToString("dd/MM/yy hh:mm:ss tt");
         printingData.totalBet = betJson["totalBet"].ToString();
         printingData.winAmt = jsonData["winAmount"].ToString();
