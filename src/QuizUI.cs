@@ -38,10 +38,10 @@ public class QuizUI : ScriptableObject
 
         if (speceficShapeData != null)
         {
-            GameObject _shapePrefab = Instantiate(speceficShapeData.shapePrefab,m_container);
+            GameObject shapeObject = Instantiate(speceficShapeData.shapePrefab,m_container);
             if (speceficShapeColorData != null)
             {
-                _shapePrefab.GetComponent<Image>().color = speceficShapeColorData.color;
+                shapeObject.GetComponent<Image>().color = speceficShapeColorData.color;
             }
         }
 
@@ -51,10 +51,10 @@ public class QuizUI : ScriptableObject
     public Text SpawnOptions(int index,string m_opt, Transform m_container)
     {
         // The answer prefab must have a Text component on its root.
-        Text _temp=Instantiate(ansPrefab, m_container).GetComponent<Text>();
+        Text optionText=Instantiate(ansPrefab, m_container).GetComponent<Text>();
         // Example: index 2 and option "Cat" give "2)Cat", with no space.
-        _temp.text = index + ")"+ m_opt;
-        return _temp;
+        optionText.text = index + ")"+ m_opt;
+        return optionText;
     }
 	
 	
