@@ -45,7 +45,6 @@ public class BundleWebLoader : MonoBehaviour
         while (!www.isDone)
         {
             percentText.text = ((int)(www.progress * 100)).ToString() + "%";
-            double percent = (double) www.progress;
             barImage.fillAmount = www.progress;
             yield return new WaitForSeconds(0.05f);
             // The progress UI only appears once the download has run for 2 seconds, so a fast
@@ -101,14 +100,14 @@ public class BundleWebLoader : MonoBehaviour
     {
 
         _canvas.worldCamera = Camera.main;
-        Vector3 vector3 = _canvas.transform.localScale;
+        Vector3 scale = _canvas.transform.localScale;
         float referenceRatio = 1366f / 768f;
         float targetRatio = (float)Screen.width / (float)Screen.height;
-        float oldScale = vector3.x/referenceRatio;
-        vector3.x = oldScale*targetRatio;
+        float oldScale = scale.x/referenceRatio;
+        scale.x = oldScale*targetRatio;
    
         // The scale is read from the canvas but written to the root object.
-        _rootObject.transform.localScale = vector3;
+        _rootObject.transform.localScale = scale;
     }
     
 }
