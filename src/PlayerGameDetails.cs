@@ -26,8 +26,7 @@ public class PlayerGameDetails
     public bool IsLastRoomIdFound(out string m_RoomId)
     {
         m_RoomId = lastRoomId;
-        bool success = !string.IsNullOrEmpty(lastRoomId) && lastRoomId!="0";
-        return success;
+        return !string.IsNullOrEmpty(lastRoomId) && lastRoomId!="0";
     }
     
     /// <summary>
